@@ -200,7 +200,7 @@ namespace BelmeRa.Implementation.DiskMaster
                 case 1:
                     var secondView = new DriveSelectionView
                         {
-                            VM = new DriveSelectionViewModel()
+                            VM = new Manage.DriveSelectionViewModel()
                         };
                     currentView = secondView;
                     break;

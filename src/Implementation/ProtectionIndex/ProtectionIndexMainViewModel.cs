@@ -3,7 +3,6 @@ using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using BelmeRa.Implementation.Backup;
 using BelmeRa.Implementation.DiskMaster;
-using BelmeRa.Implementation.Operations;
 using BelmeRa.Implementation.Restore;
 
 namespace BelmeRa.Implementation.ProtectionIndex

@@ -7,11 +7,9 @@ using STUIViews.DiskMaster.Create;
 using STUIViews.Upgrade;
 using BelmeRa.Implementation.DiskMaster;
 using BelmeRa.Implementation.DiskMaster.Create;
-using BelmeRa.Implementation.Operations;
 using BelmeRa.Implementation.Upgrade;
 using STUIViews;
 using STUIViews.Common.Burning;
-using BelmeRa.Implementation.Common.Burning;
 
 namespace BelmeRa.Implementation.QXHDD
 {

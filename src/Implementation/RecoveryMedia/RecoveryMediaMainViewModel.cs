@@ -1,12 +1,12 @@
-using PRITALORMvvmCommon.ViewModel;
+using STUIMvvmCommon.ViewModel;
 using System.Windows.Input;
-using PRITALORMvvmCommon.View;
-using PRITALORViews;
+using STUIMvvmCommon.View;
+using STUIViews;
 using BelmeRa.Helper;
 using BelmeRa.Implementation.RecoveryMedia.ADR;
 using BelmeRa.Implementation.RecoveryMedia.RMC;
 using BelmeRa.Implementation.RecoveryMedia.OsMedia;
-using PRITALORViews.Common.Burning;
+using STUIViews.Common.Burning;
 
 namespace BelmeRa.Implementation.RecoveryMedia
 {

@@ -275,13 +275,13 @@ namespace BelmeRa.Implementation.Backup.CDP
                 bool? result = dlg.ShowDialog(true, true, false);
                 // The profile changes only if the dialog was confirmed and the chosen folder still
                 // exists; cancelling leaves the destination as it was.
-                if (result.HasValue && result.Value && System.IO.Directory.Exists(dlg.SelectedPath))
+                if (result.HasValue && result.Value && global::System.IO.Directory.Exists(dlg.SelectedPath))
                 {
                     // Backups always go into a "CDP" subfolder of the chosen folder, created if
                     // needed. Choosing D:\Backup gives D:\Backup\CDP.
-                    string dest = System.IO.Path.Combine(dlg.SelectedPath, "CDP");
-                    if (!System.IO.Directory.Exists(dest))
-                        System.IO.Directory.CreateDirectory(dest);
+                    string dest = global::System.IO.Path.Combine(dlg.SelectedPath, "CDP");
+                    if (!global::System.IO.Directory.Exists(dest))
+                        global::System.IO.Directory.CreateDirectory(dest);
 
                     // ProfileInfo must not be null here, or this assignment throws.
                     ProfileInfo.DestinationFolder = dest;
@@ -289,7 +289,7 @@ namespace BelmeRa.Implementation.Backup.CDP
                     Core.VolumeDataEx _newVData = new Core.VolumeDataEx();
                     // The volume is initialised from the root of the destination, e.g. "D:\" for
                     // D:\Backup\CDP.
-                    string tempPath = System.IO.Path.GetPathRoot(ProfileInfo.DestinationFolder);
+                    string tempPath = global::System.IO.Path.GetPathRoot(ProfileInfo.DestinationFolder);
                     _newVData.Initialize(tempPath);
                     string Vol_ID = _newVData.VolumeID;
                 }

@@ -511,7 +511,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
             // missing, the Uri constructor throws ArgumentNullException, and a relative or invalid
             // value throws UriFormatException.
             string url = string.Format(ConfigurationManager.AppSettings["OnlineBackupPortal"]);
-            Helper.OpenUrl(new Uri(url));
+            STUICore.Core.Helper.OpenUrl(new Uri(url));
                        
         }
 
@@ -736,7 +736,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
                     OnPropertyChanged("CanModifyOnlineSettings");
                     OnPropertyChanged("ProfileIsValid");
                     OnPropertyChanged("BackupNowIsAllowed");
-                }), System.Windows.Threading.DispatcherPriority.Background, null);
+                }), global::System.Windows.Threading.DispatcherPriority.Background, null);
             }   
         }
 

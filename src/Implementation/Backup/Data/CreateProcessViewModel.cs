@@ -1,17 +1,15 @@
 namespace BelmeRa.Implementation.Backup.Data {
-    using System;
-    using System.Collections.Generic;
-    using System.Diagnostics.CodeAnalysis;
-    using System.Collections.ObjectModel;
-    using System.Windows.Input;
-    using System.Timers;
-    using System.Windows;
-    using System.Windows.Threading;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Diagnostics.CodeAnalysis;
+    using global::System.Collections.ObjectModel;
+    using global::System.Windows.Input;
+    using global::System.Timers;
+    using global::System.Windows;
+    using global::System.Windows.Threading;
 
     using STUIMvvmCommon.ViewModel;
     using STUICore.Core;
-    using BelmeRa.Implementation.LogUsage;
-    using BelmeRa.Implementation.LogUsage.Backup;
     using BelmeRa.Implementation.Scenarios;
     using STUIViews.Scenario;
     using STUIViews.StatusInfo;
@@ -28,12 +26,9 @@ namespace BelmeRa.Implementation.Backup.Data {
     using STUICore.Backup.Restore;
     using STUIMvvmCommon.View;
     using STUICore.Registry;
-    using BelmeRa.Implementation.Analytics;
-    using BelmeRa.Implementation.Core.LoaderStatus;
     using STUIViews.Backup.LocalDataBackup;
     using STUIViews.Backup.DataBackup;
     using BelmeRa.Implementation.Backup;
-    using BelmeRa.Implementation.UC.Loader;
     using TranslateFrmk;
 
     using MessageBoxButton = STUIMvvmCommon.Service.MessageBoxButton;

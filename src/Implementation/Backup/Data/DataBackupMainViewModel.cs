@@ -1,6 +1,6 @@
 namespace BelmeRa.Implementation.Backup.Data {
-    using System.Windows.Input;
-    using System.Windows.Controls;
+    using global::System.Windows.Input;
+    using global::System.Windows.Controls;
 
     using STUIMvvmCommon.ViewModel;
     using STUIMvvmCommon.View;
@@ -9,14 +9,14 @@ namespace BelmeRa.Implementation.Backup.Data {
     using STUIViews.Backup.LocalDataBackup;
     using STUIViews.Common.Backup;
     using STUICore.Backup.DataBackup;
-    using System.Collections.ObjectModel;
-    using System.Collections.Generic;
-    using System.IO;
+    using global::System.Collections.ObjectModel;
+    using global::System.Collections.Generic;
+    using global::System.IO;
     using STUICore.Backup.Common;
-    using System;
+    using global::System;
     using STUIViewModels;
     using STUIMvvmCommon.Service;
-    using System.Globalization;
+    using global::System.Globalization;
     using STUICore.Core;
     using DbrResources;
 

@@ -279,12 +279,12 @@ namespace BelmeRa.Implementation.Backup.Data
 
         #region Commands
 
-        public System.Windows.Input.ICommand ValidateScheduleCommand
+        public global::System.Windows.Input.ICommand ValidateScheduleCommand
         {
             get;
             set;
         }
-        public System.Windows.Input.ICommand CancelScheduleCommand
+        public global::System.Windows.Input.ICommand CancelScheduleCommand
         {
             get;
             set;

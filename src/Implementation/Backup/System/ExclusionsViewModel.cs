@@ -3,7 +3,6 @@ using STUICore.Backup.SystemBackup;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.Backup.SystemBackup;
-using BelmeRa.Implementation.ResourcesCommon;
 namespace BelmeRa.Implementation.Backup.System
 {
     /// <summary>

@@ -6,7 +6,6 @@ using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.Backup.SystemBackup;
 using TranslateFrmk;
-using BelmeRa.Implementation.ResourcesCommon;
 namespace BelmeRa.Implementation.Backup.System
 {
     /// <summary>

@@ -12,7 +12,6 @@ using STUIViews.DiskMaster.Create;
 using BelmeRa.Implementation.DiskMaster;
 using BelmeRa.Implementation.DiskMaster.Create;
 using TranslateFrmk;
-using BelmeRa.Implementation.ResourcesCommon;
 
 namespace BelmeRa.Implementation.Backup.System
 {

@@ -11,7 +11,6 @@ using BelmeRa.Implementation.Scenarios;
 using STUIMvvmCommon.Service;
 using STUIViews;
 using System.Collections.Generic;
-using BelmeRa.Implementation.ResourcesCommon;
 using System.Windows.Threading;
 #endregion
 

@@ -479,7 +479,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
         {
             // The Uri constructor throws on a null or malformed string. OnCanOpenPortal covers
             // only null and empty.
-            Helper.OpenUrl(new Uri(portal));
+            STUICore.Core.Helper.OpenUrl(new Uri(portal));
         }
 
         private void OpenManageFile(object o)

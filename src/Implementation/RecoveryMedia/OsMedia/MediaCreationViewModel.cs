@@ -3,16 +3,16 @@ using System.Collections.ObjectModel;
 using System.Timers;
 using System.Windows;
 using System.Windows.Input;
-using PRITALORCore.Backup.SystemBackup;
-using PRITALORMvvmCommon.Service;
-using PRITALORMvvmCommon.View;
-using PRITALORMvvmCommon.ViewModel;
+using STUICore.Backup.SystemBackup;
+using STUIMvvmCommon.Service;
+using STUIMvvmCommon.View;
+using STUIMvvmCommon.ViewModel;
 using BelmeRa.Implementation.Scenarios;
-using PRITALORViews.Common.Burning;
-using PRITALORViews.MainWindow;
+using STUIViews.Common.Burning;
+using STUIViews.MainWindow;
 using TranslateFrmk;
-using MessageBoxResult = PRITALORMvvmCommon.Service.MessageBoxResult;
-using MessageBoxButton = PRITALORMvvmCommon.Service.MessageBoxButton;
+using MessageBoxResult = STUIMvvmCommon.Service.MessageBoxResult;
+using MessageBoxButton = STUIMvvmCommon.Service.MessageBoxButton;
 
 namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
 {
@@ -69,7 +69,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         public MediaCreationViewModel()
         {
             var vm = new ScenarioViewModel();
-            var view = new PRITALORViews.Scenario.ScenariosMainView();
+            var view = new STUIViews.Scenario.ScenariosMainView();
             vm.RequestClose += (sender, o) => view.Close();
             vm.Scenarios = ConstructScenarios();
             view.VM = vm;
@@ -271,7 +271,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
                                                                                                                            // failure paths, because the success path reaches
                                                                                                                            // this without stopping it.
                                                                                                                            _timer.Stop();
-                                                                                                                           ViewBase.ChangeMainView(new PRITALORViews.Home { VM = new HomeViewModel() }, true);
+                                                                                                                           ViewBase.ChangeMainView(new STUIViews.Home { VM = new HomeViewModel() }, true);
                                                                                                                        }));
             return true;
         }

@@ -3,9 +3,9 @@ using System.Collections.ObjectModel;
 using System.Timers;
 using System.Windows;
 using System.Windows.Input;
-using PRITALORCore.RecoveryMedia;
-using PRITALORMvvmCommon.View;
-using PRITALORMvvmCommon.ViewModel;
+using STUICore.RecoveryMedia;
+using STUIMvvmCommon.View;
+using STUIMvvmCommon.ViewModel;
 using BelmeRa.Implementation.RecoveryMedia.OsMedia;
 using BelmeRa.Implementation.Scenarios;
 
@@ -115,7 +115,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         public UsbDriveSelectionViewModel()
         {
             var vm = new ScenarioViewModel();
-            var view = new PRITALORViews.Scenario.ScenariosMainView();
+            var view = new STUIViews.Scenario.ScenariosMainView();
             vm.RequestClose += (sender, o) => view.Close();
             vm.Scenarios = ConstructScenarios();
             view.VM = vm;
@@ -146,8 +146,8 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         /// </summary>
         private void CreateDriveList()
         {// create a drive with data so we can see the result in view for some scenarios
-            var rightDrive = new RmcDrvInfo { DriveLetter = "P:", DriveName = "PersoKey", Capacity = 4200000, MediaStatus = MediaStatus.MediaUsed, DeviceIndex = 2, Index = 3, MediaAllowed = true, MediaType = MediaType.RMC_SPECIFIC, TotalMedia = 4200000, Type = PRITALORCore.Backup.SystemBackup.DriveTypeEnum.DRVT_REMOVABLE_DISK };
-            var wrongDrive = new RmcDrvInfo { DriveLetter = "W:", DriveName = "WorkKey", Capacity = 420, MediaStatus = MediaStatus.MediaReadOnly, DeviceIndex = 4, Index = 4, MediaAllowed = false, MediaType = MediaType.RMC_SPECIFIC, TotalMedia = 42000, Type = PRITALORCore.Backup.SystemBackup.DriveTypeEnum.DRVT_REMOVABLE_DISK };
+            var rightDrive = new RmcDrvInfo { DriveLetter = "P:", DriveName = "PersoKey", Capacity = 4200000, MediaStatus = MediaStatus.MediaUsed, DeviceIndex = 2, Index = 3, MediaAllowed = true, MediaType = MediaType.RMC_SPECIFIC, TotalMedia = 4200000, Type = STUICore.Backup.SystemBackup.DriveTypeEnum.DRVT_REMOVABLE_DISK };
+            var wrongDrive = new RmcDrvInfo { DriveLetter = "W:", DriveName = "WorkKey", Capacity = 420, MediaStatus = MediaStatus.MediaReadOnly, DeviceIndex = 4, Index = 4, MediaAllowed = false, MediaType = MediaType.RMC_SPECIFIC, TotalMedia = 42000, Type = STUICore.Backup.SystemBackup.DriveTypeEnum.DRVT_REMOVABLE_DISK };
             // Defaults to true; only the unallowed and no-disk scenarios turn it off.
             IsBurningAllowed = true;
 
@@ -195,7 +195,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         {
             // The media creation view model shows its own modal scenario picker from its
             // constructor, so this call blocks until the tester chooses.
-            ViewBase.ChangeSubView(new PRITALORViews.Common.Burning.MediaCreationView { VM = new MediaCreationViewModel() }, true);
+            ViewBase.ChangeSubView(new STUIViews.Common.Burning.MediaCreationView { VM = new MediaCreationViewModel() }, true);
         }
 
         // ReSharper disable once UnusedParameter.Local
@@ -209,7 +209,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         {
             // Going back rebuilds the device type step from scratch, so earlier choices on that
             // page are not kept.
-            ViewBase.ChangeSubView(new PRITALORViews.Common.Burning.DeviceTypeSelectionView { VM = new DeviceTypeSelectionViewModel() }, true);
+            ViewBase.ChangeSubView(new STUIViews.Common.Burning.DeviceTypeSelectionView { VM = new DeviceTypeSelectionViewModel() }, true);
         }
 
         // ReSharper disable once UnusedParameter.Local

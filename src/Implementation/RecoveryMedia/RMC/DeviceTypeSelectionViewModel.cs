@@ -1,8 +1,8 @@
 using System.Windows.Input;
-using PRITALORCore.RecoveryMedia;
-using PRITALORMvvmCommon.View;
-using PRITALORMvvmCommon.ViewModel;
-using PRITALORViews.Common.Burning;
+using STUICore.RecoveryMedia;
+using STUIMvvmCommon.View;
+using STUIMvvmCommon.ViewModel;
+using STUIViews.Common.Burning;
 using TranslateFrmk;
 
 namespace BelmeRa.Implementation.RecoveryMedia.RMC {

@@ -17,8 +17,6 @@ using STUICore.Mozilla;
 using STUICore.Diagnostic;
 using STUICore.BaseUI;
 using STUICore.Backup.SystemBackup;
-using STUIViewModels.Implementation.RecoveryMedia.ReadFromDiscSystem;
-using STUIViewModels.Implementation.BaseUI;
 using STUIViews.Common;
 using STUIViews;
 using TranslateFrmk;

@@ -151,7 +151,7 @@ namespace BelmeRa.Implementation.Restore.Data
             {
                 // The message box has to be shown on the UI thread, so the call is sent through
                 // the Dispatcher. Invoke blocks this timer thread until it returns.
-                Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                Application.Current.Dispatcher.Invoke(global::System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                                                                                                                       {
                                                                                                                           // Stopping the timer inside the dispatched call
                                                                                                                           // leaves room for ticks already queued to run again
@@ -178,7 +178,7 @@ namespace BelmeRa.Implementation.Restore.Data
             }
             else if (Progression >= 60 && _scenar.Action == 2)
             {
-                Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                Application.Current.Dispatcher.Invoke(global::System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                                                                                                                       {
                                                                                                                           _timer
                                                                                                                               .
@@ -206,7 +206,7 @@ namespace BelmeRa.Implementation.Restore.Data
         {
             // The timer is stopped again here in case it was still running when OK was pressed.
             // The Home view is then created on the UI thread.
-            Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
+            Application.Current.Dispatcher.Invoke(global::System.Windows.Threading.DispatcherPriority.Normal,
                                                    new Action(() =>
                                                                   {
                                                                       _timer.Stop();

@@ -27,7 +27,7 @@ namespace BelmeRa.Implementation.Restore.Mdd
         {
             // If the "MyTorritixDownloadUrl" setting is missing, the value is null and the Uri
             // constructor throws. A relative value also throws.
-            Helper.OpenUrl(new Uri(ConfigurationManager.AppSettings["MyTorritixDownloadUrl"]));
+            STUICore.Core.Helper.OpenUrl(new Uri(ConfigurationManager.AppSettings["MyTorritixDownloadUrl"]));
             
         }
     }

@@ -12,11 +12,12 @@ using STUICore.Core;
 using STUIMvvmCommon.Service;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
-using BelmeRa.Implementation.MobileBackup.CloudBackup;
 using STUIViews.Backup.CloudBackup.Schedule;
 using STUIViews.MainWindow;
 using TranslateFrmk;
 using STUIViews.Backup.CloudBackup;
+using MessageBoxButton = STUIMvvmCommon.Service.MessageBoxButton;
+using MessageBoxResult = STUIMvvmCommon.Service.MessageBoxResult;
 
 namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
 

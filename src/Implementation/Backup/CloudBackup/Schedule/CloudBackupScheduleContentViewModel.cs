@@ -9,7 +9,6 @@ using eu.dorsatec.Dorsatec_LAB.Tools.FileSystem;
 using STUIMvvmCommon.View;
 using STUIViews.Backup.CloudBackup.Schedule;
 using STUIViews.Backup.CloudBackup;
-using BelmeRa.Implementation.MobileBackup.CloudBackup;
 using STUIViews.Backup.CloudBackup.Manual;
 
 namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule

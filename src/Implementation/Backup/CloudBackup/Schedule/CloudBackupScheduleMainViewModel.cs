@@ -4,17 +4,17 @@
 
 namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel;
-    using System.Globalization;
-    using System.Threading;
-    using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Input;
-    using System.Windows.Media.Animation;
-    using System.Windows.Threading;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Collections.ObjectModel;
+    using global::System.ComponentModel;
+    using global::System.Globalization;
+    using global::System.Threading;
+    using global::System.Windows;
+    using global::System.Windows.Controls;
+    using global::System.Windows.Input;
+    using global::System.Windows.Media.Animation;
+    using global::System.Windows.Threading;
     using DbrResources;
     using STUIMvvmCommon.View;
     using STUIMvvmCommon.ViewModel;

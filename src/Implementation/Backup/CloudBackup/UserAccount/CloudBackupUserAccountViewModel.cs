@@ -22,7 +22,6 @@ using STUIViews.Backup.CloudBackup.UserAccount;
 using STUIViews.MainWindow;
 using STUIViews.Scenario;
 using BelmeRa.Implementation.Scenarios;
-using BelmeRa.Implementation.Backup.CloudBackup.Covey;
 using TranslateFrmk;
 using BelmeRa.Implementation.Restore.Data;
 using STOLIndexManagement;
@@ -426,7 +425,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
             this.CanModifyOnlineSettings = true;
 
             CancelButtonLabel = GenericTranslateManager.Instance.getValueByKey("IDS_DS_004");
-            this.EditAccountVisibility = System.Windows.Visibility.Visible;
+            this.EditAccountVisibility = global::System.Windows.Visibility.Visible;
         }
 
         /// <summary>
@@ -473,7 +472,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
 
         private void InitComponent()
         {
-            this.titleVisibility = System.Windows.Visibility.Visible;
+            this.titleVisibility = global::System.Windows.Visibility.Visible;
             this.FormToShow = LoginForm;
             this.CancelIsAllowed = true;
             this.SaveIsAllowed = false;
@@ -624,7 +623,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
             // String.Format with a single argument returns the setting unchanged. If the setting
             // is missing, the result is null and new Uri throws.
             string url = String.Format(ConfigurationManager.AppSettings["OnlineBackupPortalForgotPassword"]);
-            Helper.OpenUrl(new Uri(url));
+            STUICore.Core.Helper.OpenUrl(new Uri(url));
         }
 
 
