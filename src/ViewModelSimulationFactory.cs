@@ -6,7 +6,6 @@ using STUIViewModels.Implementation.ActivityLog;
 using BelmeRa.Implementation;
 using STUIViews;
 using STUIMvvmCommon.Service;
-using STUIViews.MainWindow;
 
 namespace BelmeRa
 {
@@ -64,13 +63,12 @@ namespace BelmeRa
                     break;
                 case ViewModelEnum.TabBackupHome:
                     viewModel = new BelmeRa.Implementation.Backup.BackupMainViewModel();
-                    // Backup home, online and local all get the same BackupMainViewModel type.
                     break;
                 case ViewModelEnum.TabBackupOnLine:
-                    viewModel = new BelmeRa.Implementation.Backup.BackupMainViewModel();
+                    viewModel = new BelmeRa.Implementation.Backup.BackupMainViewModel(2);
                     break;
                 case ViewModelEnum.TabBackupLocal:
-                    viewModel = new BelmeRa.Implementation.Backup.BackupMainViewModel();
+                    viewModel = new BelmeRa.Implementation.Backup.BackupMainViewModel(1);
                     break;
                 case ViewModelEnum.TabBackupRestoreSystemBackupCreate:
                     viewModel = new BelmeRa.Implementation.Backup.System.CreateProcessViewModel();

@@ -1,36 +1,18 @@
 using System.IO;
-using Eu.EDrive.Libraries.Logging;
-using Eu.EDrive.Libraries;
 using System.IO.Compression;
 using STUICore.Core;
-using STUICore.Logs;
-using STUICore.LocalData;
-using STCommonData.Profile;
 using STUICore.Backup.Cdp;
-using STUICore.Restore.Cdp;
 using STCommonData.Context;
-using STUIViews.Restore.Cdp;
 using STUIViews.Backup.LocalDataBackup;
-using STUIViews.Restore.LocalData;
-using STCommonData.Constants;
 using STUICore;
-using STUICore.Restore.LocalData;
 using STUICore.ActivityLog;
 using STUIViews.Backup.SystemBackup;
 using STUIViews.Backup.CDP;
-using STUIViews.Restore.AppsDrivers;
-using STUIViews.Backup.RecoveryMedia;
 using STUIViews.Restore.SystemRestore;
-using STUICore.Volumes;
-using STUICore.JobManagement;
 using STUIViews.Backup.CloudBackup;
-using STUIViews.Restore.CloudRestore;
-using STUIViews.Restore.AppsDrivers.Csh;
-using STUIViews.Backup.SystemBackup.TargetSelection;
 using STUICore.Backup.SystemBackup;
 using STUICore.RecoveryMedia;
 using STUIMvvmCommon;
-using STUIViews.Backup.LocalDataBackup.Content;
 
 namespace BelmeRa.Implementation
 {

@@ -2,7 +2,6 @@
 using System.Threading;
 using System.Windows;
 using STUICore;
-using STUICore.DBRConst;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.ActivityLog;
@@ -180,14 +179,11 @@ namespace BelmeRa.Implementation
             return true;
         }
 
-        /// <summary>
-        /// Recovery media opens the same rescue-disk page and VM as OpenRescueDiskPage.
-        /// </summary>
         private void OpenRecoveryMediaPage(object o)
         {
-            var view = new RescueMediaMain();
+            var view = new STUIViews.RecoveryMedia.RecoveryMediaMainView();
             ViewBase.ChangeMainView(view, false);
-            view.VM = new DiskMasterMainViewModel();
+            view.VM = new RecoveryMedia.RecoveryMediaMainViewModel();
         }
 
         static bool OnCanOpenRecoveryMediaPage(object o)

@@ -6,7 +6,6 @@ using STUIViews.About;
 using System.Globalization;
 using System.IO;
 using System.Diagnostics;
-using STUIMvvmCommon.UI;
 using STUIViews.ActivityLog;
 using STUIViewModels.Implementation.ActivityLog;
 using BelmeRa.Implementation.About;

@@ -12,7 +12,6 @@ using STUIViews.DiskMaster.Create;
 using STUIViews.DiskMaster;
 using System.Windows;
 using STUIMvvmCommon.Service;
-using STUIViews.MainWindow;
 using BelmeRa.Implementation.DiskMaster.Create;
 using BelmeRa.Implementation.DiskMaster.Manage;
 using BelmeRa.Implementation.DiskMaster.Relink;

@@ -106,6 +106,7 @@ namespace BelmeRa.Implementation.ProtectionIndex
 			OpenRecoveryMediaPageCommand = new DelegateCommand<object>(OpenRecoveryMediaPage, OnCanOpenRecoveryMediaPage);
 			OpenRestorePageCommand = new DelegateCommand<object>(OpenRestorePage, OnCanOpenRestorePage);
 			OpenUpgradePageCommand = new DelegateCommand<object>(OpenUpgradePage, OnCanOpenUpgradePage);
+			OpenManagePageCommand = new DelegateCommand<object>(OpenManagePage, OnCanOpenManagePage);
 
 		}
 
@@ -169,15 +170,11 @@ namespace BelmeRa.Implementation.ProtectionIndex
 
 		#region Open Recovery Media Page
 
-		/// <summary>
-		/// This opens the same rescue media page and view model as OpenRescueDiskPage; the two
-		/// commands differ only in which control binds them.
-		/// </summary>
 		private void OpenRecoveryMediaPage(object o)
 		{
-			STUIViews.DiskMaster.RescueMediaMain view = new STUIViews.DiskMaster.RescueMediaMain();
+			STUIViews.RecoveryMedia.RecoveryMediaMainView view = new STUIViews.RecoveryMedia.RecoveryMediaMainView();
             ViewBase.ChangeMainView(view, false);
-            view.VM = new DiskMasterMainViewModel();
+            view.VM = new RecoveryMedia.RecoveryMediaMainViewModel();
 		}
 
 		private static bool OnCanOpenRecoveryMediaPage(object o)
@@ -197,6 +194,22 @@ namespace BelmeRa.Implementation.ProtectionIndex
 		}
 
 		private static bool OnCanOpenRestorePage(object o)
+		{
+			return true;
+		}
+
+		#endregion
+
+		#region Open Manage Page
+
+		private void OpenManagePage(object o)
+		{
+			STUIViews.Manage.ManageMainView view = new STUIViews.Manage.ManageMainView();
+            ViewBase.ChangeMainView(view, false);
+            view.VM = new Manage.ManageMainViewModel();
+		}
+
+		private static bool OnCanOpenManagePage(object o)
 		{
 			return true;
 		}

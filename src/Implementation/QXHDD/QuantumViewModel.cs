@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using STCoreDLL;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.DiskMaster;

@@ -14,7 +14,7 @@ namespace BelmeRa.Implementation.WindowViewModelMapping
         {
            mappings = new Dictionary<Type, Type>() 
            { 
-                {typeof(MainWindowViewModel), typeof(string)}
+                {typeof(MainWindowViewModel), typeof(DbrResources.MainWindow)}
            };
         }
 

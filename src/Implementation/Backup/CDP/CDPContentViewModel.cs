@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
 using System.Windows.Input;
-using STUIComponents.DataBackup;
 using STUIMvvmCommon.ViewModel;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.Service;

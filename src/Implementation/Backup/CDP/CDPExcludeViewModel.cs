@@ -6,17 +6,13 @@ using System.Windows.Controls;
 using System.Linq;
 using STUIMvvmCommon.ViewModel;
 using STUIMvvmCommon.Service;
-using STUIMvvmCommon.View.HelpView;
 using STUIMvvmCommon.View;
-using STUIMvvmCommon.Converter;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 using STUIViews.Backup.CDP;
-using STUIComponents.DataBackup;
 using STCommonData.Context;
 using STUICore.Core;
 using STUICore.Backup.Cdp;
 using STUICore.Backup.DataBackup;
-using IndexControl;
-using IndexTypes;
 
 namespace BelmeRa.Implementation.Backup.CDP
 {

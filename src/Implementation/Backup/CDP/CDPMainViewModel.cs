@@ -7,6 +7,7 @@ using System.Windows.Controls;
 
 using STUIMvvmCommon.ViewModel;
 using STUIMvvmCommon.View;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 using STUICore.Backup.Cdp;
 using STUIViews.Backup.CDP;
 using Microsoft.Win32;
@@ -18,7 +19,6 @@ using STUIViews.Backup.LocalDataBackup;
 using STUIMvvmCommon.Service;
 using DbrResources;
 using STUIViews.Backup.CloudBackup;
-using Common_Library;
 using TranslateFrmk;
 using System.Windows.Automation;
 using STUIViewModels;

@@ -17,13 +17,13 @@ using STUICore.Backup.Cloud;
 
 using STUIViews.Backup.CloudBackup;
 
-using Common_Library;
 
 using System.Windows.Threading;
 using System.Windows.Automation;
 
 using STCommonData.Context;
 using STUIMvvmCommon.TaskBar;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 
 namespace BelmeRa.Implementation.Backup.CloudBackup
 {

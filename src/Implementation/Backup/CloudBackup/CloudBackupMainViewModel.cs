@@ -280,8 +280,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
             if (schedulerInfo == null) return GenericTranslateManager.Instance.getValueByKey("IDS_BACK_046");
 
             string result = string.Empty;
-            // Keys 1 to 7 hold the translated day names. This method builds the table but never
-            // reads it.
+            // Keys 1 to 7 hold the translated day names.
             var dict = new Dictionary<int, string>();
             dict.Add(1, GenericTranslateManager.Instance.getValueByKey("IDS_BKP_084"));
             dict.Add(2, GenericTranslateManager.Instance.getValueByKey("IDS_BKP_085"));
@@ -309,8 +308,10 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
                     break;
                 case ScheduleType.Weekly:
                     string frequency = string.Empty;
-                    // The frequency is passed as an empty string, so the weekly template gets
-                    // nothing in {0} and the time in {1}.
+                    if (dict.ContainsKey(schedulerInfo.Day))
+                    {
+                        frequency = dict[schedulerInfo.Day];
+                    }
                     result = string.Format(templateWeekly, frequency, RenderHour(schedulerInfo.Time));
                     break;
                 case ScheduleType.Monthly:

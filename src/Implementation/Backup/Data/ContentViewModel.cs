@@ -44,8 +44,8 @@ namespace BelmeRa.Implementation.Backup.Data
         /// </summary>
         public ContentViewModel()
         {
-            ValidateContentSelectionCommand = new DelegateCommand<object>(this.ValidateContentSelection, this.OnCanValidateContentSelection);
-            CancelContentSelectionCommand = new DelegateCommand<object>(this.CancelContentSelection, this.OnCanCancelContentSelection);
+            ValidateContentSelectionCommand = new DelegateCommand<object>(this.ValidateContentSelection, OnCanValidateContentSelection);
+            CancelContentSelectionCommand = new DelegateCommand<object>(this.CancelContentSelection, OnCanCancelContentSelection);
 
             LoadContentInfo();
          }

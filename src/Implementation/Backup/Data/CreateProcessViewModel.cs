@@ -12,20 +12,13 @@ namespace BelmeRa.Implementation.Backup.Data {
     using STUICore.Core;
     using BelmeRa.Implementation.Scenarios;
     using STUIViews.Scenario;
-    using STUIViews.StatusInfo;
     using STUICore.Backup.Common;
     using STUICore.Backup.DataBackup;
     using DbrResources;
-    using STUIViews.Common.Analytics;
-    using STUIViews.Settings;
-    using STUIViews.Account;
     using STUIViews.Common;
     using STUIMvvmCommon.Service;
     using STUIViews;
-    using DbrResources.Controls;
-    using STUICore.Backup.Restore;
     using STUIMvvmCommon.View;
-    using STUICore.Registry;
     using STUIViews.Backup.LocalDataBackup;
     using STUIViews.Backup.DataBackup;
     using BelmeRa.Implementation.Backup;
@@ -303,12 +296,13 @@ namespace BelmeRa.Implementation.Backup.Data {
         /// <param name="messageBoxResult">The result.</param>
         /// <returns></returns>
         private bool ConfirmCancellationCallback(MessageBoxResult messageBoxResult) {
-            // Only OK confirms the cancel. On any other result the timer stays stopped, so the
-            // simulated run stays frozen.
+            // Only OK confirms the cancel. On any other result the run goes on.
             if (STUIMvvmCommon.Service.MessageBoxResult.OK == messageBoxResult) {
                 this.IsCancelationAllowed = false;
                 // The argument is ignored by GoToHome, so the value passed here has no effect.
                 GoToHome(STUIMvvmCommon.Service.MessageBoxResult.Cancel);
+            } else {
+                this._timer.Start();
             }
             return true;
         }
@@ -318,7 +312,7 @@ namespace BelmeRa.Implementation.Backup.Data {
         /// </summary>
         /// <param name="o">The o.</param>
         private void CancelBackupCreation(Object o) {
-                Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (Action)(() => {
+                Application.Current.Dispatcher.Invoke(global::System.Windows.Threading.DispatcherPriority.Normal, (Action)(() => {
                     // The timer is paused while the confirmation is shown, so progress does not
                     // advance behind the dialog.
                     this._timer.Stop();

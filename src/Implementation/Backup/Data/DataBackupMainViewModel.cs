@@ -427,7 +427,7 @@ namespace BelmeRa.Implementation.Backup.Data {
         /// <param name="o">The o.</param>
         private void OpenEditLocation(object o) {
             // The dialog is disposed when the block exits, whatever the result.
-            using (syrevanFolderBrowserDialog folderBrowserDialog1 = new syrevanFolderBrowserDialog(System.Windows.Application.Current.MainWindow, GenericTranslateManager.Instance.getValueByKey("IDS_BACK_066"))) {
+            using (syrevanFolderBrowserDialog folderBrowserDialog1 = new syrevanFolderBrowserDialog(global::System.Windows.Application.Current.MainWindow, GenericTranslateManager.Instance.getValueByKey("IDS_BACK_066"))) {
                 bool? result = folderBrowserDialog1.ShowDialog();
 
                 // A cancel or a null result leaves the profile untouched.

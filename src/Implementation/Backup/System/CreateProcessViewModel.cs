@@ -3,17 +3,14 @@ using System.Timers;
 using System.Security.Permissions;
 using System.Windows;
 using System.Windows.Threading;
-using STUICore.Backup.UI;
 using STUIMvvmCommon.Service;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.Backup.SystemBackup;
-using STUIViews.MainWindow;
 using STUIViews.Scenario;
 using System.Windows.Input;
 using System.Collections.Generic;
 using BelmeRa.Implementation.Scenarios;
-using DbrResources.Dlg;
 using MessageBoxButton = STUIMvvmCommon.Service.MessageBoxButton;
 using MessageBoxResult = STUIMvvmCommon.Service.MessageBoxResult;
 

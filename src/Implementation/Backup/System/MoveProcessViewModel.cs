@@ -136,7 +136,7 @@ namespace BelmeRa.Implementation.Backup.System
         /// </summary>
         private void CancelDriveCreation(object o)
         {
-            // Navigates away without stopping Timer, so ticks can keep running after cancel.
+            Timer.Stop();
             var v = new SystemBackupMainView { VM = new SystemBackupMainViewModel() };
             ViewBase.ChangeSubView(v, true);
         }

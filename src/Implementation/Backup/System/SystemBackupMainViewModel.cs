@@ -9,9 +9,9 @@ using System.Windows.Input;
 using DbrResources;
 using STUICore.Backup.Common;
 using STUICore.Backup.SystemBackup;
-using STUIMvvmCommon.Dialog;
 using STUIMvvmCommon.Service;
 using STUIMvvmCommon.View;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 using STUIMvvmCommon.ViewModel;
 using BelmeRa.Implementation.Scenarios;
 using STUIViews;
@@ -353,23 +353,29 @@ namespace BelmeRa.Implementation.Backup.System
         }
 
         /// <summary>
-        /// Days 1 to 3 return only the number; any other day is followed by a fixed literal suffix,
-        /// so 15 gives "15requires".
+        /// The day of the month with its ordinal suffix, so 1 gives "1st" and 15 gives "15th".
         /// </summary>
         private static string RenderDay(SchedulerInfo schedulerInfo)
         {
+            string suffix = "th";
             switch (schedulerInfo.Day)
             {
                 case 1:
-                    return "1";
+                case 21:
+                    suffix = "st";
+                    break;
 
                 case 2:
-                    return "2";
+                case 22:
+                    suffix = "nd";
+                    break;
 
                 case 3:
-                    return "3";
+                case 23:
+                    suffix = "rd";
+                    break;
             }
-            return String.Format(global::System.Globalization.CultureInfo.CurrentCulture, "{0}{1}", schedulerInfo.Day, "requires");
+            return String.Format(global::System.Globalization.CultureInfo.CurrentCulture, "{0}{1}", schedulerInfo.Day, suffix);
         }
 
         private static string RenderHour(DateTime time)

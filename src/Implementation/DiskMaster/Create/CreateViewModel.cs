@@ -11,7 +11,6 @@ namespace BelmeRa.Implementation.DiskMaster.Create
     using DbrResources;
     using STUICore.Backup.SystemBackup;
     using STUICore.Logging;
-    using STUIMvvmCommon.Dialog;
     using STUIMvvmCommon.Service;
     using STUIMvvmCommon.View;
     using STUIMvvmCommon.ViewModel;

@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using BelmeRa.Implementation.Scenarios;
 using STUIViews;
 using STUIViews.DiskMaster.Create;
-using STUIViews.MainWindow;
 using STUIViews.Scenario;
 using STUIMvvmCommon.Service;
 using STUIMvvmCommon.View;
@@ -138,6 +137,7 @@ namespace BelmeRa.Implementation.DiskMaster.Create
             // The scenario is read only after ShowDialog returns; MoveProgress dereferences it on
             // every tick.
             _scenar = scenarioVm.Scenario;
+            IsRecoveryPointsMoveRequested = ApplicationEnvironment.GetInstance().RescueDiskUserSelection.IsRecoveryPointsMoveRequested;
 
             // Each step counts up from zero in steps of ten, so a threshold of 110 means eleven
             // ticks, about 4.4 seconds at the 400 ms interval.
@@ -326,7 +326,8 @@ namespace BelmeRa.Implementation.DiskMaster.Create
         /// <param name="o">The current command parameter</param>
         private void CancelDriveCreation(object o)
         {
-            // Cancelling switches the view without stopping the timer.
+            _timer.Stop();
+            ViewBase.UnLockUI();
             var diskMasterView = new MainView();
             var diskMasterViewModel = new CreateViewModel();
             diskMasterView.VM = diskMasterViewModel;

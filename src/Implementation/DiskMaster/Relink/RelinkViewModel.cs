@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using System.Timers;
 using STUIViews;
-using STUIViews.MainWindow;
 using STUIMvvmCommon.Service;
 using STUIMvvmCommon.ViewModel;
 using System.Windows;

@@ -207,9 +207,10 @@ namespace BelmeRa.Implementation.DiskMaster.Repair
 
         private void RepairRescueDisk(object o)
         {
+            Scenario repairScenario;
             {
-                // A second scenario dialog chooses the outcome of this repair run and replaces the
-                // drive-availability scenario in _scenar.
+                // A second scenario dialog chooses the outcome of this repair run; the
+                // drive-availability scenario in _scenar stays as it is.
                 var sc = ConstructScenariosRepair();
                 var scenarioVm = new ScenarioViewModel();
                 var view = new ScenariosMainView();
@@ -217,16 +218,18 @@ namespace BelmeRa.Implementation.DiskMaster.Repair
                 scenarioVm.Scenarios = sc;
                 view.VM = scenarioVm;
                 view.ShowDialog();
-                _scenar = scenarioVm.Scenario;
+                repairScenario = scenarioVm.Scenario;
             }
             // Display the Cancel Button
             IsRepairProcessRunning = true;
 
+            // Both handlers are detached first so that a repeated repair never leaves two handlers
+            // on the shared timer.
+            _timer.Elapsed -= EndLoad;
+            _timer.Elapsed -= Crash;
             // Action 1 succeeds after 2000 ms; anything else fails after 400 ms.
-            if (_scenar.Action == 1)
+            if (repairScenario.Action == 1)
             {
-                // Handlers are added on every run and never removed, so after two runs the timer
-                // raises EndLoad or Crash once per attached handler, each showing its own message.
                 _timer.Elapsed += EndLoad;
                 _timer.Interval = 2000;
             }

@@ -9,6 +9,7 @@ using STUIMvvmCommon.ViewModel;
 using STUIMvvmCommon.Service;
 using STOLIndexManagement;
 using STUIMvvmCommon.View;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 using BelmeRa.Implementation.Scenarios;
 using STUIViews.Manage;
 using STUIViews.Scenario;
@@ -302,6 +303,7 @@ namespace BelmeRa.Implementation.Manage.Archive
         /// </summary>
         private bool GoToHomePage(MessageBoxResult messageBoxResult)
         {
+            ViewBase.UnLockUI();
             ManageMainView manageMainView = new ManageMainView();
 
             ViewBase.ChangeMainView(manageMainView, false);

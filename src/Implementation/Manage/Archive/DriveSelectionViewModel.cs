@@ -9,6 +9,7 @@ using STUICore.Core;
 using STUICore.Logging;
 using STUICore.RecoveryMedia;
 using STUIMvvmCommon.View;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.Manage.Archive;
 using STUIViews.Scenario;

@@ -12,15 +12,14 @@ using STUIViews;
 using STUIViews.Manage;
 using STUIViews.Manage.Cloud;
 using STUIMvvmCommon.View;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.Backup.CloudBackup.UserAccount;
-using STUIViews.MainWindow;
 using STOLIndexManagement;
 using TranslateFrmk;
 using STUIViews.Scenario;
 using BelmeRa.Implementation.Scenarios;
 using STUIViewModels.Implementation.Manage.Cloud;
-using STUIComponents.Common.ActionInterfaceProcessControl;
 using STUICore.Core;
 using STUICore.Logging;
 using STUICore.Backup.Cloud;
@@ -131,7 +130,6 @@ namespace BelmeRa.Implementation.Manage.Cloud
                 // to the rest of this constructor.
                 ThreadPool.QueueUserWorkItem(BgWorkerDoWork);
 
-                IsRenewVisible = true;
                 ThreadPool.QueueUserWorkItem(GetCloudInfo);
 
                 // This is the only assignment to portal. If the setting is missing the value is
@@ -447,8 +445,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
                     if (account.expireTime > DateTime.Now)
                     {
                         // Days is the whole-day part of the remaining span, so 30 days and 23
-                        // hours still counts as 30 and shows renew. IsRenewVisible is already true
-                        // from the constructor, so this branch never turns it off.
+                        // hours still counts as 30 and shows renew.
                         if (account.expireTime.Subtract(DateTime.Now).Days <= 30)
                         {
                             this.IsRenewVisible = true;

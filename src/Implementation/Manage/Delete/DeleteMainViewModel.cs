@@ -5,15 +5,15 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Timers;
 using STUIMvvmCommon.Service;
-using STUIViews.MainWindow;
 using STUIMvvmCommon.ViewModel;
 using STUIViews;
 using STUIViews.Scenario;
 using BelmeRa.Implementation.Scenarios;
 using STUICore.Logging;
-using STUIComponents.Common.ActionInterfaceProcessControl;
 
 
+
+using STUIMvvmCommon.View;
 
 namespace BelmeRa.Implementation.Manage.Delete
 {

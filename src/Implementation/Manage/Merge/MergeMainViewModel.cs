@@ -7,6 +7,8 @@ using System.Windows;
 using BelmeRa.Implementation.Scenarios;
 using STUIViews.Scenario;
 
+using STUIMvvmCommon.View;
+
 namespace BelmeRa.Implementation.Manage.Merge
 {
 	/// <summary>

@@ -15,6 +15,8 @@ using STUIMvvmCommon.Service;
 using MessageBoxButton = STUIMvvmCommon.Service.MessageBoxButton;
 using MessageBoxResult = STUIMvvmCommon.Service.MessageBoxResult;
 
+using STUIMvvmCommon.View;
+
 namespace BelmeRa.Implementation.Manage.Merge
 {
     /// <summary>

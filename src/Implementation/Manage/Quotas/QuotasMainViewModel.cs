@@ -6,6 +6,8 @@ using System.Timers;
 using STUICore.Manage.Quotas;
 using STUICore.Logging;
 
+using STUIMvvmCommon.View;
+
 namespace BelmeRa.Implementation.Manage.Quotas
 {
 	/// <summary>

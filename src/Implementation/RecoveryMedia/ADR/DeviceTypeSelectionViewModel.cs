@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using STCoreDLL;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.RecoveryMedia.Adr;
@@ -77,11 +76,12 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
 		#region ValidateDevice
 
 		/// <summary>
-		/// Replaces the current sub view. The chosen device type is not passed on to the
-		/// disclaimer.
+		/// Replaces the current sub view. The chosen device type is kept in the recovery media
+		/// selection for the disclaimer's next step.
 		/// </summary>
 		private void ValidateDevice(object o)
 		{
+			ApplicationEnvironment.GetInstance().RecoveryMediaUserSelection.IsOnUsb = IsOnUsb;
 			DisclaimerView subView = new DisclaimerView();
 			subView.VM = new DisclaimerViewModel();
             ViewBase.ChangeSubView(subView, true);

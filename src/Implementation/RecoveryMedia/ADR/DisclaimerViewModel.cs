@@ -37,6 +37,11 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
 
 		private void Continue(object o)
 		{
+			if (ApplicationEnvironment.GetInstance().RecoveryMediaUserSelection.IsOnUsb)
+			{
+				ViewBase.ChangeSubView(new UsbDriveSelectionView { VM = new UsbDriveSelectionViewModel() }, true);
+				return;
+			}
 			DriveSelectionView subView = new DriveSelectionView();
 			subView.VM = new DriveSelectionViewModel();
             ViewBase.ChangeSubView(subView, true);

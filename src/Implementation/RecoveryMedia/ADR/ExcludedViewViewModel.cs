@@ -87,9 +87,9 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
 
 		public ExcludedViewViewModel()
 		{
-			// BackCommand is bound to RecoverSpace. RecoverCommand and CancelRecoverCommand are
-			// not assigned in this class.
-			BackCommand = new DelegateCommand<object>(RecoverSpace, OnCanRecoverSpace);
+			// CancelRecoverCommand is not assigned in this class.
+			BackCommand = new DelegateCommand<object>(Back, OnCanRecoverSpace);
+			RecoverCommand = new DelegateCommand<object>(RecoverSpace, OnCanRecoverSpace);
 
 			LoadExcludedItems();
 		}
@@ -137,6 +137,14 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
 			MediaCreationView subView = new MediaCreationView();
 			subView.VM = new MediaCreationViewModel();
             ViewBase.ChangeSubView(subView, true);
+		}
+
+		/// <summary>
+		/// Goes back to the disclaimer, which opened this view.
+		/// </summary>
+		private void Back(object o)
+		{
+			ViewBase.ChangeSubView(new DisclaimerView { VM = new DisclaimerViewModel() }, true);
 		}
 
 		private static bool OnCanRecoverSpace(object o)

@@ -301,14 +301,15 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
         }
 
         /// <summary>
-        /// Yes only clears IsCancelationAllowed; the timer keeps running and the scenario still
-        /// finishes.
+        /// Yes stops the run and leaves as the end of a run does.
         /// </summary>
         private bool ConfirmCancellationCallback(MessageBoxResult messageBoxResult)
         {
             if (messageBoxResult.Equals(MessageBoxResult.Yes))
             {
                 IsCancelationAllowed = false;
+                _timer.Stop();
+                GoToHomePage(messageBoxResult);
             }
             return true;
         }

@@ -9,7 +9,6 @@ using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using BelmeRa.Implementation.Scenarios;
 using STUIViews.Common.Burning;
-using STUIViews.MainWindow;
 using TranslateFrmk;
 using MessageBoxResult = STUIMvvmCommon.Service.MessageBoxResult;
 using MessageBoxButton = STUIMvvmCommon.Service.MessageBoxButton;
@@ -277,14 +276,15 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         }
 
         /// <summary>
-        /// A Yes answer only clears IsCancelationAllowed; it neither stops the timer nor leaves the
-        /// page.
+        /// Yes stops the run and leaves as the end of a run does.
         /// </summary>
         private bool ConfirmCancellationCallback(MessageBoxResult messageBoxResult)
         {
             if (messageBoxResult == MessageBoxResult.Yes)
             {
                 IsCancelationAllowed = false;
+                _timer.Stop();
+                GoToHomePage(messageBoxResult);
             }
 
             return true;

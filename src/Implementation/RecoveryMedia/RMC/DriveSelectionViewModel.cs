@@ -5,24 +5,18 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using STUICore.RecoveryMedia;
 using STUICore.Core;
-using STUICore.Startup;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.Common.Burning;
-using STUIViews.MainWindow;
 using STUIMvvmCommon.Service;
 using STUIViews.Scenario;
 using BelmeRa.Implementation.Scenarios;
 using DbrResources;
-using STUICore.Mozilla;
-using STUICore.Diagnostic;
-using STUICore.BaseUI;
 using STUICore.Backup.SystemBackup;
 using STUIViews.Common;
 using STUIViews;
 using TranslateFrmk;
 using System.Timers;
 using STUIMvvmCommon.View;
-using STUICore.BaseUIStrings;
 using System.Windows;
 
 

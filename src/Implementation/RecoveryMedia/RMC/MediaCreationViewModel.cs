@@ -11,17 +11,12 @@ using STUIMvvmCommon.Service;
 using STUIMvvmCommon.ViewModel;
 using STUIViews;
 using STUIViews.Common.Burning;
-using STUIViews.MainWindow;
 using STUIViews.Scenario;
 using BelmeRa.Implementation.Scenarios;
-using STUICore.Mozilla;
-using STUICore.Diagnostic;
-using STUICore.BaseUI;
 using STUICore.Backup.SystemBackup;
 using STUIViews.Common;
 using STUIMvvmCommon.View;
 using TranslateFrmk;
-using STUICore.BaseUIStrings;
 using MessageBoxResult = STUIMvvmCommon.Service.MessageBoxResult;
 using MessageBoxButton = STUIMvvmCommon.Service.MessageBoxButton;
 
@@ -336,13 +331,15 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
 
 
         /// <summary>
-        /// Answering Yes only clears IsCancelationAllowed; the timer and stages keep running.
+        /// Yes stops the run and leaves as the end of a run does.
         /// </summary>
         private bool ConfirmCancellationCallback(MessageBoxResult messageBoxResult)
         {
             if (messageBoxResult == MessageBoxResult.Yes)
             {
                 IsCancelationAllowed = false;
+                _timer.Stop();
+                GoToHomePage(messageBoxResult);
             }
             return true;
         }

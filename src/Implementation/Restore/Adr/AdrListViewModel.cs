@@ -106,9 +106,7 @@ namespace BelmeRa.Implementation.Restore.Adr
             ItemsList.Add(new RecoveryItem() { Index = 0, DescItem = new DescItem() { Version = "1.42.42", ArchiveCount = 42 }, Description = "Recovery Item 0" });
             ItemsList.Add(new RecoveryItem() { Index = 1, DescItem = new DescItem() { Version = "1.42.42", ArchiveCount = 42 }, Description = "Recovery Item 1" });
             ItemsList.Add(new RecoveryItem() { Index = 2, DescItem = new DescItem() { Version = "1.42.42", ArchiveCount = 42 }, Description = "Recovery Item 2" });
-            // This entry repeats Index 2 and its description, so the list holds two items that
-            // look alike.
-            ItemsList.Add(new RecoveryItem() { Index = 2, DescItem = new DescItem() { Version = "1.42.42", ArchiveCount = 42 }, Description = "Recovery Item 2" });
+            ItemsList.Add(new RecoveryItem() { Index = 3, DescItem = new DescItem() { Version = "1.42.42", ArchiveCount = 42 }, Description = "Recovery Item 3" });
             // MOCKING ADR INIT END
 
             switch (ApplicationEnvironment.GetInstance().AppDrvRestoreUserSelection.RecoveryType)
@@ -154,9 +152,9 @@ namespace BelmeRa.Implementation.Restore.Adr
                 main = new STUIViews.Restore.RestoreMain() { VM = restoreMain };
                 ViewBase.ChangeMainView(main, true);
 
-                // Index 3 selects the ADR entry among the restore features, so the sub view
+                // Index 2 selects the ADR entry among the restore features, so the sub view
                 // matches the highlighted tab.
-                restoreMain.SelectedFeatureIndex = 3;
+                restoreMain.SelectedFeatureIndex = 2;
                 // A new AdrRestoreMainViewModel resets the shared user selection, so the earlier
                 // recovery type and item are cleared.
                 mainView = new STUIViews.Restore.AdrRestore.MainView() { VM = new AdrRestoreMainViewModel() };

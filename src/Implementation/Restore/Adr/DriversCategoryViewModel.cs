@@ -239,9 +239,9 @@ namespace BelmeRa.Implementation.Restore.Adr
             main = new STUIViews.Restore.RestoreMain() { VM = restoreMain };
             ViewBase.ChangeMainView(main, true);
 
-            // Index 3 has to be set after the restore view is shown and before the ADR sub view is
+            // Index 2 has to be set after the restore view is shown and before the ADR sub view is
             // placed, matching the other back paths.
-            restoreMain.SelectedFeatureIndex = 3;
+            restoreMain.SelectedFeatureIndex = 2;
             mainView = new STUIViews.Restore.AdrRestore.MainView() { VM = new AdrRestoreMainViewModel() };
             ViewBase.ChangeSubView(mainView, true);
         }

@@ -9,7 +9,6 @@ using STUIMvvmCommon.Service;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUIViews;
-using STUIViews.MainWindow;
 using STUIViews.Restore;
 using STUIViews.Restore.AdrRestore;
 using STUIViews.Scenario;
@@ -293,9 +292,9 @@ namespace BelmeRa.Implementation.Restore.Adr
                 main = new RestoreMain { VM = restoreMain };
                 ViewBase.ChangeMainView(main, true);
 
-                // Index 3 has to be set after the restore view is shown and before the ADR sub
+                // Index 2 has to be set after the restore view is shown and before the ADR sub
                 // view is placed.
-                restoreMain.SelectedFeatureIndex = 3;
+                restoreMain.SelectedFeatureIndex = 2;
                 mainView = new MainView() { VM = new AdrRestoreMainViewModel() };
                 ViewBase.ChangeSubView(mainView, true);
             }

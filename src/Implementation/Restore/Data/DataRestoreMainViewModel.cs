@@ -3,14 +3,12 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using TranslateFrmk;
 using STUICore;
-using STUIComponents.DataBackup;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUICore.Backup.DataBackup;
 using STUIViews.Restore.DataRestore;
 using STUICore;
 using STUIComponents.SelectiveRecovery;
-using STUICore.Restore.DataRestore;
 using BelmeRa.Implementation.Scenarios;
 using STUIViews;
 using STUIViews.Backup.DataBackup;
@@ -18,10 +16,6 @@ using STUIViews.Restore;
 using STUIViews.Scenario;
 using STDataManagementLogic.ViewModels;
 using STCommonData.MVVMPatterns;
-using STCommonData.File;
-using STCommonData.File.Implementation;
-using STCommonData.Index;
-using STCommonData.NetworkingInfos;
 
 namespace BelmeRa.Implementation.Restore.Data
 {

@@ -5,8 +5,6 @@ using System.Windows.Input;
 using TranslateFrmk;
 using STUICore;
 using STUICore.Restore.Common;
-using STUICore.Restore.DataRestore;
-using STUIViews.MainWindow;
 using STUIViews.Restore.DataRestore;
 using STUICore;
 using STUIComponents.SelectiveRecovery;

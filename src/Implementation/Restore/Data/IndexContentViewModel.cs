@@ -9,8 +9,6 @@ using STCommonData.MVVMPatterns;
 using System.Collections.ObjectModel;
 using System;
 using BelmeRa.Implementation.Scenarios;
-using STCommonData.NetworkingInfos;
-using STUIComponents.Common;
 using STUIComponents.SelectiveRecovery;
 using STUIViews;
 

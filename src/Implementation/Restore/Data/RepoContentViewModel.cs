@@ -8,7 +8,6 @@ using STUIMvvmCommon.ViewModel;
 using STUIViews.Restore.DataRestore;
 using STUICore;
 using STUIComponents.SelectiveRecovery;
-using STUICore.Restore.DataRestore;
 
 namespace BelmeRa.Implementation.Restore.Data
 {

@@ -3,8 +3,6 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Input;
 using TranslateFrmk;
-using STCommonData.File;
-using STCommonData.NetworkingInfos;
 using STUICore;
 using STUICore.Restore;
 using STUIMvvmCommon.View;

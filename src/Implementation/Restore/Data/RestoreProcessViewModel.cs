@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using TranslateFrmk;
-using STCommonData.File;
-using STCommonData.NetworkingInfos;
 using STUICore;
 using STUICore.Restore;
 using STUIMvvmCommon.View;

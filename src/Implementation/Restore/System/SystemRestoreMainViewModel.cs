@@ -94,7 +94,7 @@ namespace BelmeRa.Implementation.Restore.System
         private void RestartComputer(object o)
         {
             IsRestarting = true;
-            // A new timer is created on every call, and each one stops itself on its first tick.
+            // A new timer is created on every call; each tick stops the timer that raised it.
             _timer = new Timer();
             _timer.Elapsed += new ElapsedEventHandler(GoToHome);
             _timer.Interval = 2000;
@@ -108,7 +108,7 @@ namespace BelmeRa.Implementation.Restore.System
         private void GoToHome(object sender, ElapsedEventArgs elapsedEventArgs)
         {
             // Stopping first keeps the timer from firing again and opening home a second time.
-            _timer.Stop();
+            ((Timer)sender).Stop();
             IsRestarting = false;
 
             Application.Current.Dispatcher.Invoke(global::System.Windows.Threading.DispatcherPriority.Normal, new Action(

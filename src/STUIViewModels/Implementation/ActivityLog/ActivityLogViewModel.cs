@@ -4,12 +4,12 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using STUIMvvmCommon.ViewModel;
 using STUIMvvmCommon.View;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 using STUIMvvmCommon.Service;
 using STUIViews;
 using STUIViews.Backup;
 using STUIViews.Restore;
 using STUICore.Backup.Cdp;
-using STUICore.Restore.Cdp;
 using STUICore.ActivityLog;
 using BelmeRa.Implementation;
 

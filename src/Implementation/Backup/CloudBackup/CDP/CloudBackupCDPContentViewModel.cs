@@ -10,7 +10,6 @@ using STUIViews.Backup.CloudBackup;
 
 using TranslateFrmk;
 
-using Common_Library;
 
 using STUICore.Backup.Cloud;
 using System.Collections.Generic;
@@ -18,6 +17,7 @@ using STUIMvvmCommon.TaskBar;
 using t = TranslateFrmk;
 using System.Windows;
 using STUICore.Core;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 
 namespace BelmeRa.Implementation.Backup.CloudBackup.CDP
 {
@@ -117,7 +117,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.CDP
                 {
                     // The target view's model reloads its data first, so it shows the profile that
                     // was just saved.
-                    ViewModelBase _vm = ((FrameworkElement)backToView).DataContext as ViewModelBase;
+                    ViewModelBase _vm = backToView.DataContext as ViewModelBase;
                     if (_vm != null) _vm.RefreshDataContent();
                     ViewBase.ChangeSubView(backToView, true);
                 }

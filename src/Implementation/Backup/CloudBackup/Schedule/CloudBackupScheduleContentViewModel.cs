@@ -5,11 +5,9 @@ using STUIMvvmCommon.ViewModel;
 using System.Windows.Input;
 using STUICore.Backup.Cloud;
 
-using eu.dorsatec.Dorsatec_LAB.Tools.FileSystem;
 using STUIMvvmCommon.View;
 using STUIViews.Backup.CloudBackup.Schedule;
 using STUIViews.Backup.CloudBackup;
-using STUIViews.Backup.CloudBackup.Manual;
 
 namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
 {

@@ -17,6 +17,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
     using global::System.Windows.Threading;
     using DbrResources;
     using STUIMvvmCommon.View;
+    using ViewBase = STUIMvvmCommon.View.ViewBase;
     using STUIMvvmCommon.ViewModel;
     using STUIViews;
     using STUIViews.Backup.CloudBackup;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Input;
 using STUIMvvmCommon.ViewModel;
 using STUIMvvmCommon.View;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 using BelmeRa.Implementation.Scenarios;
 using TranslateFrmk;
 using STUICore.Backup.Cloud;
@@ -221,11 +222,11 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
 
         private void InitCommand()
         {
-            ValidateCommand = new DelegateCommand<object>(this.Validate, this.OnCanValidate);
-            CancelCommand = new DelegateCommand<object>(this.Cancel, this.OnCanCancel);
-            TestProxyCommand = new DelegateCommand<object>(this.TestProxy, this.OnCanTestProxy);
-            AddExtensionCommand = new DelegateCommand<object>(this.AddExtension, this.OnCanAddExtension);
-            RemoveExtensionCommand = new DelegateCommand<object>(this.RemoveExtension, this.OnCanRemoveExtension);
+            ValidateCommand = new DelegateCommand<object>(this.Validate, OnCanValidate);
+            CancelCommand = new DelegateCommand<object>(this.Cancel, OnCanCancel);
+            TestProxyCommand = new DelegateCommand<object>(this.TestProxy, OnCanTestProxy);
+            AddExtensionCommand = new DelegateCommand<object>(this.AddExtension, OnCanAddExtension);
+            RemoveExtensionCommand = new DelegateCommand<object>(this.RemoveExtension, OnCanRemoveExtension);
         }
 
         private void Init()
@@ -369,8 +370,8 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
             }
 
             // If e.Error is null and Result is not a bool, toTell stays empty and an empty message
-            // box is still shown. VisibleProgress is never reset here, so it stays true after the
-            // first test.
+            // box is still shown.
+            VisibleProgress = false;
             ViewModelSimulationFactory.ShowMessageBox(toTell, MessageBoxButton.OK, null);
         }
 
@@ -453,23 +454,24 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
         #endregion "installation controls"
 
         /// <summary>
-        /// Cancel and Validate behave the same way: each builds a new main view model and switches
-        /// to it. Neither step saves the edited profile.
+        /// Cancel and Validate each build a new main view model and switch to it; only Validate
+        /// saves the edited profile.
         /// </summary>
         private void Cancel(object o)
         {
             CloudBackupMainView view = new CloudBackupMainView();
             view.VM = new CloudBackupMainViewModel();
-            ViewBase.ChangeSubView((UserControl)view, true);
+            ViewBase.ChangeSubView(view, true);
         }
 
         void Validate(object o)
         {
             /* Retourner à la vue principale du cloud */
+            CloudProfileManagement.SaveProfileInfo(CurrentCloudProfileInfo);
             //Forcer l'inité du viewmodel principal du cloud
             CloudBackupMainView view = new CloudBackupMainView();
             view.VM = new CloudBackupMainViewModel();//Force le rafraichissement des données
-            ViewBase.ChangeSubView((UserControl)view, true);
+            ViewBase.ChangeSubView(view, true);
         }
 
         private static bool OnCanValidate(object o)

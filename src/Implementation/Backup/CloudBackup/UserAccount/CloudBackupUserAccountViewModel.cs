@@ -15,18 +15,17 @@ using STUICore.Core;
 using STUICore.MonitorNetwork;
 using STUIMvvmCommon.Service;
 using STUIMvvmCommon.View;
+using ViewBase = STUIMvvmCommon.View.ViewBase;
 using STUIMvvmCommon.ViewModel;
 using STUIViews;
 using STUIViews.Backup.CloudBackup;
 using STUIViews.Backup.CloudBackup.UserAccount;
-using STUIViews.MainWindow;
 using STUIViews.Scenario;
 using BelmeRa.Implementation.Scenarios;
 using TranslateFrmk;
 using BelmeRa.Implementation.Restore.Data;
 using STOLIndexManagement;
 using System.Windows.Controls;
-using STUICore.StubHelper;
 #endregion
 
 namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
@@ -265,6 +264,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
             {
                 context = value;
                 this.ValideForms(null);
+                OnPropertyChanged("CreateAccountVisibility");
             }
         }
 
@@ -294,8 +294,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
         }
 
         /// <summary>
-        /// No change notification is raised for this property, so a binding only sees the value it
-        /// had when it was first read.
+        /// Follows Context, whose setter raises the change notification.
         /// </summary>
         public Visibility CreateAccountVisibility
         {

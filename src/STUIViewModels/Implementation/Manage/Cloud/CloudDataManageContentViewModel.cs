@@ -225,10 +225,8 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             {
                 if (!String.IsNullOrEmpty(ConfigurationManager.AppSettings["OnlineBackupDefaultServerURL"]))
                 {
-                    // The default is added only when the key has no non-empty value. If an empty
-                    // value is already stored under the key, Add throws, because the key already
-                    // exists.
-                    WorkContext.Instance.ContextSettings.Add("OLServerURL", ConfigurationManager.AppSettings["OnlineBackupDefaultServerURL"]);
+                    // The default is set only when the key has no non-empty value.
+                    WorkContext.Instance.ContextSettings["OLServerURL"] = ConfigurationManager.AppSettings["OnlineBackupDefaultServerURL"];
                 }
                 else
                 {
@@ -282,11 +280,11 @@ namespace STUIViewModels.Implementation.Manage.Cloud
         /// </summary>
         private void BgDeleteFileListRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            VMSavedItemTreeViewItem itemDeleted = e.Result as VMSavedItemTreeViewItem;
+            // If DoWork threw, reading e.Result would rethrow the exception, so the tree is
+            // refreshed only after a successful run.
+            VMSavedItemTreeViewItem itemDeleted = e.Error == null ? e.Result as VMSavedItemTreeViewItem : null;
             if (itemDeleted != null)
             {
-                // If DoWork threw, reading e.Result rethrows the exception, so the tree is
-                // refreshed only after a successful run.
                 VMIndexManagement.RefreshParentChildren(itemDeleted);
             }
         }
@@ -320,12 +318,9 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             if (caller == null || caller == typeof(BelmeRa.Implementation.Manage.Cloud.CloudMainViewModel))
             {
                 //Go back to manage main view
-                ManageMainView manageMainView = new ManageMainView
-                {
-                    VM = new BelmeRa.Implementation.Manage.ManageMainViewModel()
-                };
-
+                ManageMainView manageMainView = new ManageMainView();
                 STUIMvvmCommon.View.ViewBase.ChangeMainView(manageMainView, false);
+                manageMainView.VM = new BelmeRa.Implementation.Manage.ManageMainViewModel();
 
                 // Switch to main UI.
                 CloudMainView cloudMainView = new CloudMainView

@@ -246,8 +246,8 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             // Progress is forced to 100 on every outcome so the bar and taskbar end full.
             Progression = 100;
 
-            // This default covers two cases: cancelled with ErrorAllFile (empty input) and
-            // ErrorTimeOut.
+            // This default covers three cases: cancelled with ErrorAllFile (empty input),
+            // ErrorTimeOut and a failed worker.
             string messageKey = "IDS_ERR_003";
 
             if (e.Cancelled)
@@ -261,7 +261,12 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             }
             else
             {
-                if (resultErrorCode == DeleteReasonCodeError.Success)
+                if (e.Error != null)
+                {
+                    // The worker failed: the default error message is kept.
+                    TaskBarManagerInfoView.GetInstance().EndState(false);
+                }
+                else if (resultErrorCode == DeleteReasonCodeError.Success)
                 {
                     TaskBarManagerInfoView.GetInstance().EndState(true);
 
@@ -286,7 +291,7 @@ namespace STUIViewModels.Implementation.Manage.Cloud
                     // The keep-files question is offered only if at least one item was deleted.
                     // For example, 5 targets with 2 failures leads to the question, while 5
                     // targets with 5 failures goes straight home.
-                    if(targetDeleteFileList.Count != resultErrorDeleteFileList.Count)
+                    if(resultErrorDeleteFileList == null || targetDeleteFileList.Count != resultErrorDeleteFileList.Count)
                     {
                         doKeepFileQuestion = true;
                     }

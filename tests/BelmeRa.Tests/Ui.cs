@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Input;
+using BelmeRa;
+using BelmeRa.Implementation.Scenarios;
+using STUIMvvmCommon.Service;
+using STUIMvvmCommon.View;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BelmeRa.Tests
+{
+    /// <summary>
+    /// Plays the host and the user for a test: picks the queued scenarios in the scenario dialogs, answers
+    /// message boxes with the queued results, keeps the stand-ins' data in a fresh folder, and records what
+    /// is shown.
+    /// </summary>
+    public class Ui : IDisposable
+    {
+        public readonly Queue<int> ScenarioPicks = new Queue<int>();
+        public readonly Queue<MessageBoxResult> Answers = new Queue<MessageBoxResult>();
+        public readonly List<string> Messages = new List<string>();
+        public readonly List<object> Dialogs = new List<object>();
+        public readonly string DataRoot = Path.Combine(Path.GetTempPath(), "BelmeRa.Tests", Guid.NewGuid().ToString("N"));
+
+        public Ui()
+        {
+            Stubs.StubSettings.DataRoot = DataRoot;
+            Stubs.DialogHost.Show = AnswerDialog;
+            ViewModelSimulationFactory.ShowMessageBox = (caption, buttons, callback) =>
+            {
+                lock (Messages) Messages.Add(caption);
+                if (Answers.Count > 0 && callback != null)
+                    callback(Answers.Dequeue());
+            };
+        }
+
+        private void AnswerDialog(object dialog)
+        {
+            Dialogs.Add(dialog);
+            var window = dialog as Stubs.DialogWindow;
+            var scenarios = window == null ? null : window.VM as ScenarioViewModel;
+            if (scenarios == null)
+                return;
+            int pick = ScenarioPicks.Count > 0 ? ScenarioPicks.Dequeue() : 0;
+            scenarios.Scenarios.ForEach(s => s.Checked = false);
+            scenarios.Scenarios[pick].Checked = true;
+            scenarios.ApplyCommand.Execute(null);
+            Assert.True(window.IsClosed);
+        }
+
+        public static object MainVM { get { return ViewBase.CurrentMainView == null ? null : ViewBase.CurrentMainView.VM; } }
+
+        public static object SubVM { get { return ViewBase.CurrentSubView == null ? null : ViewBase.CurrentSubView.VM; } }
+
+        public static void Run(object vm, string command, object parameter = null)
+        {
+            ((ICommand)vm.GetType().GetProperty(command).GetValue(vm)).Execute(parameter);
+        }
+
+        /// <summary>
+        /// Waits up to the given time for a condition that the timers make true.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
+        {
+            var end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition() && DateTime.Now < end)
+                System.Threading.Thread.Sleep(50);
+            return condition();
+        }
+
+        public void Dispose()
+        {
+            Stubs.DialogHost.Show = null;
+            ViewModelSimulationFactory.ShowMessageBox = null;
+        }
+    }
+}
