@@ -36,12 +36,6 @@ namespace BelmeRa.Tests
             return Assert.IsType<Sys.SystemBackupMainViewModel>(Ui.SubVM);
         }
 
-        private static void StopTimer(object vm, string field = "_timer")
-        {
-            var timer = vm.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(vm);
-            ((System.Timers.Timer)timer).Stop();
-        }
-
         private static void SaveSystemSchedule(ScheduleType type, int day, int hour, int minute, DateTime last)
         {
             SchedulerManagement.SaveSchedulerInfo(new SchedulerInfo { Type = type, Day = day, Time = new DateTime(2000, 1, 1, hour, minute, 0), Last = last });
@@ -83,7 +77,7 @@ namespace BelmeRa.Tests
                 Ui.Run(overview, "OpenCreateCommand");
 
                 var run = Assert.IsType<Sys.CreateProcessViewModel>(Ui.SubVM);
-                StopTimer(run);
+                Ui.StopTimers(run);
                 Assert.Equal(0, run.Progression);
                 Assert.False(run.IsCancelationAllowed);
                 Assert.Equal(0, ui.ScenarioPicks.Count);
@@ -258,7 +252,7 @@ namespace BelmeRa.Tests
                 ui.Answers.Enqueue(MessageBoxResult.Yes);
                 Ui.Run(location, "ValidateLocationCommand");
                 var process = Ui.SubVM;
-                StopTimer(process);
+                Ui.StopTimers(process);
                 Assert.IsType<DiskMasterMainViewModel>(Ui.MainVM);
                 Assert.IsType<BelmeRa.Implementation.DiskMaster.Create.ProcessViewModel>(process);
                 var selection = ApplicationEnvironment.GetInstance().RescueDiskUserSelection;
@@ -348,7 +342,7 @@ namespace BelmeRa.Tests
                 }
                 finally
                 {
-                    StopTimer(run);
+                    Ui.StopTimers(run);
                     ViewBase.UnLockUI();
                 }
             }

@@ -26,14 +26,6 @@ namespace BelmeRa.Tests
     /// </summary>
     public class ManageTests
     {
-        // The simulators' timers tick on the pool and their handlers stop on WPF names; stop them after a test.
-        private static void StopTimers(object vm)
-        {
-            foreach (var f in vm.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
-                                .Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                ((System.Timers.Timer)f.GetValue(vm)).Dispose();
-        }
-
         private static void SetTimerInterval(object vm, double ms)
         {
             var f = vm.GetType().GetField("_timer", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -86,7 +78,7 @@ namespace BelmeRa.Tests
                     // The detection tick (FinishDetecting) and the deletion tick (TimerTick) name
                     // Application.Current (DeleteMainViewModel.cs:116, 201): neither runs under Mono.
                 }
-                finally { StopTimers(vm); }
+                finally { Ui.StopTimers(vm); }
             }
         }
 
@@ -122,7 +114,7 @@ namespace BelmeRa.Tests
                     // TimerTick names Application.Current (MergeProcessViewModel.cs:87): progress never moves.
                     Assert.Equal(0, process.MergeProgression);
                 }
-                finally { StopTimers(process); }
+                finally { Ui.StopTimers(process); }
             }
         }
 
@@ -166,7 +158,7 @@ namespace BelmeRa.Tests
                     // and fails on its first call: no stage ever completes under Mono.
                     Assert.True(Ui.WaitFor(() => burn.Progression >= 20, 3000));
                 }
-                finally { StopTimers(burn); ViewBase.UnLockUI(); }
+                finally { Ui.StopTimers(burn); ViewBase.UnLockUI(); }
             }
         }
 
@@ -196,7 +188,7 @@ namespace BelmeRa.Tests
             using (new Ui())
             {
                 var burn = new ArchiveProvessViewModel();
-                StopTimers(burn);
+                Ui.StopTimers(burn);
                 Assert.True(ViewBase.IsUILocked);
                 var goHome = typeof(ArchiveProvessViewModel).GetMethod("GoToHomePage", BindingFlags.Instance | BindingFlags.NonPublic);
                 var e = Assert.Throws<TargetInvocationException>(() => goHome.Invoke(burn, new object[] { MessageBoxResult.OK }));

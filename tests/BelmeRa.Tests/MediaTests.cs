@@ -76,13 +76,7 @@ namespace BelmeRa.Tests
                     object vm = view != null ? view.VM : screen;
                     if (vm == null)
                         continue;
-                    foreach (var f in vm.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
-                                 .Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                    {
-                        var timer = (System.Timers.Timer)f.GetValue(vm);
-                        if (timer != null)
-                            timer.Stop();
-                    }
+                    Ui.StopTimers(vm);
                 }
                 Ui.Dispose();
             }

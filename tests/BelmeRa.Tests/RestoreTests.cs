@@ -37,13 +37,6 @@ namespace BelmeRa.Tests
             return hub;
         }
 
-        private static void StopTimer(object vm)
-        {
-            var timer = (System.Timers.Timer)vm.GetType().GetField("_timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(vm);
-            if (timer != null)
-                timer.Stop();
-        }
-
         // Job 1: the hub opens on system restore and FonctionalityChangedCommand loads the page of
         // SelectedFeatureIndex; an index outside 0..3 keeps the page shown.
         [Theory]
@@ -98,7 +91,7 @@ namespace BelmeRa.Tests
                 }
                 finally
                 {
-                    StopTimer(system);
+                    Ui.StopTimers(system);
                 }
             }
         }
@@ -211,7 +204,7 @@ namespace BelmeRa.Tests
                 }
                 finally
                 {
-                    StopTimer(process);
+                    Ui.StopTimers(process);
                 }
             }
         }

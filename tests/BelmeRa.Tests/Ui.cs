@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Input;
 using BelmeRa;
 using BelmeRa.Implementation.Scenarios;
@@ -70,6 +71,20 @@ namespace BelmeRa.Tests
             while (!condition() && DateTime.Now < end)
                 System.Threading.Thread.Sleep(50);
             return condition();
+        }
+
+        /// <summary>
+        /// Stops the view model's timers: under Mono their ticks stop on WPF names and would run on after a test.
+        /// </summary>
+        public static void StopTimers(object vm)
+        {
+            foreach (var field in vm.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                                    .Where(f => f.FieldType == typeof(System.Timers.Timer)))
+            {
+                var timer = (System.Timers.Timer)field.GetValue(vm);
+                if (timer != null)
+                    timer.Stop();
+            }
         }
 
         public void Dispose()
