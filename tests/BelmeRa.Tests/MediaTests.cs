@@ -107,6 +107,19 @@ namespace BelmeRa.Tests
             Ui.Run(Ui.MainVM, "FonctionalityChangedCommand");
         }
 
+        /// <summary>
+        /// The kind's wizard on its default device, through to its media creation run.
+        /// </summary>
+        private static object OpenCreation(int kind)
+        {
+            OpenKind(kind);
+            Ui.Run(Ui.SubVM, "ValidateDeviceCommand");
+            if (kind == 2)
+                Ui.Run(Ui.SubVM, "ContinueCommand");
+            Ui.Run(Ui.SubVM, "ValidateDriveCommand");
+            return Ui.SubVM;
+        }
+
         [Theory]
         [InlineData(0, typeof(Rmc.DeviceTypeSelectionViewModel))]
         [InlineData(1, typeof(Os.DeviceTypeSelectionViewModel))]
@@ -208,12 +221,7 @@ namespace BelmeRa.Tests
         [InlineData(2)]
         public void CreationRunsTheStepsInOrder(int kind)
         {
-            OpenKind(kind);
-            Ui.Run(Ui.SubVM, "ValidateDeviceCommand");
-            if (kind == 2)
-                Ui.Run(Ui.SubVM, "ContinueCommand");
-            Ui.Run(Ui.SubVM, "ValidateDriveCommand");
-            var run = Ui.SubVM;
+            var run = OpenCreation(kind);
             var steps = Steps(run);
             Assert.Equal(new[] { ProcessControlState.Running, ProcessControlState.None, ProcessControlState.None, ProcessControlState.None },
                          steps.Select(p => p.State).ToArray());
@@ -238,12 +246,7 @@ namespace BelmeRa.Tests
         [InlineData(2)]
         public void CancelYesStopsTheCreation(int kind)
         {
-            OpenKind(kind);
-            Ui.Run(Ui.SubVM, "ValidateDeviceCommand");
-            if (kind == 2)
-                Ui.Run(Ui.SubVM, "ContinueCommand");
-            Ui.Run(Ui.SubVM, "ValidateDriveCommand");
-            var run = Ui.SubVM;
+            var run = OpenCreation(kind);
 
             _s.Ui.Answers.Enqueue(MessageBoxResult.No);
             Ui.Run(run, "CancelCreationCommand");
