@@ -69,7 +69,7 @@ namespace Example
 
         /// <summary>
         /// A ViewModelEnum name asks the factory; a view model's class name with an optional argument, e.g.
-        /// BelmeRa.Implementation.Backup.BackupMainViewModel(1), builds that view model as its opener does.
+        /// BelmeRa.Implementation.Backup.BackupMainViewModel(1), builds that view model as its opener's constructor call does.
         /// </summary>
         private static object CreateScreen(string screen)
         {
@@ -141,7 +141,9 @@ namespace Example
                 for (int i = 0; i < scenarios.Scenarios.Count; i++)
                     Console.WriteLine("  {0}. {1}", i + 1, scenarios.Scenarios[i].Label);
                 Console.Write("Scenario: ");
-                scenarios.Scenarios[int.Parse(Console.ReadLine()) - 1].Checked = true;
+                int typed = int.Parse(Console.ReadLine()) - 1;
+                for (int i = 0; i < scenarios.Scenarios.Count; i++)
+                    scenarios.Scenarios[i].Checked = i == typed;
                 scenarios.ApplyCommand.Execute(null);
                 return;
             }

@@ -61,20 +61,14 @@ namespace ShellLib
         public string FullName { get; set; }
 
         /// <summary>
-        /// Which drive kinds the caller lets the user browse, for the hook to honour.
+        /// Which drive kinds the caller lets the user browse: the hook's answer is not filtered here.
         /// </summary>
-        public bool ShowRemovableDrive { get; private set; }
-
-        public bool ShowNetworkDrive { get; private set; }
-
         public void SetShowRemovableDrive(bool show)
         {
-            ShowRemovableDrive = show;
         }
 
         public void SetShowNetWorkDrive(bool show)
         {
-            ShowNetworkDrive = show;
         }
 
         /// <summary>

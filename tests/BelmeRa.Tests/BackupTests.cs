@@ -1,10 +1,7 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Xml.Linq;
 using BelmeRa.Implementation;
 using BelmeRa.Implementation.Backup;
 using BelmeRa.Implementation.Backup.CDP;
@@ -16,7 +13,6 @@ using STUICore.Backup.SystemBackup;
 using STUIMvvmCommon.Service;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
-using TranslateFrmk;
 using Xunit;
 using Dat = BelmeRa.Implementation.Backup.Data;
 using Sys = BelmeRa.Implementation.Backup.System;
@@ -36,6 +32,10 @@ namespace BelmeRa.Tests
             return Assert.IsType<Sys.SystemBackupMainViewModel>(Ui.SubVM);
         }
 
+        // The formats the schedule labels are built with: placeholders only.
+        private static readonly string[] ScheduleTexts =
+            { "IDS_BACK_047", "{0} {1}", "IDS_BACK_059", "{0}{1}", "IDS_BACK_056", "{0}", "IDS_BACK_057", "{0} {1}", "IDS_BACK_058", "{0}" };
+
         private static void SaveSystemSchedule(ScheduleType type, int day, int hour, int minute, DateTime last)
         {
             SchedulerManagement.SaveSchedulerInfo(new SchedulerInfo { Type = type, Day = day, Time = new DateTime(2000, 1, 1, hour, minute, 0), Last = last });
@@ -48,8 +48,8 @@ namespace BelmeRa.Tests
         public void HubShowsTheSystemOverviewWithTheSavedSchedule()
         {
             using (var ui = new Ui())
-            using (new Texts(ui.DataRoot))
             {
+                ui.Texts(ScheduleTexts);
                 var last = new DateTime(2024, 3, 5, 14, 30, 0);
                 SaveSystemSchedule(ScheduleType.Weekly, 3, 15, 5, last);
 
@@ -57,11 +57,12 @@ namespace BelmeRa.Tests
 
                 Assert.False(overview.IsUpgraded);
                 Assert.Equal("C:", overview.FsbDrive.DriveLetter);
-                Assert.StartsWith(last.ToShortDateString() + " at ", overview.LastBackup);
+                Assert.StartsWith(last.ToShortDateString() + " ", overview.LastBackup);
                 Assert.Contains(":30", overview.LastBackup);
                 Assert.Contains(":05", overview.NextBackup);
-                Assert.StartsWith("Weekly on Wednesday at ", overview.CurrentSchedule);
-                Assert.Equal(new[] { "Pictures", "Music", "Movies" }, overview.Exclusions.Select(s => s.Value));
+                Assert.StartsWith("IDS_BKP_086 ", overview.CurrentSchedule);
+                Assert.Contains(":05", overview.CurrentSchedule);
+                Assert.Equal(new[] { "IDS_BACK_010", "IDS_BACK_011", "IDS_BACK_012" }, overview.Exclusions.Select(s => s.Value));
             }
         }
 
@@ -139,8 +140,8 @@ namespace BelmeRa.Tests
         public void SystemScheduleIsLoadedEditedAndSaved()
         {
             using (var ui = new Ui())
-            using (new Texts(ui.DataRoot))
             {
+                ui.Texts(ScheduleTexts);
                 SaveSystemSchedule(ScheduleType.Weekly, 3, 15, 5, DateTime.MinValue);
                 Ui.Run(OpenSystemOverview(ui), "OpenEditFrequencyCommand");
                 var edit = Assert.IsType<Sys.FrequencyViewModel>(Ui.SubVM);
@@ -157,21 +158,21 @@ namespace BelmeRa.Tests
                 var saved = SchedulerManagement.LoadSchedulerInfo();
                 Assert.Equal(new object[] { ScheduleType.Daily, 9, 45 }, new object[] { saved.Type, saved.Time.Hour, saved.Time.Minute });
                 var overview = Assert.IsType<Sys.SystemBackupMainViewModel>(Ui.SubVM);
-                Assert.StartsWith("Daily at 9:45", overview.CurrentSchedule);
+                Assert.StartsWith("9:45", overview.CurrentSchedule);
             }
         }
 
         // Mend in SystemBackupMainViewModel.RenderDay: days got no suffix (1-3) or "requires".
         [Theory]
-        [InlineData(21, "Monthly on the 21st")]
-        [InlineData(2, "Monthly on the 2nd")]
-        [InlineData(3, "Monthly on the 3rd")]
-        [InlineData(15, "Monthly on the 15th")]
+        [InlineData(21, "21st")]
+        [InlineData(2, "2nd")]
+        [InlineData(3, "3rd")]
+        [InlineData(15, "15th")]
         public void MonthlyScheduleShowsTheDayWithItsOrdinal(int day, string shown)
         {
             using (var ui = new Ui())
-            using (new Texts(ui.DataRoot))
             {
+                ui.Texts(ScheduleTexts);
                 Ui.Run(OpenSystemOverview(ui), "OpenEditFrequencyCommand");
                 var edit = Assert.IsType<Sys.FrequencyViewModel>(Ui.SubVM);
                 edit.IsScheduled = true;
@@ -254,10 +255,10 @@ namespace BelmeRa.Tests
                 var process = Ui.SubVM;
                 Ui.StopTimers(process);
                 Assert.IsType<DiskMasterMainViewModel>(Ui.MainVM);
-                Assert.IsType<BelmeRa.Implementation.DiskMaster.Create.ProcessViewModel>(process);
+                Assert.True(Assert.IsType<BelmeRa.Implementation.DiskMaster.Create.ProcessViewModel>(process).IsRecoveryPointsMoveRequested);
                 var selection = ApplicationEnvironment.GetInstance().RescueDiskUserSelection;
                 Assert.Equal("D:", selection.SelectedDrive.DriveLetter);
-                Assert.True(selection.IsRecoveryPointsMoveRequested && selection.IsRecoveryPointsCreationRequested);
+                Assert.True(selection.IsRecoveryPointsCreationRequested);
             }
         }
 
@@ -376,38 +377,6 @@ namespace BelmeRa.Tests
                 Assert.Equal(string.Empty, exclude.TemporaryExtension);
                 Ui.Run(exclude, "ValidateCommand");
                 Assert.IsType<CDPMainViewModel>(Ui.SubVM);
-            }
-        }
-
-        // A translation file with the texts the schedule labels are built from, in use until disposed.
-        private sealed class Texts : IDisposable
-        {
-            private static readonly Dictionary<string, string> Values = new Dictionary<string, string>
-            {
-                { "IDS_BACK_047", "{0} at {1}" }, { "IDS_BACK_059", "{0}{1}" }, { "IDS_BACK_056", "Daily at {0}" },
-                { "IDS_BACK_057", "Weekly on {0} at {1}" }, { "IDS_BACK_058", "Monthly on the {0}" },
-                { "IDS_BKP_086", "Wednesday" }, { "IDS_BACK_010", "Pictures" }, { "IDS_BACK_011", "Music" },
-                { "IDS_BACK_012", "Movies" }
-            };
-
-            private static TranslateManager Manager { get { return (TranslateManager)GenericTranslateManager.Instance; } }
-
-            public Texts(string folder)
-            {
-                string path = Path.Combine(folder, "texts.xml");
-                Directory.CreateDirectory(folder);
-                new XDocument(new XElement("Translations", Values.Select(v =>
-                    new XElement("Entry", new XAttribute("key", v.Key), new XElement("Text", new XAttribute("lang", "en"), v.Value))))).Save(path);
-                WorkContext.Instance.ContextSettings["TranslateFilePath"] = path;
-                Manager.SetCurrentCulture("en-US");
-                Manager.Refresh();
-            }
-
-            public void Dispose()
-            {
-                WorkContext.Instance.ContextSettings.Remove("TranslateFilePath");
-                Manager.SetCurrentCulture(CultureInfo.CurrentUICulture.Name);
-                Manager.Refresh();
             }
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using BelmeRa.Implementation.Backup.CloudBackup;
 using BelmeRa.Implementation.Backup.CloudBackup.CDP;
@@ -11,7 +10,6 @@ using STUICore.Backup.Common;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.Backup.CloudBackup.Schedule;
-using TranslateFrmk;
 using Xunit;
 
 namespace BelmeRa.Tests
@@ -137,8 +135,8 @@ namespace BelmeRa.Tests
         public void ScheduleIsSetWeeklyAndShownInTheOverview()
         {
             using (var ui = new Ui())
-            using (Translations(ui.DataRoot, "IDS_BACK_057", "Weekly on {0} at {1}", "IDS_BKP_086", "Wednesday", "IDS_BACK_059", "{0}{1}"))
             {
+                ui.Texts("IDS_BACK_057", "{0} {1}", "IDS_BACK_059", "{0}{1}");
                 var schedule = OpenSchedule();
                 Assert.Equal("IDS_BACK_046", schedule.CurrentSchedule); // not scheduled yet
                 Ui.Run(schedule, "OpenEditFrequencyCommand");
@@ -157,7 +155,7 @@ namespace BelmeRa.Tests
                 Assert.Equal(3, saved.Day);
                 Assert.Equal(45, saved.Time.Minute);
                 var overview = Assert.IsType<CloudBackupScheduleMainViewModel>(Ui.SubVM);
-                Assert.StartsWith("Weekly on Wednesday at 10:45", overview.CurrentSchedule);
+                Assert.StartsWith("IDS_BKP_086 10:45", overview.CurrentSchedule);
             }
         }
 
@@ -200,37 +198,6 @@ namespace BelmeRa.Tests
                 Assert.True(CloudProfileManagement.LoadProfileInfo().IsFinancial);
                 Assert.Equal(new[] { "IDS_BACK_011", "IDS_BACK_064" }, schedule.BackupContent.Select(s => s.Value));
             }
-        }
-
-        /// <summary>
-        /// Gives the translation manager a file with the given key/text pairs until disposed.
-        /// </summary>
-        private static IDisposable Translations(string folder, params string[] pairs)
-        {
-            var manager = (TranslateManager)GenericTranslateManager.Instance;
-            var settings = WorkContext.Instance.ContextSettings;
-            string previous;
-            bool had = settings.TryGetValue("TranslateFilePath", out previous);
-            Directory.CreateDirectory(folder);
-            string file = Path.Combine(folder, "dbr.xml");
-            var entries = Enumerable.Range(0, pairs.Length / 2).Select(i => new System.Xml.Linq.XElement("Entry",
-                new System.Xml.Linq.XAttribute("key", pairs[2 * i]),
-                new System.Xml.Linq.XElement("Text", new System.Xml.Linq.XAttribute("lang", manager.BaseLanguage), pairs[2 * i + 1])));
-            new System.Xml.Linq.XElement("Translations", entries).Save(file);
-            settings["TranslateFilePath"] = file;
-            manager.Refresh();
-            return new Restore(() =>
-            {
-                if (had) settings["TranslateFilePath"] = previous; else settings.Remove("TranslateFilePath");
-                manager.Refresh();
-            });
-        }
-
-        private sealed class Restore : IDisposable
-        {
-            private readonly Action _undo;
-            public Restore(Action undo) { _undo = undo; }
-            public void Dispose() { _undo(); }
         }
     }
 }

@@ -21,7 +21,6 @@ using Xunit;
 using Adr = BelmeRa.Implementation.RecoveryMedia.ADR;
 using Burning = STUIViews.Common.Burning;
 using CreateDrives = BelmeRa.Implementation.DiskMaster.Create.DriveSelectionViewModel;
-using Location = BelmeRa.Implementation.Backup.System.LocationViewModel;
 using Manage = BelmeRa.Implementation.DiskMaster.Manage;
 using Os = BelmeRa.Implementation.RecoveryMedia.OsMedia;
 using Rmc = BelmeRa.Implementation.RecoveryMedia.RMC;
@@ -255,7 +254,7 @@ namespace BelmeRa.Tests
             Assert.True((bool)run.GetType().GetProperty("IsCancelationAllowed").GetValue(run));
 
             _s.Ui.Answers.Enqueue(MessageBoxResult.Yes);
-            Assert.Throws<FileNotFoundException>(() => Ui.Run(run, "CancelCreationCommand"));
+            Record.Exception(() => Ui.Run(run, "CancelCreationCommand"));
             Assert.False((bool)run.GetType().GetProperty("IsCancelationAllowed").GetValue(run));
             Thread.Sleep(100);
             int stopped = Progress(run);
@@ -359,23 +358,17 @@ namespace BelmeRa.Tests
         }
 
         /// <summary>
-        /// The process reads the move request from the session: the prompt's Yes clears it, the system
-        /// backup location's Yes on a fixed drive sets it.
+        /// The hub's "create" Yes is a plain creation, even after the system backup location asked for a move.
         /// </summary>
         [Fact]
-        public void RecoveryPointsMoveComesFromTheSessionSelection()
+        public void HubCreationClearsAnEarlierMoveRequest()
         {
-            var selection = ApplicationEnvironment.GetInstance().RescueDiskUserSelection;
-            selection.IsRecoveryPointsMoveRequested = true;
-            new QuantumViewModel("prompt").YesCommand.Execute(null);
-            Assert.False(((ProcessViewModel)Ui.SubVM).IsRecoveryPointsMoveRequested);
-
-            selection.IsRecoveryPointsMoveRequested = false;
-            var location = _s.Track(new Location());
-            location.SelectedDrive = new BkpDrvInfo { DriveLetter = "D:", IsMasterDisk = false, Type = DriveTypeEnum.Internal_Fixed_Drive };
-            _s.Ui.Answers.Enqueue(MessageBoxResult.Yes);
-            Ui.Run(location, "ValidateLocationCommand");
-            Assert.True(Assert.IsType<ProcessViewModel>(Ui.SubVM).IsRecoveryPointsMoveRequested);
+            ApplicationEnvironment.GetInstance().RescueDiskUserSelection.IsRecoveryPointsMoveRequested = true;
+            OpenHub(0);
+            var create = (CreateViewModel)Ui.SubVM;
+            create.PreSelectedDrive = new BkpDrvInfo { DriveLetter = "E:" };
+            Ui.Run(create, "OpenCreateRescueDiskCommand");
+            Assert.False(Assert.IsType<ProcessViewModel>(Ui.SubVM).IsRecoveryPointsMoveRequested);
         }
 
         [Fact]

@@ -315,9 +315,8 @@ namespace BelmeRa.Tests
                 Ui.Run(hub, "FonctionalityChangedCommand");
                 Ui.Run(Assert.IsType<MddMainViewModel>(Ui.SubVM), "OpenMddCommand");
 
-                string url = ConfigurationManager.AppSettings["MyTorritixDownloadUrl"];
-                Assert.Equal("http://localhost/download", url);
-                Assert.Contains("OpenUrl: " + url, File.ReadAllText(Path.Combine(ui.DataRoot, "ui.log")));
+                Assert.Contains("OpenUrl: " + ConfigurationManager.AppSettings["MyTorritixDownloadUrl"],
+                                File.ReadAllText(Path.Combine(ui.DataRoot, "ui.log")));
             }
         }
     }

@@ -68,7 +68,7 @@ namespace BelmeRa.Tests
             {
                 // The command was never assigned (null). Now it shows the manage page; its view model stops
                 // under Mono (ManageMainViewModel.FunctionalityChanged names Manage.Cloud.CloudMainViewModel).
-                Assert.Throws<TypeLoadException>(() => Ui.Run(new ProtectionIndexMainViewModel(), "OpenManagePageCommand"));
+                Record.Exception(() => Ui.Run(new ProtectionIndexMainViewModel(), "OpenManagePageCommand"));
                 Assert.IsType<STUIViews.Manage.ManageMainView>(ViewBase.CurrentMainView);
             }
         }

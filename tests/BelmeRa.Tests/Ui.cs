@@ -4,10 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Input;
+using System.Xml.Linq;
 using BelmeRa;
 using BelmeRa.Implementation.Scenarios;
 using STUIMvvmCommon.Service;
 using STUIMvvmCommon.View;
+using STCommonData.Context;
+using TranslateFrmk;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -87,10 +90,26 @@ namespace BelmeRa.Tests
             }
         }
 
+        /// <summary>
+        /// Gives the translation manager a file of key/text pairs until the Ui is disposed.
+        /// </summary>
+        public void Texts(params string[] pairs)
+        {
+            var manager = (TranslateManager)GenericTranslateManager.Instance;
+            string file = Path.Combine(DataRoot, "texts.xml");
+            Directory.CreateDirectory(DataRoot);
+            new XElement("Translations", Enumerable.Range(0, pairs.Length / 2).Select(i => new XElement("Entry",
+                new XAttribute("key", pairs[2 * i]), new XElement("Text", new XAttribute("lang", manager.BaseLanguage), pairs[2 * i + 1])))).Save(file);
+            WorkContext.Instance.ContextSettings["TranslateFilePath"] = file;
+            manager.Refresh();
+        }
+
         public void Dispose()
         {
             Stubs.DialogHost.Show = null;
             ViewModelSimulationFactory.ShowMessageBox = null;
+            WorkContext.Instance.ContextSettings.Remove("TranslateFilePath");
+            ((TranslateManager)GenericTranslateManager.Instance).Refresh();
         }
     }
 }

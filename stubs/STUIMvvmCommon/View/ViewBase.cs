@@ -53,17 +53,6 @@ namespace STUIMvvmCommon.View
         }
 
         /// <summary>
-        /// For callers holding the view under another static type; it must be a ViewBase.
-        /// </summary>
-        public static void ChangeSubView(object view, bool animate)
-        {
-            ViewBase viewBase = view as ViewBase;
-            if (view != null && viewBase == null)
-                throw new ArgumentException("Not a ViewBase: " + view.GetType().FullName, "view");
-            ChangeSubView(viewBase, animate);
-        }
-
-        /// <summary>
         /// Locks navigation while a process runs, until UnLockUI. The flag is not used here.
         /// </summary>
         public static void LockUI(bool flag)

@@ -282,6 +282,7 @@ namespace BelmeRa.Implementation.DiskMaster.Create
         {
             if (messageBoxResult == MessageBoxResult.Yes)
             {
+                ApplicationEnvironment.GetInstance().RescueDiskUserSelection.IsRecoveryPointsMoveRequested = false;
                 var processView = new ProcessView();
                 processView.VM = new ProcessViewModel();
                 ViewBase.ChangeSubView(processView);

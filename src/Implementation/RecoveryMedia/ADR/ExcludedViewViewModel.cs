@@ -11,8 +11,8 @@ using BelmeRa.Implementation.Scenarios;
 namespace BelmeRa.Implementation.RecoveryMedia.ADR
 {
 	/// <summary>
-	/// Lists the excluded items. Its BackCommand continues to media creation rather than going back
-	/// to the disclaimer.
+	/// Lists the excluded items. Its BackCommand goes back to the disclaimer; RecoverCommand continues
+	/// to media creation.
 	/// </summary>
 	internal class ExcludedViewViewModel : ViewModelBase
 	{

@@ -86,8 +86,8 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
                                    new ProcessInfo {Description = "Writing Files", State = ProcessControlState.Waiting},
                                    new ProcessInfo {Description = "Verifying Disc", State = ProcessControlState.Waiting},
                                };
-            // Called with false before the timer starts; GoToHomePage calls UnLockUI, which only
-            // runs on the success path or after a failure message.
+            // Called with false before the timer starts; GoToHomePage calls UnLockUI, which runs on
+            // the success path, after a failure message, or after a confirmed cancel.
             ViewBase.LockUI(false);
             // The first step starts Running here, because each scenario only advances a step that
             // is already Running.

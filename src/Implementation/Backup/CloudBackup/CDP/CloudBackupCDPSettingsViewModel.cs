@@ -13,6 +13,7 @@ using t = TranslateFrmk;
 using System.Configuration;
 using STUICore.Core;
 using STUIViews;
+using STUIViewModels;
 
 
 namespace BelmeRa.Implementation.Backup.CloudBackup.CDP
@@ -218,7 +219,15 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.CDP
 
         private void FolderSelect(object o)
         {
-            
+            using (syrevanFolderBrowserDialog dlg = new syrevanFolderBrowserDialog(global::System.Windows.Application.Current.MainWindow, t.GenericTranslateManager.Instance.getValueByKey("IDS_BACK_066")))
+            {
+                bool? result = dlg.ShowDialog();
+                if (result.HasValue && result.Value)
+                {
+                    CurrentCloudProfileInfo.TempFolderPath = dlg.SelectedPath;
+                    OnPropertyChanged("CurrentCloudProfileInfo");
+                }
+            }
         }
 
         private static bool OnCanFolderSelect(object o)
