@@ -217,6 +217,8 @@ namespace BelmeRa.Implementation.DiskMaster.Create
                     {
                         //stop the move process
                         //Go back t the Drive creation home page
+                        // A tick queued here before the timer stopped (a result shown or Cancel) shows nothing.
+                        if (!_timer.Enabled) return;
                         _timer.Stop();
                         ViewModelSimulationFactory.ShowMessageBox("Rescue Disk creation ended successfuly", MessageBoxButton.Ok, GoToHomePage);
                     }
@@ -238,6 +240,7 @@ namespace BelmeRa.Implementation.DiskMaster.Create
                     {
                         //stop the move process
                         //Go back t the Drive creation home page
+                        if (!_timer.Enabled) return;
                         _timer.Stop();
                         ViewModelSimulationFactory.ShowMessageBox("Full System Backup Location missing", MessageBoxButton.Ok, GoToHomePage);
                     }
@@ -263,6 +266,7 @@ namespace BelmeRa.Implementation.DiskMaster.Create
                     {
                         //stop the move process
                         //Go back t the Drive creation home page
+                        if (!_timer.Enabled) return;
                         _timer.Stop();
                         ViewModelSimulationFactory.ShowMessageBox("An error occurred during the move process", MessageBoxButton.Ok, GoToHomePage);
                     }

@@ -259,8 +259,7 @@ namespace BelmeRa.Implementation.DiskMaster.Manage
                                                                }};
             }
 
-            // The timer only clears the loading flag after about one second; it is never stopped,
-            // so Elapsed keeps firing every second.
+            // The timer only clears the loading flag after about one second; EndLoad stops it.
             _timer = new Timer();
             _timer.Elapsed += EndLoad;
             _timer.Interval = 1000;
@@ -279,6 +278,7 @@ namespace BelmeRa.Implementation.DiskMaster.Manage
         private void EndLoad(object sender, ElapsedEventArgs e)
         {
             // This runs on a timer thread, and PropertyChanged is raised from that thread.
+            _timer.Stop();
             IsLoadingDrives = false;
         }
         

@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using STUICore.Backup.SystemBackup;
 using STUIComponents.RescueDisk;
+using STUIMvvmCommon.Service;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.DiskMaster.Repair;
@@ -157,8 +158,10 @@ namespace BelmeRa.Implementation.DiskMaster.Repair
         private void BgwRetrieveSelectedDriveRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Cleared on completion regardless of e.Error, so a failed scan still ends the loading
-            // state with whatever list the callback last set.
+            // state with whatever list the callback last set, and says that the scan failed.
             IsLoadingDrives = false;
+            if (e.Error != null)
+                ViewModelSimulationFactory.ShowMessageBox("An error occurred while listing the drives", MessageBoxButton.OK, null);
         }
 
 

@@ -143,9 +143,9 @@ namespace BelmeRa.Implementation.DiskMaster.Repair
             }
 
 
-            // A DispatcherTimer ticks on the UI thread every 5 seconds and is never stopped, so
-            // Tick keeps rewriting drive availability and the repair button state for the life of
-            // the page.
+            // A DispatcherTimer ticks once on the UI thread after 5 seconds; Tick stops it, so
+            // drive availability and the repair button state are set once and never in the middle
+            // of a repair.
             var myTimer = new DispatcherTimer();
             myTimer.Tick += Tick;
             myTimer.Interval = new TimeSpan(0, 0, 5);
@@ -158,6 +158,7 @@ namespace BelmeRa.Implementation.DiskMaster.Repair
         /// </summary>
         private void Tick(object sender, EventArgs e)
         {
+            ((DispatcherTimer)sender).Stop();
             Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
                                                   new Action(() =>
                                                   {
