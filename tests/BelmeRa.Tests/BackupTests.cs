@@ -364,6 +364,7 @@ namespace BelmeRa.Tests
                 Ui.Run(cdp, "OpenEditContentCommand");
                 var content = Assert.IsType<CDPContentViewModel>(Ui.SubVM);
                 Assert.Equal("CDPProfile.xml", WorkContext.Instance.ContextSettings["ProfileName"]);
+                content.ProfileInfo.IsPicture = true;
                 Ui.Run(content, "ValidateContentSelectionCommand");
 
                 Ui.Run(Assert.IsType<CDPMainViewModel>(Ui.SubVM), "OpenEditExclusionsCommand");

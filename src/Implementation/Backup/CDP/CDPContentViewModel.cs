@@ -147,9 +147,9 @@ namespace BelmeRa.Implementation.Backup.CDP
         /// <param name="o"></param>
         private void ValidateContentSelection(object o)
         {
-            bool save = true;
-            // save is always true, so validation always leaves the view and the no-selection
-            // message is never shown.
+            // Without a content category or a listed file the view stays open and the
+            // no-selection message is shown.
+            bool save = CheckFilter() || ProfileInfo.ListFiles.Count > 0;
             if(save)
             {
                 ActionToChangeView();

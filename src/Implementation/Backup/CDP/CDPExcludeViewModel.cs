@@ -295,8 +295,8 @@ namespace BelmeRa.Implementation.Backup.CDP
                 string strTemp = TemporaryExtension.Replace(".", string.Empty);
                 if (!string.IsNullOrEmpty(strTemp))
                 {
-                    // Matching is exact and case-sensitive, so "Doc" and "doc" both can be stored.
-                    string test = CurrentCDPExcludeInfo.ListExcludedExtensions.Where(x => x == strTemp).FirstOrDefault();
+                    // Matching ignores case, as file extensions do, so "Doc" is not stored next to "doc".
+                    string test = CurrentCDPExcludeInfo.ListExcludedExtensions.Where(x => string.Equals(x, strTemp, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
 
                     if (string.IsNullOrEmpty(test))
                     {

@@ -268,33 +268,40 @@ namespace BelmeRa.Implementation.Backup.CDP
         private void OpenEditLocation(object o)
         {
             // Device detection events are suspended while the folder dialog is open and turned
-            // back on once it is closed.
+            // back on once it is closed, even when handling the chosen folder fails.
             Core.DeviceDetectionHelper.GetInstance().DisableEvent();
-            using (syrevanFolderBrowserDialog dlg = new syrevanFolderBrowserDialog(Application.Current.MainWindow,GenericTranslateManager.Instance.getValueByKey("IDS_BACK_066")))
+            try
             {
-                bool? result = dlg.ShowDialog(true, true, false);
-                // The profile changes only if the dialog was confirmed and the chosen folder still
-                // exists; cancelling leaves the destination as it was.
-                if (result.HasValue && result.Value && global::System.IO.Directory.Exists(dlg.SelectedPath))
+                using (syrevanFolderBrowserDialog dlg = new syrevanFolderBrowserDialog(Application.Current.MainWindow,GenericTranslateManager.Instance.getValueByKey("IDS_BACK_066")))
                 {
-                    // Backups always go into a "CDP" subfolder of the chosen folder, created if
-                    // needed. Choosing D:\Backup gives D:\Backup\CDP.
-                    string dest = global::System.IO.Path.Combine(dlg.SelectedPath, "CDP");
-                    if (!global::System.IO.Directory.Exists(dest))
-                        global::System.IO.Directory.CreateDirectory(dest);
+                    bool? result = dlg.ShowDialog(true, true, false);
+                    // The profile changes only if the dialog was confirmed and the chosen folder still
+                    // exists; cancelling leaves the destination as it was.
+                    if (result.HasValue && result.Value && global::System.IO.Directory.Exists(dlg.SelectedPath))
+                    {
+                        // Backups always go into a "CDP" subfolder of the chosen folder, created if
+                        // needed. Choosing D:\Backup gives D:\Backup\CDP.
+                        string dest = global::System.IO.Path.Combine(dlg.SelectedPath, "CDP");
+                        if (!global::System.IO.Directory.Exists(dest))
+                            global::System.IO.Directory.CreateDirectory(dest);
 
-                    // ProfileInfo must not be null here, or this assignment throws.
-                    ProfileInfo.DestinationFolder = dest;
-                        
-                    Core.VolumeDataEx _newVData = new Core.VolumeDataEx();
-                    // The volume is initialised from the root of the destination, e.g. "D:\" for
-                    // D:\Backup\CDP.
-                    string tempPath = global::System.IO.Path.GetPathRoot(ProfileInfo.DestinationFolder);
-                    _newVData.Initialize(tempPath);
-                    string Vol_ID = _newVData.VolumeID;
+                        // ProfileInfo must not be null here, or this assignment throws.
+                        ProfileInfo.DestinationFolder = dest;
+                        CDPProfileManagement.SaveProfileInfo(ProfileInfo);
+                            
+                        Core.VolumeDataEx _newVData = new Core.VolumeDataEx();
+                        // The volume is initialised from the root of the destination, e.g. "D:\" for
+                        // D:\Backup\CDP.
+                        string tempPath = global::System.IO.Path.GetPathRoot(ProfileInfo.DestinationFolder);
+                        _newVData.Initialize(tempPath);
+                        string Vol_ID = _newVData.VolumeID;
+                    }
                 }
             }
-            Core.DeviceDetectionHelper.GetInstance().EnableEvent();
+            finally
+            {
+                Core.DeviceDetectionHelper.GetInstance().EnableEvent();
+            }
         }
         private static bool OnCanOpenEditLocation(object o)
         {

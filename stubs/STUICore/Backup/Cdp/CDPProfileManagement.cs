@@ -1,4 +1,4 @@
-// Stand-in for the maker's STUICore.Backup.Cdp (absent): the continuous data protection profile and exclusions, loaded from XML files.
+// Stand-in for the maker's STUICore.Backup.Cdp (absent): the continuous data protection profile (load/save) and exclusions (load), over XML files.
 using System.Collections.Generic;
 using STUICore.Backup.Common;
 
@@ -42,6 +42,11 @@ namespace STUICore.Backup.Cdp
         public static CDPProfileInfo LoadProfileInfo()
         {
             return ProfileStore.Load<CDPProfileInfo>(FileName) ?? new CDPProfileInfo();
+        }
+
+        public static bool SaveProfileInfo(CDPProfileInfo profile)
+        {
+            return ProfileStore.Save(FileName, profile);
         }
     }
 
