@@ -716,6 +716,9 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
         /// </summary>
         void CNS_NetworkUpdated()
         {
+            // Waits one second on the calling thread pool thread, not on the UI thread, before
+            // applying the state.
+            Thread.Sleep(1000);
             // Application.Current can be null during shutdown or outside a WPF application. In
             // that case the update is dropped.
             if (Application.Current != null)
@@ -725,8 +728,6 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
                 // setters run inside this dispatcher call.
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    // Blocks the UI thread for one second before applying the state.
-                    Thread.Sleep(1000);
                     BackupNowIsAllowed = scenarBackupNowIsAllowed;
                     ProfileIsValid = scenarProfileIsValid;
                     CanModifyOnlineSettings = scenarCanModifyOnlineSettings;

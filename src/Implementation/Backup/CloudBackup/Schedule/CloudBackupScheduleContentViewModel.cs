@@ -118,6 +118,12 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
         #region ValidateContentSelection
         private void ValidateContentSelection(object o)
         {
+            // With no content type and no listed file nothing is saved and the view stays open.
+            if (!this.CheckFilter() && this.ProfileInfo.ListFiles.Count == 0)
+            {
+                return;
+            }
+
             // The result of the save is not checked; navigation happens either way.
             CloudProfileManagement.SaveProfileInfo(this.ProfileInfo);
             WorkContext.Instance.ContextSettings.Remove("ProfileFilePath");

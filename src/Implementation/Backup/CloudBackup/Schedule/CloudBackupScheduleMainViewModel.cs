@@ -732,12 +732,11 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
         private void CNS_NetworkUpdated()
         {
             // The update is posted at Background priority on the UI dispatcher, so the dependency
-            // property setters run on the thread that owns them. The sleep also runs on that
-            // thread.
+            // property setters run on the thread that owns them. The sleep runs before, on the
+            // calling thread pool thread, so the UI does not freeze.
+            Thread.Sleep(1000);
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                Thread.Sleep(1000);
-
                 this.BackupNowIsAllowed = this.scenarBackupNowIsAllowed;
                 // Scheduling depends only on the account flag. It stays enabled even when the
                 // network is down or no data is selected.
@@ -764,8 +763,8 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
         /// <param name="state">The state<see cref="object"/></param>
         private void bgWorker_DoWork(object state)
         {
-            // This runs on a thread pool thread. It only posts the update to the dispatcher and
-            // does no UI work itself.
+            // This runs on a thread pool thread. It waits, then posts the update to the dispatcher
+            // and does no UI work itself.
             this.CNS_NetworkUpdated();
         }
 

@@ -414,10 +414,10 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
                 if (!string.IsNullOrEmpty(strTemp))
                 {
 
-                    // The comparison is exact and case-sensitive, so "TMP" and "tmp" are both
-                    // kept. Only an exact duplicate is skipped.
+                    // The comparison ignores case, as file extensions do, so "TMP" is skipped
+                    // when "tmp" is already kept.
                     res =
-                        CurrentExcludeProfileInfo.ListExcludedExtensions.Where(x => x == strTemp).
+                        CurrentExcludeProfileInfo.ListExcludedExtensions.Where(x => string.Equals(x, strTemp, StringComparison.OrdinalIgnoreCase)).
                             FirstOrDefault();
 
                     if (string.IsNullOrEmpty(res))

@@ -464,8 +464,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
 
             this.CanModifyOnlineSettings = false;
 
-            // The work item only posts back to the UI thread. The real delay happens on the
-            // dispatcher.
+            // The work item waits, then posts back to the UI thread.
             ThreadPool.QueueUserWorkItem(BackgroundWorkerDoWork);
         }
 
@@ -589,14 +588,14 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
         }
 
         /// <summary>
-        /// The lambda runs on the UI thread, so Thread.Sleep(1000) freezes the UI for one second
-        /// before the scenario's edit permission is applied.
+        /// Waits one second on the thread pool thread, then applies the scenario's edit permission
+        /// on the UI thread.
         /// </summary>
         private void BackgroundWorkerDoWork(object state)
         {
+            Thread.Sleep(1000);
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                Thread.Sleep(1000);
                 this.CanModifyOnlineSettings = scenarCanModifyOnlineSettings;
                 this.OnPropertyChanged("CanModifyOnlineSettings");
             }), DispatcherPriority.Background);
