@@ -488,11 +488,14 @@ namespace BelmeRa.Implementation.Manage.Cloud
         }
 
         /// <summary>
-        /// Runs on a pool thread and sets bound properties from there. All three action buttons end
-        /// up disabled after GetCloudInfo succeeds.
+        /// Runs on a pool thread and sets bound properties from there. The action buttons are
+        /// disabled while it runs and get back the states the scenario chose when it ends.
         /// </summary>
         private void PreLoadInfo(object state)
         {
+            bool cancelEnabled = IsCancelAccountEnabled;
+            bool reinstateEnabled = IsReinstateAccountEnabled;
+            bool renewalEnabled = IsRenewalEnabled;
             try
             {
                 IsBusy = true;
@@ -503,6 +506,13 @@ namespace BelmeRa.Implementation.Manage.Cloud
             catch (Exception ex)
             {
                 UILoger.Log(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Error while retrieving Account Information: {0}", ex.Message), LogLevelEnum.Error);
+            }
+            finally
+            {
+                IsCancelAccountEnabled = cancelEnabled;
+                IsReinstateAccountEnabled = reinstateEnabled;
+                IsRenewalEnabled = renewalEnabled;
+                IsBusy = false;
             }
         }
 
@@ -530,7 +540,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
             this.PrsterBackupHistory = tempCollection;
 
             // Render priority flushes the dashboard notifications before lower-priority queued
-            // work. Here IsBusy goes false even though PreLoadInfo may set it true later.
+            // work. PreLoadInfo, which may run later, clears IsBusy again itself.
             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
             {
                 IsBusy = false;
