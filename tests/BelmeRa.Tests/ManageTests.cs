@@ -26,10 +26,15 @@ namespace BelmeRa.Tests
     /// </summary>
     public class ManageTests
     {
-        private static void SetTimerInterval(object vm, double ms)
+        private static System.Timers.Timer Timer(object vm)
         {
             var f = vm.GetType().GetField("_timer", BindingFlags.Instance | BindingFlags.NonPublic);
-            ((System.Timers.Timer)f.GetValue(vm)).Interval = ms;
+            return (System.Timers.Timer)f.GetValue(vm);
+        }
+
+        private static void SetTimerInterval(object vm, double ms)
+        {
+            Timer(vm).Interval = ms;
         }
 
         [Theory]
@@ -73,7 +78,13 @@ namespace BelmeRa.Tests
                     Assert.Equal(processing, vm.IsDeletionProcessing);
                     Assert.False(vm.IsDeletionAllowed);
                     // The detection tick (FinishDetecting) and the deletion tick (TimerTick) name
-                    // Application.Current (DeleteMainViewModel.cs:116, 201): neither runs under Mono.
+                    // Application.Current (DeleteMainViewModel.cs:116, 202): neither runs under Mono.
+                    // Mend: the deletion timer ticks once (it kept firing while the result was shown).
+                    if (processing)
+                    {
+                        SetTimerInterval(vm, 50);
+                        Assert.True(Ui.WaitFor(() => !Timer(vm).Enabled, 2000));
+                    }
                 }
                 finally { Ui.StopTimers(vm); }
             }

@@ -185,6 +185,8 @@ namespace BelmeRa.Implementation.Manage.Delete
                 _timer = new Timer();
                 _timer.Elapsed += TimerTick;
                 _timer.Interval = 4000;
+                // One tick reports the result: a repeat would show it again while its message is open.
+                _timer.AutoReset = false;
                 _timer.Enabled = true;
 
                 _timer.Start();
@@ -193,8 +195,7 @@ namespace BelmeRa.Implementation.Manage.Delete
         }
 
         /// <summary>
-        /// The timer keeps auto-reset on, but Close on the UI thread disposes it after the first
-        /// tick. A second tick could still be queued if the dialog is slow.
+        /// The timer fires once (auto-reset is off), and Close on the UI thread disposes it.
         /// </summary>
         private void TimerTick(Object sender, System.EventArgs e)
         {
