@@ -108,8 +108,9 @@ namespace BelmeRa.Tests
             }
         }
 
+        // Mend: leaving the process page stops its timer (it ticked on and changed views later).
         [Fact]
-        public void MergeOpensTheProcessPageAndAsksBeforeCancel()
+        public void MergeOpensTheProcessPageAsksBeforeCancelAndStopsWhenLeft()
         {
             using (var ui = new Ui())
             {
@@ -123,6 +124,9 @@ namespace BelmeRa.Tests
                     Ui.Run(process, "CancelMergeCommand");
                     Assert.Equal("IDS_RDIS_025", ui.Messages.Single());
                     // TimerTick names Application.Current (MergeProcessViewModel.cs:87).
+                    Assert.True(Timer(process).Enabled);
+                    ViewBase.ChangeSubView(new STUIViews.Manage.Quotas.QuotasMainView());
+                    Assert.False(Timer(process).Enabled);
                 }
                 finally { Ui.StopTimers(process); }
             }

@@ -103,14 +103,23 @@ namespace BelmeRa.Implementation.Manage.Merge
             DispatcherPriority.Normal,
                 new Action(() =>
                 {
-                    // Here the message is shown before the timer is closed, the reverse of the
-                    // success branch.
+                    // The timer is stopped before the message, as in the success branch, so no
+                    // tick shows it again while it is open.
+                    _timer.Stop();
                     ViewModelSimulationFactory.ShowMessageBox(GenericTranslateManager.Instance.getValueByKey("IDS_MER_009"),
                                                                       MessageBoxButton.OK, GoToMergeHomePage);
                         _timer.Close();
                     }
                 ));
             }
+        }
+
+        /// <summary>
+        /// The page is left: its timer is closed, so no later tick changes the view.
+        /// </summary>
+        public override void ClearEvent()
+        {
+            _timer.Close();
         }
 
         /// <summary>
