@@ -39,7 +39,7 @@ namespace BelmeRa.Tests
 
         [Theory]
         [InlineData(12, 12)]
-        [InlineData(-1, 0)]   // nothing stored: a default quota, value 0
+        [InlineData(-1, 5)]   // Mend: nothing stored gives the minimum, not 0 (that Apply saved)
         public void QuotasScreenShowsStoredQuotaAndMarksAChange(int stored, double shown)
         {
             using (new Ui())

@@ -60,14 +60,15 @@ namespace BelmeRa.Implementation.Manage.Quotas
 		{
 			_quotas = StQuotaManagement.LoadStQuotaInfos();
 
-			// When nothing is loaded, a default StQuotaInfo is used and QuotasValue stays 0, below
-			// the minimum of 5.
+			// When nothing is loaded, a default StQuotaInfo is used and QuotasValue starts at the
+			// minimum of 5, so Apply never saves 0.
 			if (_quotas != null)
 				QuotasValue = _quotas.AvailableSize;
 			else
 			{
 				UILoger.Log("Quotas object is not set. Creating a default one");
 				_quotas = new StQuotaInfo();
+				QuotasValue = 5;
 			}
 
 			// Bounds are fixed at 5..30 whatever was loaded; a stored value outside them is shown
