@@ -145,6 +145,8 @@ namespace STUIViewModels
             Marshal.QueryInterface(e.iunknown, ref ShellGUIDs.IID_IFolderFilterSite, out unknown);
 
             var obj = Marshal.GetTypedObjectForIUnknown(unknown, ShellFunctions.GetFolderFilterSiteType());
+            // The wrapper holds its own reference; the one QueryInterface added is released.
+            Marshal.Release(unknown);
 
             IFolderFilterSite folderFilterSite = (IFolderFilterSite)obj;
 
