@@ -78,7 +78,7 @@ namespace BelmeRa.Tests
                     Assert.Equal(processing, vm.IsDeletionProcessing);
                     Assert.False(vm.IsDeletionAllowed);
                     // The detection tick (FinishDetecting) and the deletion tick (TimerTick) name
-                    // Application.Current (DeleteMainViewModel.cs:116, 202): neither runs under Mono.
+                    // Application.Current (DeleteMainViewModel.cs:124, 210): under Mono each tick stops there.
                     // Mend: the deletion timer ticks once (it kept firing while the result was shown).
                     if (processing)
                     {
@@ -87,6 +87,20 @@ namespace BelmeRa.Tests
                     }
                 }
                 finally { Ui.StopTimers(vm); }
+            }
+        }
+
+        // Mend: leaving the page stops the detection timer (its tick opened the scenario dialog later).
+        [Fact]
+        public void DeletePageLeftDuringDetectionStopsItsTimer()
+        {
+            using (new Ui())
+            {
+                var vm = new DeleteMainViewModel();
+                Assert.True(Timer(vm).Enabled);
+                ViewBase.ChangeSubView(new STUIViews.Manage.Delete.DeleteMainView { VM = vm });
+                ViewBase.ChangeSubView(new STUIViews.Manage.Quotas.QuotasMainView());
+                Assert.False(Timer(vm).Enabled);
             }
         }
 

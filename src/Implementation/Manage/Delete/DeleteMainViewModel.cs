@@ -96,6 +96,14 @@ namespace BelmeRa.Implementation.Manage.Delete
         }
 
         /// <summary>
+        /// The page is left: its timer is closed, so no later tick opens a dialog or changes the view.
+        /// </summary>
+        public override void ClearEvent()
+        {
+            _timer.Close();
+        }
+
+        /// <summary>
         /// Stopping first keeps the 4 s timer from firing again while the modal dialog below is
         /// open.
         /// </summary>
