@@ -26,15 +26,20 @@ namespace BelmeRa.Tests
     /// </summary>
     public class ManageTests
     {
-        private static void SetTimerInterval(object vm, double ms)
+        private static System.Timers.Timer Timer(object vm)
         {
             var f = vm.GetType().GetField("_timer", BindingFlags.Instance | BindingFlags.NonPublic);
-            ((System.Timers.Timer)f.GetValue(vm)).Interval = ms;
+            return (System.Timers.Timer)f.GetValue(vm);
+        }
+
+        private static void SetTimerInterval(object vm, double ms)
+        {
+            Timer(vm).Interval = ms;
         }
 
         [Theory]
         [InlineData(12, 12)]
-        [InlineData(-1, 0)]   // nothing stored: a default quota, value 0
+        [InlineData(-1, 5)]   // Mend: nothing stored gives the minimum, not 0 (that Apply saved)
         public void QuotasScreenShowsStoredQuotaAndMarksAChange(int stored, double shown)
         {
             using (new Ui())
@@ -73,9 +78,29 @@ namespace BelmeRa.Tests
                     Assert.Equal(processing, vm.IsDeletionProcessing);
                     Assert.False(vm.IsDeletionAllowed);
                     // The detection tick (FinishDetecting) and the deletion tick (TimerTick) name
-                    // Application.Current (DeleteMainViewModel.cs:116, 201): neither runs under Mono.
+                    // Application.Current (DeleteMainViewModel.cs:124, 210): under Mono each tick stops there.
+                    // Mend: the deletion timer ticks once (it kept firing while the result was shown).
+                    if (processing)
+                    {
+                        SetTimerInterval(vm, 50);
+                        Assert.True(Ui.WaitFor(() => !Timer(vm).Enabled, 2000));
+                    }
                 }
                 finally { Ui.StopTimers(vm); }
+            }
+        }
+
+        // Mend: leaving the page stops the detection timer (its tick opened the scenario dialog later).
+        [Fact]
+        public void DeletePageLeftDuringDetectionStopsItsTimer()
+        {
+            using (new Ui())
+            {
+                var vm = new DeleteMainViewModel();
+                Assert.True(Timer(vm).Enabled);
+                ViewBase.ChangeSubView(new STUIViews.Manage.Delete.DeleteMainView { VM = vm });
+                ViewBase.ChangeSubView(new STUIViews.Manage.Quotas.QuotasMainView());
+                Assert.False(Timer(vm).Enabled);
             }
         }
 
@@ -97,8 +122,9 @@ namespace BelmeRa.Tests
             }
         }
 
+        // Mend: leaving the process page stops its timer (it ticked on and changed views later).
         [Fact]
-        public void MergeOpensTheProcessPageAndAsksBeforeCancel()
+        public void MergeOpensTheProcessPageAsksBeforeCancelAndStopsWhenLeft()
         {
             using (var ui = new Ui())
             {
@@ -112,6 +138,9 @@ namespace BelmeRa.Tests
                     Ui.Run(process, "CancelMergeCommand");
                     Assert.Equal("IDS_RDIS_025", ui.Messages.Single());
                     // TimerTick names Application.Current (MergeProcessViewModel.cs:87).
+                    Assert.True(Timer(process).Enabled);
+                    ViewBase.ChangeSubView(new STUIViews.Manage.Quotas.QuotasMainView());
+                    Assert.False(Timer(process).Enabled);
                 }
                 finally { Ui.StopTimers(process); }
             }

@@ -96,6 +96,14 @@ namespace BelmeRa.Implementation.Manage.Delete
         }
 
         /// <summary>
+        /// The page is left: its timer is closed, so no later tick opens a dialog or changes the view.
+        /// </summary>
+        public override void ClearEvent()
+        {
+            _timer.Close();
+        }
+
+        /// <summary>
         /// Stopping first keeps the 4 s timer from firing again while the modal dialog below is
         /// open.
         /// </summary>
@@ -185,6 +193,8 @@ namespace BelmeRa.Implementation.Manage.Delete
                 _timer = new Timer();
                 _timer.Elapsed += TimerTick;
                 _timer.Interval = 4000;
+                // One tick reports the result: a repeat would show it again while its message is open.
+                _timer.AutoReset = false;
                 _timer.Enabled = true;
 
                 _timer.Start();
@@ -193,8 +203,7 @@ namespace BelmeRa.Implementation.Manage.Delete
         }
 
         /// <summary>
-        /// The timer keeps auto-reset on, but Close on the UI thread disposes it after the first
-        /// tick. A second tick could still be queued if the dialog is slow.
+        /// The timer fires once (auto-reset is off), and Close on the UI thread disposes it.
         /// </summary>
         private void TimerTick(Object sender, System.EventArgs e)
         {
