@@ -52,6 +52,12 @@ namespace STUIComponents.SelectiveRecovery
     /// </summary>
     public class FileRestorationProfile
     {
+        public RestorationTypeEnum RestorationType { get; set; }
+
+        /// <summary>
+        /// The folder the files are restored to; null when none was chosen.
+        /// </summary>
+        public string TargetPath { get; set; }
     }
 
     public enum RestorationTypeEnum

@@ -98,7 +98,8 @@ namespace BelmeRa.Tests
 
         // Job 3: each opening starts a fresh profile that the content screen shares; the content screen
         // points the selection control at the stand-ins' exclusions and profiles; validating shows the
-        // progress screen at 0 with the UI locked; cancel asks IDS_HOME_024 and Yes keeps it unallowed.
+        // progress screen at 0 with the UI locked; cancel asks IDS_HOME_024 and Yes ends the restore:
+        // the UI is unlocked and the restore hub is shown (mend: Yes only cleared a flag that was false).
         [Fact]
         public void DataRestoreFromBackupShowsContentThenProgress()
         {
@@ -130,6 +131,8 @@ namespace BelmeRa.Tests
                 Ui.Run(process, "CancelCreationCommand");
                 Assert.Equal(new[] { "IDS_HOME_024" }, ui.Messages);
                 Assert.False(process.IsCancelationAllowed);
+                Assert.IsType<RestoreMainViewModel>(Ui.MainVM);
+                Assert.False(ViewBase.IsUILocked);
             }
         }
 
@@ -151,7 +154,9 @@ namespace BelmeRa.Tests
         }
 
         // Job 4: the repository content screen places the progress screen (0, UI locked) in its sub
-        // view; its cancel asks IDS_HOME_024; the content's cancel puts the data chooser back.
+        // view; its cancel asks IDS_HOME_024, No keeps the restore and Yes ends it: the UI is unlocked
+        // and the data chooser is back (mend: Yes only cleared a flag that was false); the content's
+        // cancel puts the data chooser back too.
         [Fact]
         public void DataRestoreFromRepositoryShowsContentThenProgress()
         {
@@ -168,6 +173,12 @@ namespace BelmeRa.Tests
                 ui.Answers.Enqueue(MessageBoxResult.No);
                 Ui.Run(process, "CancelCreationCommand");
                 Assert.Equal(new[] { "IDS_HOME_024" }, ui.Messages);
+                Assert.Same(process, Ui.SubVM);
+                ui.Answers.Enqueue(MessageBoxResult.Yes);
+                Ui.Run(process, "CancelCreationCommand");
+                Assert.IsType<DataRestoreMainViewModel>(Ui.SubVM);
+                Assert.Same(content, Ui.MainVM);
+                Assert.False(ViewBase.IsUILocked);
 
                 Ui.Run(content, "CancelContentSelectionCommand");
                 Assert.IsType<DataRestoreMainViewModel>(Ui.SubVM);
@@ -176,29 +187,37 @@ namespace BelmeRa.Tests
 
         // Job 5: IndexContentViewModel can't load under Mono (Visibility field, Data/IndexContentViewModel.cs:29),
         // so the run starts at the settings screen as its Validate builds it: four rules, Overwrite by
-        // default, the folder prompt; Validate asks the scenario and shows the progress screen. Its ticks
-        // (RunProcess, Data/RestoreIndexedDataProcessViewModel.cs:152) name Application and never run.
+        // default, the folder prompt; Validate stores the chosen rule and folder in the profile and hands
+        // it to the restore (mend: both were dropped), asks the scenario and shows the progress screen.
+        // Its ticks (RunProcess, Data/RestoreIndexedDataProcessViewModel.cs:154) name Application and
+        // never run; nor does GoToHomePage (:207), where a confirmed cancel goes, so the cancel is answered No.
         [Fact]
         public void IndexedRestoreGoesFromSettingsToProgress()
         {
             using (var ui = new Ui())
             {
-                var settings = new DataRestoreSettingsViewModel(new FileRestorationProfile());
+                var profile = new FileRestorationProfile();
+                var settings = new DataRestoreSettingsViewModel(profile);
                 ViewBase.ChangeMainView(new STUIViews.DataRestoreSettings { VM = settings }, true);
                 Assert.Equal(new[] { RestorationTypeEnum.OverWrite, RestorationTypeEnum.KeepOldFile, RestorationTypeEnum.KeepRecentFile, RestorationTypeEnum.Rename },
                              settings.RestoreTypeList.Keys.ToArray());
                 Assert.Equal(RestorationTypeEnum.OverWrite, settings.RestoreType);
                 Assert.Equal("Please choose target folder!", settings.RestoreTargetPath);
 
+                settings.RestoreType = RestorationTypeEnum.Rename;
+                settings.RestoreTargetPath = ui.DataRoot;
                 ui.ScenarioPicks.Enqueue(1);
                 Ui.Run(settings, "ValidateContentSelectionCommand");
                 var process = Assert.IsType<RestoreIndexedDataProcessViewModel>(Ui.MainVM);
                 try
                 {
+                    Assert.Same(profile, process.Profile);
+                    Assert.Equal(RestorationTypeEnum.Rename, profile.RestorationType);
+                    Assert.Equal(ui.DataRoot, profile.TargetPath);
                     Assert.Single(ui.Dialogs);
                     Assert.Equal(0, process.Progression);
                     Assert.False(process.IsCancelationAllowed);
-                    ui.Answers.Enqueue(MessageBoxResult.Yes);
+                    ui.Answers.Enqueue(MessageBoxResult.No);
                     Ui.Run(process, "CancelCreationCommand");
                     Assert.Equal(new[] { "IDS_HOME_024" }, ui.Messages);
                 }

@@ -25,8 +25,8 @@ namespace BelmeRa.Implementation.Restore.Data
     {
 
         /// <summary>
-        /// This field is only set in the constructor and is not read again here, so the chosen rule
-        /// and path are not written into it.
+        /// The profile handed in by the index screen; validating writes the chosen rule and folder
+        /// into it and passes it on to the restore.
         /// </summary>
         private readonly FileRestorationProfile _profile;
         private Dictionary<RestorationTypeEnum, string> _restoreTypeList;
@@ -107,9 +107,12 @@ namespace BelmeRa.Implementation.Restore.Data
 
         private void ValidateContentSelection(object o)
         {
+            _profile.RestorationType = RestoreType;
+            // The prompt in the path means that no folder was chosen.
+            _profile.TargetPath = RestoreTargetPath == "Please choose target folder!" ? null : RestoreTargetPath;
             // The next step is the simulated indexed restore, which opens its own scenario dialog
             // as soon as it is built.
-            var view = new ProcessView { VM = new RestoreIndexedDataProcessViewModel() };
+            var view = new ProcessView { VM = new RestoreIndexedDataProcessViewModel { Profile = _profile } };
             ViewBase.ChangeMainView(view, true);
         }
 
@@ -148,11 +151,11 @@ namespace BelmeRa.Implementation.Restore.Data
             using (FolderBrowserDialog pickFolderDialog = new FolderBrowserDialog())
             {
                 pickFolderDialog.ShowNewFolderButton = true;
-                // The dialog result is ignored. If the user cancels, SelectedPath still has its
-                // initial or previous value, and that value overwrites the prompt.
-                pickFolderDialog.ShowDialog();
-
-                RestoreTargetPath = pickFolderDialog.SelectedPath;
+                // Only a chosen folder replaces the prompt or the earlier folder.
+                if (pickFolderDialog.ShowDialog() == DialogResult.OK)
+                {
+                    RestoreTargetPath = pickFolderDialog.SelectedPath;
+                }
             }
         }
 

@@ -4,6 +4,7 @@ using STUIComponents.SelectiveRecovery;
 using STUIMvvmCommon.Service;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
+using STUIViews.Restore.DataRestore;
 
 namespace BelmeRa.Implementation.Restore.Data
 {
@@ -71,7 +72,7 @@ namespace BelmeRa.Implementation.Restore.Data
             recoveryHandler.Cancelled = CancelledEventHandler;
             recoveryHandler.RestoreOverwrite = RestoreOverWriteFileInformationEventHandler;
 
-            // Unlocks the UI once the handlers are wired.
+            // Locks the UI once the handlers are wired; a confirmed cancel unlocks it.
             ViewBase.LockUI(false);
         }
 
@@ -116,11 +117,14 @@ namespace BelmeRa.Implementation.Restore.Data
         /// <returns>True if the callback has been processed</returns>
         private bool ConfirmCancellationCallback(MessageBoxResult messageBoxResult)
         {
-            // Yes only clears the flag. No and Cancel change nothing, and the callback returns
-            // true for every answer.
+            // Yes ends the restore: the UI is unlocked and the data restore choice is shown again,
+            // as the content screen's cancel shows it. No and Cancel change nothing, and the
+            // callback returns true for every answer.
             if (messageBoxResult == MessageBoxResult.Yes)
             {
                 IsCancelationAllowed = false;
+                ViewBase.UnLockUI();
+                ViewBase.ChangeSubView(new DataRestoreMain { VM = new DataRestoreMainViewModel() }, true);
             }
 
             return true;

@@ -147,13 +147,12 @@ namespace BelmeRa.Implementation.Restore.Data
             // 110 rather than 100: the message only appears on the tick after the bar reaches 100.
             if (Progression >= 110 && _scenar.Action == 1)
             {
+                // Stopped here, before Invoke blocks this thread, so no later tick runs meanwhile.
+                _timer.Stop();
                 // The message box has to be shown on the UI thread, so the call is sent through
                 // the Dispatcher. Invoke blocks this timer thread until it returns.
                 Application.Current.Dispatcher.Invoke(global::System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                                                                                                                       {
-                                                                                                                          // Stopping the timer inside the dispatched call
-                                                                                                                          // leaves room for ticks already queued to run again
-                                                                                                                          // and show a second message.
                                                                                                                           _timer
                                                                                                                               .
                                                                                                                               Stop
@@ -176,6 +175,7 @@ namespace BelmeRa.Implementation.Restore.Data
             }
             else if (Progression >= 60 && _scenar.Action == 2)
             {
+                _timer.Stop();
                 Application.Current.Dispatcher.Invoke(global::System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                                                                                                                       {
                                                                                                                           _timer
@@ -215,13 +215,14 @@ namespace BelmeRa.Implementation.Restore.Data
         }
 
         /// <summary>
-        /// Yes only clears the flag. The timer keeps running, so the simulation goes on.
+        /// Yes ends the simulation: GoToHomePage stops the timer and shows the home page.
         /// </summary>
         private bool ConfirmCancellationCallback(MessageBoxResult messageBoxResult)
         {
             if (messageBoxResult == MessageBoxResult.Yes)
             {
                 IsCancelationAllowed = false;
+                GoToHomePage(messageBoxResult);
             }
 
             return true;

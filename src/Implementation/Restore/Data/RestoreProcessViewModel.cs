@@ -5,6 +5,7 @@ using STUICore;
 using STUICore.Restore;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
+using STUIViews.Restore;
 using MessageBoxButton = STUIMvvmCommon.Service.MessageBoxButton;
 using MessageBoxResult = STUIMvvmCommon.Service.MessageBoxResult;
 
@@ -12,7 +13,7 @@ namespace BelmeRa.Implementation.Restore.Data
 {
     /// <summary>
     /// Progress screen for a restore from a backup. In this class only the cancel confirmation
-    /// changes its state.
+    /// changes its state: Yes ends the restore and goes back to the restore hub.
     /// </summary>
     internal class RestoreProcessViewModel : ViewModelBase
     {
@@ -66,7 +67,7 @@ namespace BelmeRa.Implementation.Restore.Data
 
 
 
-            // Unlocks the UI so the cancel button can be used.
+            // Locks the UI while the restore runs; a confirmed cancel unlocks it.
             ViewBase.LockUI(false);
         }
 
@@ -77,10 +78,15 @@ namespace BelmeRa.Implementation.Restore.Data
         /// <returns>True if the callback has been processed</returns>
         private bool ConfirmCancellationCallback(MessageBoxResult messageBoxResult)
         {
-            // Yes clears IsCancelationAllowed. No and Cancel leave it as it is.
+            // Yes ends the restore: the UI is unlocked and the restore hub is shown as its content
+            // screen's cancel shows it. No and Cancel leave the restore running.
             if (messageBoxResult == MessageBoxResult.Yes)
             {
                 IsCancelationAllowed = false;
+                ViewBase.UnLockUI();
+                var home = new RestoreMain();
+                ViewBase.ChangeMainView(home, true);
+                home.VM = new RestoreMainViewModel();
             }
 
             return true;
