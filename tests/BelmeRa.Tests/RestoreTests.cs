@@ -229,9 +229,10 @@ namespace BelmeRa.Tests
         }
 
         // Job 6: menu -> applications list (four distinct sample items, the list title) -> install of
-        // the chosen item with "All good": 100 %, step processed, success text plus the reboot notice.
+        // the chosen item with "All good": UI locked while it runs, then 100 %, step processed, the UI
+        // unlocked (mend: it stayed locked), success text plus the reboot notice.
         // The Yes/No answer is not given: ConfirmInstallOtherAdr names HomeViewModel
-        // (Adr/RestoreProcessViewModel.cs:303), so under Mono it can't run.
+        // (Adr/RestoreProcessViewModel.cs:304), so under Mono it can't run.
         [Fact]
         public void ApplicationReinstallRunsTheChosenItemToSuccess()
         {
@@ -253,10 +254,12 @@ namespace BelmeRa.Tests
                 Assert.Single(ui.Dialogs);
                 Assert.Equal("IDS_REINSTALLING_INSTALL_SOFTWARE", process.RestoreTitle);
                 Assert.True(process.IsInstallationRunning);
+                Assert.True(ViewBase.IsUILocked);
                 Assert.Equal(ProcessControlState.Processing, process.ProcessInfos[0].State);
 
                 Assert.True(Ui.WaitFor(() => ui.Messages.Count > 0, 8000));
                 Assert.False(process.IsInstallationRunning);
+                Assert.False(ViewBase.IsUILocked);
                 Assert.Equal(100, process.Progression);
                 Assert.Equal(ProcessControlState.Processed, process.ProcessInfos[0].State);
                 Assert.Equal("IDS_CONGRATULATIONS_INSTALL_SOFTWAREIDS_REBOOT_MESSAGE", ui.Messages.Single());

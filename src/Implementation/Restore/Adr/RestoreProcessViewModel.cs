@@ -132,7 +132,7 @@ namespace BelmeRa.Implementation.Restore.Adr
 
         /// <summary>
         /// Order matters: the modal scenario dialog blocks until closed, then texts are loaded, the
-        /// UI is unlocked and the worker starts.
+        /// UI is locked and the worker starts; the UI is unlocked when the install ends.
         /// </summary>
         public RestoreProcessViewModel()
         {
@@ -261,6 +261,7 @@ namespace BelmeRa.Implementation.Restore.Adr
             // Cleared before the message box so the view stops showing a running install while the
             // prompt is open.
             IsInstallationRunning = false;
+            ViewBase.UnLockUI();
 
             // Every outcome shows a Yes/No prompt handled by the same callback.
             switch (_installationStatus)
