@@ -210,8 +210,9 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 6: the drive list loads; the master disk leads to the move, whose Cancel goes back to the
-        // overview and (mend) stops the move's timer. Move ticks stop at Application (MoveProcessViewModel.cs:126).
+        // Job 6: the drive list loads (mend: Validate before that stays put); the master disk leads to the
+        // move, whose Cancel goes back to the overview and (mend) stops the move's timer. Move ticks stop
+        // at Application (MoveProcessViewModel.cs:126).
         [Fact]
         public void ChooseDriveMovesBackupsAndCancelStopsTheMove()
         {
@@ -220,6 +221,8 @@ namespace BelmeRa.Tests
                 Ui.Run(OpenSystemOverview(ui), "OpenEditLocationCommand");
                 var location = Assert.IsType<Sys.LocationViewModel>(Ui.SubVM);
                 Assert.True(location.IsLoadingDrives);
+                Ui.Run(location, "ValidateLocationCommand");
+                Assert.Same(location, Ui.SubVM);
                 Assert.True(Ui.WaitFor(() => !location.IsLoadingDrives, 6000));
                 Assert.Equal(new[] { "C:", "D:", "E:" }, location.AvailableDrivesList.Select(d => d.DriveLetter));
                 Assert.True(location.SelectedDrive.IsMasterDisk);
@@ -243,7 +246,7 @@ namespace BelmeRa.Tests
                 Ui.Run(OpenSystemOverview(ui), "OpenEditLocationCommand");
                 var location = Assert.IsType<Sys.LocationViewModel>(Ui.SubVM);
                 Assert.True(Ui.WaitFor(() => !location.IsLoadingDrives, 6000));
-                location.SelectedDrive = location.AvailableDrivesList.Single(d => d.DriveLetter == "D:");
+                location.SelectedDrive = location.AvailableDrivesList.Single(d => d.DriveLetter == "E:");
 
                 ui.Answers.Enqueue(MessageBoxResult.No);
                 Ui.Run(location, "ValidateLocationCommand");
@@ -257,7 +260,7 @@ namespace BelmeRa.Tests
                 Assert.IsType<DiskMasterMainViewModel>(Ui.MainVM);
                 Assert.True(Assert.IsType<BelmeRa.Implementation.DiskMaster.Create.ProcessViewModel>(process).IsRecoveryPointsMoveRequested);
                 var selection = ApplicationEnvironment.GetInstance().RescueDiskUserSelection;
-                Assert.Equal("D:", selection.SelectedDrive.DriveLetter);
+                Assert.Equal("E:", selection.SelectedDrive.DriveLetter);
                 Assert.True(selection.IsRecoveryPointsCreationRequested);
             }
         }
@@ -322,6 +325,28 @@ namespace BelmeRa.Tests
                 var saved = ProfileManagement.LoadProfileInfo();
                 Assert.True(saved.IsPicture);
                 Assert.Equal(new object[] { ScheduleType.Weekly, 6, 8 }, new object[] { saved.SchedulerInfo.Type, saved.SchedulerInfo.Day, saved.SchedulerInfo.Time.Hour });
+            }
+        }
+
+        // Mend in Data.FrequencyViewModel: a profile without a schedule left Schedule null, so
+        // reading Minute, ticking "scheduled" and validating threw.
+        [Fact]
+        public void LocalDataScheduleIsEditedWhenTheProfileHasNone()
+        {
+            using (var ui = new Ui())
+            {
+                ProfileManagement.SaveProfileInfo(new ProfileInfo { IsPicture = true });
+                Ui.Run(new Dat.DataBackupMainViewModel(), "OpenEditFrequencyCommand");
+                var edit = Assert.IsType<Dat.FrequencyViewModel>(Ui.SubVM);
+                Assert.False(edit.IsScheduled);
+                Assert.Equal(0, edit.Minute);
+                edit.IsScheduled = true;
+                edit.Minute = 30;
+                Ui.Run(edit, "ValidateScheduleCommand");
+
+                Assert.IsType<Dat.DataBackupMainViewModel>(Ui.SubVM);
+                var saved = ProfileManagement.LoadProfileInfo().SchedulerInfo;
+                Assert.Equal(new object[] { ScheduleType.Weekly, 1, 30 }, new object[] { saved.Type, saved.Day, saved.Time.Minute });
             }
         }
 

@@ -220,13 +220,12 @@ namespace BelmeRa.Implementation.Backup.Data {
                 Progression = 0;
             }
 
-            // Invoke blocks the timer thread until the UI thread runs the lambda. Because the
-            // timer stops inside the lambda, ticks that were already queued can still arrive and
-            // show the error box more than once.
+            // Invoke blocks the timer thread until the UI thread runs the lambda, so the timer is
+            // stopped first: no further ticks queue behind it and show the error box again.
             if (Progression >= 50 && this.ProcessInfos[1].State == ProcessControlState.Running) {
+                this._timer.Stop();
 
                 Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() => {
-                    this._timer.Stop();
                     ViewModelSimulationFactory.ShowMessageBox("An error occurred while Backing up your Data",
                         MessageBoxButton.OK, GoToHome
                         );
@@ -261,6 +260,11 @@ namespace BelmeRa.Implementation.Backup.Data {
             // Stopping a timer that is already stopped has no effect, so this call is harmless on
             // the paths that stopped it earlier.
             this._timer.Stop();
+            // A target view given at creation is shown again; else the local backup view.
+            if (null != backToView) {
+                ActionInvoke();
+                return true;
+            }
             LocalDataBackupMainView view = new LocalDataBackupMainView();
             LocalDataBackupMainViewModel vM = new LocalDataBackupMainViewModel();
             view.VM = vM;

@@ -365,12 +365,9 @@ namespace BelmeRa.Implementation.Backup.Data
         {
             var profile = ProfileManagement.LoadProfileInfo();
 
-            // Without a stored profile or schedule the view model keeps Schedule null, and the
-            // Minute and time setters read Schedule.Time.
-            if (profile == null || profile.SchedulerInfo == null)
-                return;
-
-            Schedule = profile.SchedulerInfo;
+            // Without a stored profile or schedule an empty, unscheduled one is edited, because the
+            // Minute getter and the time setters read Schedule.Time.
+            Schedule = (profile == null || profile.SchedulerInfo == null) ? new SchedulerInfo() : profile.SchedulerInfo;
             IsScheduled = (Schedule.Type != ScheduleType.UNDEFINED);
             // The day is saved before UpdateScheduledDayList runs, because that call resets
             // ScheduledDay to 1 or 0.

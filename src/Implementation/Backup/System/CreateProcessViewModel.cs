@@ -127,9 +127,10 @@ namespace BelmeRa.Implementation.Backup.System
             }
             else if (Progression >= 40 && _scenar.Action == 2)
             {
+                // Stopped before the blocking Invoke, so further ticks don't show the error box again.
+                _timer.Stop();
                 Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    _timer.Stop();
                     ViewModelSimulationFactory.ShowMessageBox("An error occurred while Backing up your system", MessageBoxButton.OK, GoToHome);
                 }));
             }

@@ -196,8 +196,8 @@ namespace BelmeRa.Implementation.Backup.System
         /// </summary>
         public void RetrieveExclusionsInfos()
         {
-            // Retrieve the exclusions from file
-            Exclusion = ExclusionManagement.LoadExclusionInfo();
+            // Retrieve the exclusions from file; an empty record stands in when none can be loaded
+            Exclusion = ExclusionManagement.LoadExclusionInfo() ?? new ExclusionInfo();
         }
         #endregion
 
@@ -212,8 +212,6 @@ namespace BelmeRa.Implementation.Backup.System
             // here just before saving; otherwise a hidden size would persist.
             if (!SizeIsExcluded)
             {
-                // Exclusion is not null-checked here, unlike in the property getters; a failed
-                // load makes this line throw.
                 Exclusion.SetNoSize();
             }
             // Save updated exclusions to file

@@ -165,7 +165,7 @@ namespace BelmeRa.Implementation.Backup.System
                 FreeSpace = 4200,
                 IsMasterDisk = false,
                 TotalSpace = 42000,
-                Type = DriveTypeEnum.Internal_Fixed_Drive
+                Type = DriveTypeEnum.External_Removable_USB_Drive
             };
             var otherDisk = new BkpDrvInfo
             {
@@ -174,7 +174,7 @@ namespace BelmeRa.Implementation.Backup.System
                 FreeSpace = 4200,
                 IsMasterDisk = false,
                 TotalSpace = 42000,
-                Type = DriveTypeEnum.External_Removable_USB_Drive
+                Type = DriveTypeEnum.Internal_Fixed_Drive
             };
 
             _availableDrivesList.Add(masterDrive);
@@ -195,6 +195,11 @@ namespace BelmeRa.Implementation.Backup.System
 
         private void ValidateDriveSelection(object o)
         {
+            // No drive is selected until the list has loaded.
+            if (SelectedDrive == null)
+            {
+                return;
+            }
             // The order matters: a master disk goes to the move screen whatever its type, and only
             // other drives are checked by type.
             if (SelectedDrive.IsMasterDisk)
