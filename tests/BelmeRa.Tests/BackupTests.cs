@@ -67,7 +67,7 @@ namespace BelmeRa.Tests
         }
 
         // Job 3: the run starts at 0 with the picked scenario; TimerTick and Cancel (GoToHome) stop at
-        // Application (System/CreateProcessViewModel.cs:119, :143), so it never progresses.
+        // Application (System/CreateProcessViewModel.cs:119, :144), so it never progresses.
         [Fact]
         public void CreateSystemBackupStartsTheSimulatedRun()
         {
@@ -351,7 +351,7 @@ namespace BelmeRa.Tests
         }
 
         // Job 8: run a backup now: the UI is locked, step 1 runs and progress grows; the steps never
-        // advance (NormalProcess stops at Data/CreateProcessViewModel.cs:202) and Cancel stops at :315.
+        // advance (NormalProcess stops at Data/CreateProcessViewModel.cs:202) and Cancel stops at :319.
         [Fact]
         public void RunLocalBackupNowLocksTheUiAndProgresses()
         {
