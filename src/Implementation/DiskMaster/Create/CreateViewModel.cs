@@ -142,7 +142,7 @@ namespace BelmeRa.Implementation.DiskMaster.Create
         /// <returns>list of possible scenarios</returns>
         private List<Scenario> ConstructScenarios()
         {
-            List<Scenario> result = new List<Scenario>
+            return new List<Scenario>
                                         {
                                             new Scenario
                                                 {
@@ -169,7 +169,6 @@ namespace BelmeRa.Implementation.DiskMaster.Create
                                                     Label = "Fsb is not created && disks"
                                                 },
                                         };
-            return result;
         }
 
         /// <summary>

@@ -153,7 +153,7 @@ namespace BelmeRa.Implementation.DiskMaster.Create
         /// <returns>list of possible scenarios</returns>
         private List<Scenario> ConstructScenarios()
         {
-            List<Scenario> result = new List<Scenario>
+            return new List<Scenario>
                                         {
                                             new Scenario
                                                 {
@@ -168,7 +168,6 @@ namespace BelmeRa.Implementation.DiskMaster.Create
                                                     Label = "Disks Detected"
                                                 }
                                         };
-            return result;
         }
 
         /// <summary>

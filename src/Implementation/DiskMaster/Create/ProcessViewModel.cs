@@ -112,14 +112,12 @@ namespace BelmeRa.Implementation.DiskMaster.Create
         private List<Scenario> ConstructScenarios()
         {
             //3 different scenarios possible
-            var scenars =
-                    new List<Scenario>
+            return new List<Scenario>
                         {
                             new Scenario { Action = 1, Checked = true, Label = "All Good" },
                             new Scenario { Action = 2, Checked = false, Label = "Full System Backup Location missing"},
                             new Scenario { Action = 3, Checked = false, Label = "Error during move process" }
                         };
-            return scenars;
         }
         /// <summary>
         ///     Default constructor

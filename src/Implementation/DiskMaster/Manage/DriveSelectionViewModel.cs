@@ -191,13 +191,11 @@ namespace BelmeRa.Implementation.DiskMaster.Manage
         private List<Scenario> ConstructScenarios()
         {
             //2 different scenarios possible
-            var scenars =
-                    new List<Scenario>
+            return new List<Scenario>
                         {
                             new Scenario { Action = 1, Checked = true, Label = "Without Disk" },
                             new Scenario { Action = 2, Checked = false, Label = "With Disks"}
                         };
-            return scenars;
         }
         /// <summary>
         ///     Default constructor

@@ -77,13 +77,11 @@ namespace BelmeRa.Implementation.DiskMaster.Relink
             private List<Scenario> ConstructScenarios()
         {
             //2 different scenarios possible, relink ok, relink crash
-            var scenars =
-                    new List<Scenario>
+            return new List<Scenario>
                         {
                             new Scenario { Action = 1, Checked = true, Label = "Relink ok" },
                             new Scenario { Action = 2, Checked = false, Label = "Crash Relink"}
                         };
-            return scenars;
         }
         /// <summary>
         ///     Default constructor

@@ -93,24 +93,22 @@ namespace BelmeRa.Implementation.DiskMaster.Repair
 
         private List<Scenario> ConstructScenarios()
         {
-            var sc = new List<Scenario>
+            return new List<Scenario>
                 {
                        new Scenario {Action = 1, Checked = true,  Label="Is Drive Available"},
                        new Scenario {Action = 2, Checked = false, Label="Drive Unavailable"}
                 };
-            return sc;
         }
 
 
 
         private List<Scenario> ConstructScenariosRepair()
         {
-            var sc = new List<Scenario>
+            return new List<Scenario>
                 {
                        new Scenario {Action = 1, Checked = true,  Label="Repair ok"},
                        new Scenario {Action = 2, Checked = false, Label="Crash Repair"}
                 };
-            return sc;
         }
 
 
