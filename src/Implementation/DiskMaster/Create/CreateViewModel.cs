@@ -325,14 +325,12 @@ namespace BelmeRa.Implementation.DiskMaster.Create
         {
             // The list is mock data: always two drives, with C: first, so C: becomes the
             // preselected drive.
-            ObservableCollection<BkpDrvInfo> aux;
             ObservableCollection<BkpDrvInfo> driveList = new ObservableCollection<BkpDrvInfo>();
             driveList.Add(new BkpDrvInfo { DriveLetter = "C:", DriveName = "TheMasterDisk", FreeSpace = 42, IsMasterDisk = true, TotalSpace = 4200000, Type = DriveTypeEnum.Fixed });
             driveList.Add(new BkpDrvInfo { DriveLetter = "D:", DriveName = "OtherMasterDisk", FreeSpace = 42, IsMasterDisk = true, TotalSpace = 4200000, Type = DriveTypeEnum.Fixed });
-            aux = driveList;
-            UILoger.Log(string.Format("UpdateAvailableDriveList: {0}", aux.Count));
+            UILoger.Log(string.Format("UpdateAvailableDriveList: {0}", driveList.Count));
 
-            _availableDriveList = aux;
+            _availableDriveList = driveList;
         }
 
         /// <summary>

@@ -241,12 +241,10 @@ namespace BelmeRa.Implementation.DiskMaster.Create
         {
             // Fixed mock list with two drives; the bound collection is replaced as a whole so the
             // view is notified through the property.
-            ObservableCollection<BkpDrvInfo> aux;
             ObservableCollection<BkpDrvInfo> driveList = new ObservableCollection<BkpDrvInfo>();
             driveList.Add(new BkpDrvInfo { DriveLetter = "C:", DriveName = "TheMasterDisk", FreeSpace = 42, IsMasterDisk = true, TotalSpace = 4200000, Type = DriveTypeEnum.Fixed });
             driveList.Add(new BkpDrvInfo { DriveLetter = "D:", DriveName = "OtherMasterDisk", FreeSpace = 42, IsMasterDisk = true, TotalSpace = 4200000, Type = DriveTypeEnum.Fixed });
-            aux = driveList;
-            AvailableDrivesList = aux;
+            AvailableDrivesList = driveList;
         }
 
         /// <summary>
