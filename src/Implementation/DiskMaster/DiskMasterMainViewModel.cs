@@ -193,23 +193,19 @@ namespace BelmeRa.Implementation.DiskMaster
             switch (SelectedFeatureIndex)
             {
                 case 0:
-                    var firstView = new MainView {VM = new CreateViewModel()};
-                    currentView = firstView;
+                    currentView = new MainView {VM = new CreateViewModel()};
                     break;
                 case 1:
-                    var secondView = new DriveSelectionView
+                    currentView = new DriveSelectionView
                         {
                             VM = new Manage.DriveSelectionViewModel()
                         };
-                    currentView = secondView;
                     break;
                 case 3:
-                    var fourthView = new RepairMainView { VM = new RepairMainViewModel() };
-                    currentView = fourthView;
+                    currentView = new RepairMainView { VM = new RepairMainViewModel() };
                     break;
                 case 4:
-                    var fifthView = new RelinkMainView { VM = new RelinkViewModel() };
-                    currentView = fifthView;
+                    currentView = new RelinkMainView { VM = new RelinkViewModel() };
                     break;
                 default:
                     break;
@@ -236,8 +232,7 @@ namespace BelmeRa.Implementation.DiskMaster
          private void OpenBack(object o)
          {
             // The whole main view is replaced, not only the sub view.
-            Home smartFolderView = new Home { VM = new HomeViewModel() };
-            ViewBase.ChangeMainView(smartFolderView, true);
+            ViewBase.ChangeMainView(new Home { VM = new HomeViewModel() }, true);
          }
 
          /// <summary>

@@ -331,8 +331,7 @@ namespace BelmeRa.Implementation.DiskMaster.Create
             _timer.Stop();
             ViewBase.UnLockUI();
             var diskMasterView = new MainView();
-            var diskMasterViewModel = new CreateViewModel();
-            diskMasterView.VM = diskMasterViewModel;
+            diskMasterView.VM = new CreateViewModel();
             ViewBase.ChangeSubView(diskMasterView,true);
         }
 

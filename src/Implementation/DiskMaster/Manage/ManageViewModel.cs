@@ -142,8 +142,7 @@ namespace BelmeRa.Implementation.DiskMaster.Manage
         {
             // With nothing selected, no confirmation is shown.
             if (SelectedComputerInfo == null) return;
-            var message = GenericTranslateManager.Instance.getValueByKey("IDS_RDIS_028");
-            ViewModelSimulationFactory.ShowMessageBox(message, MessageBoxButton.YesNo,
+            ViewModelSimulationFactory.ShowMessageBox(GenericTranslateManager.Instance.getValueByKey("IDS_RDIS_028"), MessageBoxButton.YesNo,
                                              ConfirmDeletionCallback);
         }
         private bool ConfirmDeletionCallback(MessageBoxResult messageBoxResult)
