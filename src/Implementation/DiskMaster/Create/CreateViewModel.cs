@@ -142,7 +142,7 @@ namespace BelmeRa.Implementation.DiskMaster.Create
         /// <returns>list of possible scenarios</returns>
         private List<Scenario> ConstructScenarios()
         {
-            List<Scenario> result = new List<Scenario>
+            return new List<Scenario>
                                         {
                                             new Scenario
                                                 {
@@ -169,7 +169,6 @@ namespace BelmeRa.Implementation.DiskMaster.Create
                                                     Label = "Fsb is not created && disks"
                                                 },
                                         };
-            return result;
         }
 
         /// <summary>
@@ -326,14 +325,12 @@ namespace BelmeRa.Implementation.DiskMaster.Create
         {
             // The list is mock data: always two drives, with C: first, so C: becomes the
             // preselected drive.
-            ObservableCollection<BkpDrvInfo> aux;
             ObservableCollection<BkpDrvInfo> driveList = new ObservableCollection<BkpDrvInfo>();
             driveList.Add(new BkpDrvInfo { DriveLetter = "C:", DriveName = "TheMasterDisk", FreeSpace = 42, IsMasterDisk = true, TotalSpace = 4200000, Type = DriveTypeEnum.Fixed });
             driveList.Add(new BkpDrvInfo { DriveLetter = "D:", DriveName = "OtherMasterDisk", FreeSpace = 42, IsMasterDisk = true, TotalSpace = 4200000, Type = DriveTypeEnum.Fixed });
-            aux = driveList;
-            UILoger.Log(string.Format("UpdateAvailableDriveList: {0}", aux.Count));
+            UILoger.Log(string.Format("UpdateAvailableDriveList: {0}", driveList.Count));
 
-            _availableDriveList = aux;
+            _availableDriveList = driveList;
         }
 
         /// <summary>
