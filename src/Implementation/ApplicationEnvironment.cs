@@ -116,12 +116,12 @@ namespace BelmeRa.Implementation
             WorkContext.Instance.ContextSettings["TranslateFilePath"] = FILE_PATH_TRANS;
             WorkContext.Instance.ContextSettings["TagsFilePath"] = FILE_PATH_TAG;
 
-            var lgmng = (TranslateFrmk.TranslateManager)TranslateFrmk.GenericTranslateManager.Instance;
+            var translateManager = (TranslateFrmk.TranslateManager)TranslateFrmk.GenericTranslateManager.Instance;
             // The language follows the current UI culture, e.g. "fr-FR", at the moment the
             // singleton is first created.
-            lgmng.SetCurrentCulture(System.Globalization.CultureInfo.CurrentUICulture.ToString());
+            translateManager.SetCurrentCulture(System.Globalization.CultureInfo.CurrentUICulture.ToString());
             //Refreshing Language
-            lgmng.Refresh();
+            translateManager.Refresh();
         }
 
         #endregion
