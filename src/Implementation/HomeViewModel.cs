@@ -138,7 +138,7 @@ namespace BelmeRa.Implementation
             OpenManagePageCommand = new DelegateCommand<object>(OpenManagePage, OnCanOpenManagePage);
             OpenUpdatePageCommand = new DelegateCommand<object>(OpenUpdatePage, OnCanOpenUpdatePage);
             OpenUpgradePageCommand = new DelegateCommand<object>(OpenUpgradePage, OnCanOpenUpgradePage);
-            OpenActivityLogPageCommand = new DelegateCommand<object>(OpenActivityLogPage, OnOpenActivityLogPage);
+            OpenActivityLogPageCommand = new DelegateCommand<object>(OpenActivityLogPage, OnCanOpenActivityLogPage);
             IsActivityLogEnable = true;
             // Repeats the assignment made above; the value is unchanged.
             AllRecoveryMediaDone = true;
@@ -258,7 +258,7 @@ namespace BelmeRa.Implementation
             view.VM = new ActivityLogViewModel();
         }
 
-        static bool OnOpenActivityLogPage(object o)
+        static bool OnCanOpenActivityLogPage(object o)
         {
             return true;
         }
