@@ -147,8 +147,7 @@ namespace BelmeRa.Implementation
         private void OpenNotification(object obj)
         {
             var view = new STUIViews.Notification.NotificationMainView();
-            var vm = new BelmeRa.Implementation.Notification.NotificationMainViewModel();
-            view.VM = vm;
+            view.VM = new BelmeRa.Implementation.Notification.NotificationMainViewModel();
             // Notifications is the one page whose VM is attached before the view is shown.
             ViewBase.ChangeMainView(view, false);
         }

@@ -277,9 +277,8 @@ namespace BelmeRa.Implementation
             }
             else
             {
-                ProcessStartInfo processFile = new ProcessStartInfo(file_name);
                 // Opening the .chm file is left to the program registered for that file type.
-                Process.Start(processFile);
+                Process.Start(new ProcessStartInfo(file_name));
             }
         }
         #endregion

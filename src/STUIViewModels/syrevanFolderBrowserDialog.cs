@@ -150,8 +150,7 @@ namespace STUIViewModels
 
             IFolderFilterSite folderFilterSite = (IFolderFilterSite)obj;
 
-            var rob = new StfFilter();
-            folderFilterSite.SetFilter(rob);
+            folderFilterSite.SetFilter(new StfFilter());
                        
         }
 

@@ -21,7 +21,7 @@ namespace BelmeRa.Implementation.WindowViewModelMapping
         public Type GetWindowTypeFromViewModelType(Type viewModelType)
         {
             // Any other view model type throws KeyNotFoundException.
-            return (Type)mappings[viewModelType];
+            return mappings[viewModelType];
         }
     }
 }
