@@ -138,7 +138,7 @@ namespace BelmeRa.Implementation
             OpenManagePageCommand = new DelegateCommand<object>(OpenManagePage, OnCanOpenManagePage);
             OpenUpdatePageCommand = new DelegateCommand<object>(OpenUpdatePage, OnCanOpenUpdatePage);
             OpenUpgradePageCommand = new DelegateCommand<object>(OpenUpgradePage, OnCanOpenUpgradePage);
-            OpenActivityLogPageCommand = new DelegateCommand<object>(OpenActivityLogPage, OnOpenActivityLogPage);
+            OpenActivityLogPageCommand = new DelegateCommand<object>(OpenActivityLogPage, OnCanOpenActivityLogPage);
             IsActivityLogEnable = true;
             // Repeats the assignment made above; the value is unchanged.
             AllRecoveryMediaDone = true;
@@ -147,8 +147,7 @@ namespace BelmeRa.Implementation
         private void OpenNotification(object obj)
         {
             var view = new STUIViews.Notification.NotificationMainView();
-            var vm = new BelmeRa.Implementation.Notification.NotificationMainViewModel();
-            view.VM = vm;
+            view.VM = new BelmeRa.Implementation.Notification.NotificationMainViewModel();
             // Notifications is the one page whose VM is attached before the view is shown.
             ViewBase.ChangeMainView(view, false);
         }
@@ -258,7 +257,7 @@ namespace BelmeRa.Implementation
             view.VM = new ActivityLogViewModel();
         }
 
-        static bool OnOpenActivityLogPage(object o)
+        static bool OnCanOpenActivityLogPage(object o)
         {
             return true;
         }
