@@ -138,20 +138,20 @@ namespace BelmeRa.Implementation.Restore.Adr
         {
             Progression = 0;
             IsInstallationRunning = true;
-            var scenar = new ScenarioViewModel();
+            var scenarioViewModel = new ScenarioViewModel();
             ScenariosMainView view = new ScenariosMainView();
             // The dialog closes itself when the scenario model asks for it, which ends the
             // blocking ShowDialog call.
-            scenar.RequestClose += (e, o) =>
+            scenarioViewModel.RequestClose += (e, o) =>
             {
                 view.Close();
             };
-            scenar.Scenarios = ConstructScenarios();
-            view.VM = scenar;
+            scenarioViewModel.Scenarios = ConstructScenarios();
+            view.VM = scenarioViewModel;
             view.ShowDialog();
             // Read after ShowDialog returns; if the dialog leaves no scenario, this is null and
             // the install reads of Action fail.
-            _scenar = scenar.Scenario;
+            _scenar = scenarioViewModel.Scenario;
 
 
             // Retrieves Ids

@@ -83,12 +83,12 @@ namespace BelmeRa.Implementation.Restore.Data
 
         private void CancelContentSelection(object o)
         {
-            var home = new RestoreMain();
+            var hub = new RestoreMain();
             // Goes back without the flag value true that the other navigation calls use.
-            ViewBase.ChangeMainView(home, false);
+            ViewBase.ChangeMainView(hub, false);
             // The hub is shown before its view model is built, so the system restore page it
             // opens on lands in the hub (as the Home tile does).
-            home.VM = new RestoreMainViewModel();
+            hub.VM = new RestoreMainViewModel();
         }
 
 

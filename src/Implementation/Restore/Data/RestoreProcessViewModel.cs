@@ -63,7 +63,7 @@ namespace BelmeRa.Implementation.Restore.Data
         {
             Progression = 0;
             IsCancelationAllowed = false;
-            CancelCreationCommand = new DelegateCommand<object>(CancelBackupCreation, OnCanCancelBackupCreation);
+            CancelCreationCommand = new DelegateCommand<object>(CancelRestore, OnCanCancelRestore);
 
 
 
@@ -84,9 +84,9 @@ namespace BelmeRa.Implementation.Restore.Data
             {
                 IsCancelationAllowed = false;
                 ViewBase.UnLockUI();
-                var home = new RestoreMain();
-                ViewBase.ChangeMainView(home, true);
-                home.VM = new RestoreMainViewModel();
+                var hub = new RestoreMain();
+                ViewBase.ChangeMainView(hub, true);
+                hub.VM = new RestoreMainViewModel();
             }
 
             return true;
@@ -98,7 +98,7 @@ namespace BelmeRa.Implementation.Restore.Data
         /// </summary>
         /// <param name="o">Object passed from the command</param>
         /// <see cref="ICommand"/>
-        private void CancelBackupCreation(object o)
+        private void CancelRestore(object o)
         {
             // The prompt text comes from the shared translation key that the other process screens
             // also use.
@@ -111,7 +111,7 @@ namespace BelmeRa.Implementation.Restore.Data
         /// </summary>
         /// <param name="o">Object passed from the command</param>
         /// <returns>True if the cancellation is allowed, otherwise false</returns>
-        private static bool OnCanCancelBackupCreation(object o)
+        private static bool OnCanCancelRestore(object o)
         {
             return true;
         }
