@@ -121,13 +121,12 @@ namespace BelmeRa.Implementation.Restore.Adr
         /// </summary>
         private List<Scenario> ConstructScenarios()
         {
-            var scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario{ Action = 1, Checked = true, Label = "All good"},
                 new Scenario{ Action = 2, Checked = false, Label = "Unknown"},
                 new Scenario{ Action = 3, Checked = false, Label = "Error"}
             };
-            return scenarios;
         }
 
         /// <summary>

@@ -93,14 +93,11 @@ namespace BelmeRa.Implementation.Restore.Data
         {
 
             // "Network ok" is checked first so it acts as the default scenario.
-            var scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario {Action = 1, Checked = true, Label = "Network ok"},
                 new Scenario {Action = 2, Checked = false, Label = "Network ko"}
             };
-
-
-            return scenarios;
         }
 
         public string BackLabel

@@ -92,14 +92,11 @@ namespace BelmeRa.Implementation.Restore.Data
         {
 
             // "All good" is checked first so it acts as the default.
-            var scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario {Action = 1, Checked = true, Label = "All good"},
                 new Scenario {Action = 2, Checked = false, Label = "Crash "}
             };
-
-
-            return scenarios;
         }
 
         /// <summary>
