@@ -189,8 +189,8 @@ namespace BelmeRa.Tests
         // so the run starts at the settings screen as its Validate builds it: four rules, Overwrite by
         // default, the folder prompt; Validate stores the chosen rule and folder in the profile and hands
         // it to the restore (mend: both were dropped), asks the scenario and shows the progress screen.
-        // Its ticks (RunProcess, Data/RestoreIndexedDataProcessViewModel.cs:154) name Application and
-        // never run; nor does GoToHomePage (:207), where a confirmed cancel goes, so the cancel is answered No.
+        // Its ticks (RunProcess, Data/RestoreIndexedDataProcessViewModel.cs:151) name Application and
+        // never run; nor does GoToHomePage (:204), where a confirmed cancel goes, so the cancel is answered No.
         [Fact]
         public void IndexedRestoreGoesFromSettingsToProgress()
         {
@@ -232,7 +232,7 @@ namespace BelmeRa.Tests
         // the chosen item with "All good": UI locked while it runs, then 100 %, step processed, the UI
         // unlocked (mend: it stayed locked), success text plus the reboot notice.
         // The Yes/No answer is not given: ConfirmInstallOtherAdr names HomeViewModel
-        // (Adr/RestoreProcessViewModel.cs:304), so under Mono it can't run.
+        // (Adr/RestoreProcessViewModel.cs:303), so under Mono it can't run.
         [Fact]
         public void ApplicationReinstallRunsTheChosenItemToSuccess()
         {

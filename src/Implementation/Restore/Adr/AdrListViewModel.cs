@@ -174,8 +174,7 @@ namespace BelmeRa.Implementation.Restore.Adr
         private void OpenInstallAdr(object o)
         {
             ApplicationEnvironment.GetInstance().AppDrvRestoreUserSelection.RestoreItem = SelectedItem;
-            var vm = new RestoreProcessView() { VM = new RestoreProcessViewModel() };
-            ViewBase.ChangeMainView(vm, true);
+            ViewBase.ChangeMainView(new RestoreProcessView() { VM = new RestoreProcessViewModel() }, true);
         }
 
         private static bool OnCanOpenInstallAdr(object o)

@@ -128,8 +128,7 @@ namespace BelmeRa.Implementation.Restore.Adr
         private void OpenAppsList(object o)
         {
             ApplicationEnvironment.GetInstance().AppDrvRestoreUserSelection.RecoveryType = RecoveryType.Application;
-            var adr = new AdrListView() { VM = new AdrListViewModel() };
-            ViewBase.ChangeMainView(adr, true);
+            ViewBase.ChangeMainView(new AdrListView() { VM = new AdrListViewModel() }, true);
         }
 
         private static bool OnCanOpenAppsList(object o)
@@ -143,8 +142,7 @@ namespace BelmeRa.Implementation.Restore.Adr
         private void OpenUtilsList(object o)
         {
             ApplicationEnvironment.GetInstance().AppDrvRestoreUserSelection.RecoveryType = RecoveryType.Utility;
-            var adr = new AdrListView() { VM = new AdrListViewModel() };
-            ViewBase.ChangeMainView(adr, true);
+            ViewBase.ChangeMainView(new AdrListView() { VM = new AdrListViewModel() }, true);
         }
 
         private static bool OnCanOpenUtilsList(object o)

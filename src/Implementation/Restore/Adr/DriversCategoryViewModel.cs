@@ -322,8 +322,7 @@ namespace BelmeRa.Implementation.Restore.Adr
         {
             ApplicationEnvironment.GetInstance().AppDrvRestoreUserSelection.RecoveryType = RecoveryType.Drivers;
             ApplicationEnvironment.GetInstance().AppDrvRestoreUserSelection.DriverType = driverType;
-            var adr =  new AdrListView() { VM = new AdrListViewModel()};
-            ViewBase.ChangeMainView(adr, true);
+            ViewBase.ChangeMainView(new AdrListView() { VM = new AdrListViewModel()}, true);
         }
 
         #endregion

@@ -300,8 +300,7 @@ namespace BelmeRa.Implementation.Restore.Adr
             }
             else
             {
-                Home main = new Home { VM = new HomeViewModel() };
-                ViewBase.ChangeMainView(main, true);
+                ViewBase.ChangeMainView(new Home { VM = new HomeViewModel() }, true);
             }
             return true;
         }

@@ -71,8 +71,7 @@ namespace BelmeRa.Implementation.Restore.Data
         {
             // The profile is written back so that RestoreProcessViewModel sees the same instance.
             ApplicationEnvironment.GetInstance().RestoreProfile = ProfileInfo;
-            var processView = new ProcessView { VM = new RestoreProcessViewModel() };
-            ViewBase.ChangeMainView(processView, true);
+            ViewBase.ChangeMainView(new ProcessView { VM = new RestoreProcessViewModel() }, true);
         }
 
 

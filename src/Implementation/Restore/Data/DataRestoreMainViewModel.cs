@@ -46,9 +46,7 @@ namespace BelmeRa.Implementation.Restore.Data
             // Replacing the shared profile first means ContentViewModel, which reads it in its
             // constructor, never sees the choices of an earlier restore.
             ApplicationEnvironment.GetInstance().RestoreProfile = new STUICore.Restore.Common.RestoreProfile();
-            var backupContentView = new DataRestoreContentView { VM = new ContentViewModel() };
-
-            ViewBase.ChangeMainView(backupContentView, true);
+            ViewBase.ChangeMainView(new DataRestoreContentView { VM = new ContentViewModel() }, true);
         }
 
         private void OpenBackedUpDataFromRepoContent(object o)
@@ -56,9 +54,7 @@ namespace BelmeRa.Implementation.Restore.Data
             // A new shared profile is set here as well, so the repository flow also starts from an
             // empty profile.
             ApplicationEnvironment.GetInstance().RestoreProfile = new STUICore.Restore.Common.RestoreProfile();
-            var view = new DataRestoreRepoContentView { VM = new RepoContentViewModel() };
-
-            ViewBase.ChangeMainView(view, true);
+            ViewBase.ChangeMainView(new DataRestoreRepoContentView { VM = new RepoContentViewModel() }, true);
         }
 
         private void OpenIndexContent(object o)
@@ -66,9 +62,7 @@ namespace BelmeRa.Implementation.Restore.Data
             // The profile is reset before the index view model is built, because that constructor
             // opens a dialog and starts a search.
             ApplicationEnvironment.GetInstance().RestoreProfile = new STUICore.Restore.Common.RestoreProfile();
-            var view = new DataIndexRestoreContentView { VM = new IndexContentViewModel() };
-
-            ViewBase.ChangeMainView(view, true);
+            ViewBase.ChangeMainView(new DataIndexRestoreContentView { VM = new IndexContentViewModel() }, true);
         }
 
         /// <summary>

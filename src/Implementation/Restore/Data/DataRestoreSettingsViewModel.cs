@@ -112,8 +112,7 @@ namespace BelmeRa.Implementation.Restore.Data
             _profile.TargetPath = RestoreTargetPath == "Please choose target folder!" ? null : RestoreTargetPath;
             // The next step is the simulated indexed restore, which opens its own scenario dialog
             // as soon as it is built.
-            var view = new ProcessView { VM = new RestoreIndexedDataProcessViewModel { Profile = _profile } };
-            ViewBase.ChangeMainView(view, true);
+            ViewBase.ChangeMainView(new ProcessView { VM = new RestoreIndexedDataProcessViewModel { Profile = _profile } }, true);
         }
 
 
@@ -124,8 +123,7 @@ namespace BelmeRa.Implementation.Restore.Data
 
         private void CancelContentSelection(object o)
         {
-            var view = new Home { VM = new HomeViewModel() };
-            ViewBase.ChangeMainView(view, true);
+            ViewBase.ChangeMainView(new Home { VM = new HomeViewModel() }, true);
         }
 
 
@@ -136,8 +134,7 @@ namespace BelmeRa.Implementation.Restore.Data
 
         private void OpenBack(object o)
         {
-            var view = new Home { VM = new HomeViewModel() };
-            ViewBase.ChangeMainView(view, true);
+            ViewBase.ChangeMainView(new Home { VM = new HomeViewModel() }, true);
         }
 
         private static bool OnCanOpenBack(object o)

@@ -180,10 +180,7 @@ namespace BelmeRa.Implementation.Restore.Data
         {
             // The settings screen gets a new, empty profile, so nothing chosen in the index view
             // is passed on.
-            FileRestorationProfile profile = new FileRestorationProfile();
-
-            var settingsView = new DataRestoreSettings { VM = new DataRestoreSettingsViewModel(profile) };
-            ViewBase.ChangeMainView(settingsView, true);
+            ViewBase.ChangeMainView(new DataRestoreSettings { VM = new DataRestoreSettingsViewModel(new FileRestorationProfile()) }, true);
         }
 
         private static bool OnCanValidateContentSelection(object o)
@@ -199,8 +196,7 @@ namespace BelmeRa.Implementation.Restore.Data
         /// <see cref="ICommand"/>
         private void CancelContentSelection(object o)
         {
-            var view = new STUIViews.Home { VM = new HomeViewModel() };
-            ViewBase.ChangeMainView(view, true);
+            ViewBase.ChangeMainView(new STUIViews.Home { VM = new HomeViewModel() }, true);
         }
 
 
@@ -215,8 +211,7 @@ namespace BelmeRa.Implementation.Restore.Data
         /// <param name="o"></param>
         private void OpenBack(object o)
         {
-            var view = new STUIViews.Home { VM = new HomeViewModel() };
-            ViewBase.ChangeMainView(view, true);
+            ViewBase.ChangeMainView(new STUIViews.Home { VM = new HomeViewModel() }, true);
         }
 
         private static bool OnCanOpenBack(object o)

@@ -54,8 +54,7 @@ namespace BelmeRa.Implementation.Restore.Data
 
         private void CancelContentSelection(object o)
         {
-            var dataRestoreMainView = new DataRestoreMain { VM = new DataRestoreMainViewModel() };
-            ViewBase.ChangeSubView(dataRestoreMainView, true);
+            ViewBase.ChangeSubView(new DataRestoreMain { VM = new DataRestoreMainViewModel() }, true);
         }
 
 

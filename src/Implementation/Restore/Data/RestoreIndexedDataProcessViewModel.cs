@@ -205,8 +205,7 @@ namespace BelmeRa.Implementation.Restore.Data
                                                    new Action(() =>
                                                                   {
                                                                       _timer.Stop();
-                                                                      var view = new STUIViews.Home { VM = new HomeViewModel() };
-                                                                      ViewBase.ChangeMainView(view, true);
+                                                                      ViewBase.ChangeMainView(new STUIViews.Home { VM = new HomeViewModel() }, true);
                                                                   }));
             return true;
         }
