@@ -121,13 +121,12 @@ namespace BelmeRa.Implementation.Restore.Adr
         /// </summary>
         private List<Scenario> ConstructScenarios()
         {
-            var scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario{ Action = 1, Checked = true, Label = "All good"},
                 new Scenario{ Action = 2, Checked = false, Label = "Unknown"},
                 new Scenario{ Action = 3, Checked = false, Label = "Error"}
             };
-            return scenarios;
         }
 
         /// <summary>
@@ -138,20 +137,20 @@ namespace BelmeRa.Implementation.Restore.Adr
         {
             Progression = 0;
             IsInstallationRunning = true;
-            var scenar = new ScenarioViewModel();
+            var scenarioViewModel = new ScenarioViewModel();
             ScenariosMainView view = new ScenariosMainView();
             // The dialog closes itself when the scenario model asks for it, which ends the
             // blocking ShowDialog call.
-            scenar.RequestClose += (e, o) =>
+            scenarioViewModel.RequestClose += (e, o) =>
             {
                 view.Close();
             };
-            scenar.Scenarios = ConstructScenarios();
-            view.VM = scenar;
+            scenarioViewModel.Scenarios = ConstructScenarios();
+            view.VM = scenarioViewModel;
             view.ShowDialog();
             // Read after ShowDialog returns; if the dialog leaves no scenario, this is null and
             // the install reads of Action fail.
-            _scenar = scenar.Scenario;
+            _scenar = scenarioViewModel.Scenario;
 
 
             // Retrieves Ids
@@ -301,8 +300,7 @@ namespace BelmeRa.Implementation.Restore.Adr
             }
             else
             {
-                Home main = new Home { VM = new HomeViewModel() };
-                ViewBase.ChangeMainView(main, true);
+                ViewBase.ChangeMainView(new Home { VM = new HomeViewModel() }, true);
             }
             return true;
         }

@@ -71,8 +71,7 @@ namespace BelmeRa.Implementation.Restore.Data
         {
             // The profile is written back so that RestoreProcessViewModel sees the same instance.
             ApplicationEnvironment.GetInstance().RestoreProfile = ProfileInfo;
-            var processView = new ProcessView { VM = new RestoreProcessViewModel() };
-            ViewBase.ChangeMainView(processView, true);
+            ViewBase.ChangeMainView(new ProcessView { VM = new RestoreProcessViewModel() }, true);
         }
 
 
@@ -83,12 +82,12 @@ namespace BelmeRa.Implementation.Restore.Data
 
         private void CancelContentSelection(object o)
         {
-            var home = new RestoreMain();
+            var hub = new RestoreMain();
             // Goes back without the flag value true that the other navigation calls use.
-            ViewBase.ChangeMainView(home, false);
+            ViewBase.ChangeMainView(hub, false);
             // The hub is shown before its view model is built, so the system restore page it
             // opens on lands in the hub (as the Home tile does).
-            home.VM = new RestoreMainViewModel();
+            hub.VM = new RestoreMainViewModel();
         }
 
 

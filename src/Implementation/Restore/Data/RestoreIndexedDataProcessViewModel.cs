@@ -92,14 +92,11 @@ namespace BelmeRa.Implementation.Restore.Data
         {
 
             // "All good" is checked first so it acts as the default.
-            var scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario {Action = 1, Checked = true, Label = "All good"},
                 new Scenario {Action = 2, Checked = false, Label = "Crash "}
             };
-
-
-            return scenarios;
         }
 
         /// <summary>
@@ -208,8 +205,7 @@ namespace BelmeRa.Implementation.Restore.Data
                                                    new Action(() =>
                                                                   {
                                                                       _timer.Stop();
-                                                                      var view = new STUIViews.Home { VM = new HomeViewModel() };
-                                                                      ViewBase.ChangeMainView(view, true);
+                                                                      ViewBase.ChangeMainView(new STUIViews.Home { VM = new HomeViewModel() }, true);
                                                                   }));
             return true;
         }
