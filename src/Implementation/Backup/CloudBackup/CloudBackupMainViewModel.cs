@@ -99,7 +99,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
             BackupNowCommand = new DelegateCommand<object>(BackupNow, OnCanBackupNow);
 
             ClickURLCommand = new DelegateCommand<object>(ClickUrl);
-            UpdateInfoCommand = new DelegateCommand<object>(UpdateToolTipInfo2);
+            UpdateInfoCommand = new DelegateCommand<object>(UpdateInfo);
 
             // Demands execution permission. If the caller lacks it, a SecurityException stops
             // construction here, before the profile context is set up.
@@ -307,12 +307,12 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
                     result = string.Format(templateDaily, RenderHour(schedulerInfo.Time));
                     break;
                 case ScheduleType.Weekly:
-                    string frequency = string.Empty;
+                    string dayName = string.Empty;
                     if (dict.ContainsKey(schedulerInfo.Day))
                     {
-                        frequency = dict[schedulerInfo.Day];
+                        dayName = dict[schedulerInfo.Day];
                     }
-                    result = string.Format(templateWeekly, frequency, RenderHour(schedulerInfo.Time));
+                    result = string.Format(templateWeekly, dayName, RenderHour(schedulerInfo.Time));
                     break;
                 case ScheduleType.Monthly:
                     // The monthly template gets only the day of month, not the time.
@@ -872,7 +872,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
             ThreadPool.QueueUserWorkItem(Close);
         }
 
-        private static void UpdateToolTipInfo2(object o)
+        private static void UpdateInfo(object o)
         {
             
         }

@@ -99,11 +99,11 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.CDP
         private void InitRender()
         {
             DelaysBetweenVersions = new Dictionary<int, string>();
-            string values = ConfigurationManager.AppSettings["DelaysBetweenVersions"].ToString();
-            string[] values2 = values.Split(new char[] { ';' });
+            string delaysSetting = ConfigurationManager.AppSettings["DelaysBetweenVersions"].ToString();
+            string[] delays = delaysSetting.Split(new char[] { ';' });
             string translationText = t.GenericTranslateManager.GetInstance().getValueByKey("IDS_BACK_023");
             int ValAsInt = -1;
-            foreach (string value in values2)
+            foreach (string value in delays)
             {
                 ValAsInt = -1;
                 if (int.TryParse(value, out ValAsInt))

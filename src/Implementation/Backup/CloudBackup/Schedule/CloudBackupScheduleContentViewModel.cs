@@ -133,20 +133,20 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
             // the cloud backup main screen.
             if (this.backToView == null)
             {
-                CloudBackupScheduleMainView Schedule = new CloudBackupScheduleMainView();
+                CloudBackupScheduleMainView scheduleView = new CloudBackupScheduleMainView();
 
-                Schedule.VM = new CloudBackupScheduleMainViewModel();
+                scheduleView.VM = new CloudBackupScheduleMainViewModel();
 
-                ViewBase.ChangeSubView(Schedule, true);
+                ViewBase.ChangeSubView(scheduleView, true);
             }
             else
             {
                 // The back view's model is refreshed so it shows the profile as now saved or as
                 // left unchanged.
-                ViewModelBase DataContent = this.backToView.DataContext as ViewModelBase;
-                if (DataContent != null)
+                ViewModelBase backViewModel = this.backToView.DataContext as ViewModelBase;
+                if (backViewModel != null)
                 {
-                    DataContent.RefreshDataContent();
+                    backViewModel.RefreshDataContent();
                 }
                 ViewBase.ChangeSubView(this.backToView, true);
             }
@@ -175,10 +175,10 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
             }
             else
             {
-                ViewModelBase DataContent = this.backToView.DataContext as ViewModelBase;
-                if (DataContent != null)
+                ViewModelBase backViewModel = this.backToView.DataContext as ViewModelBase;
+                if (backViewModel != null)
                 {
-                    DataContent.RefreshDataContent();
+                    backViewModel.RefreshDataContent();
                 }
                 ViewBase.ChangeSubView(this.backToView, true);
             }

@@ -132,13 +132,13 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
             // ShowDialog blocks construction until the picker closes, so every later step sees the
             // chosen scenario.
             ScenarioViewModel scenarioVm = new ScenarioViewModel();
-            ScenariosMainView bpc = new ScenariosMainView();
+            ScenariosMainView scenarioView = new ScenariosMainView();
             // The view model closes its own window through this event, which ends the ShowDialog
             // call below.
-            scenarioVm.RequestClose += (e, o) => bpc.Close();
+            scenarioVm.RequestClose += (e, o) => scenarioView.Close();
             scenarioVm.Scenarios = this.ConstructScenarios();
-            bpc.VM = scenarioVm;
-            bpc.ShowDialog();
+            scenarioView.VM = scenarioVm;
+            scenarioView.ShowDialog();
 
             // The chosen scenario's Action is read once here. InitScenar turns it into the fixed
             // flags that the availability update applies later.
@@ -489,11 +489,11 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
         /// <param name="o">The o<see cref="object"/></param>
         private static void GoBack(object o)
         {
-            CloudBackupMainView v1 = new CloudBackupMainView();
+            CloudBackupMainView view = new CloudBackupMainView();
 
-            v1.VM = new CloudBackupMainViewModel();
+            view.VM = new CloudBackupMainViewModel();
 
-            ViewBase.ChangeSubView(v1, true);
+            ViewBase.ChangeSubView(view, true);
         }
 
         /// <summary>
@@ -538,11 +538,11 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
         /// <param name="o">The o<see cref="object"/></param>
         private static void OpenEditFrequency(object o)
         {
-            FrequencyView v1 = new FrequencyView();
+            FrequencyView view = new FrequencyView();
 
-            v1.VM = new CloudBackupFrequencyViewModel();
+            view.VM = new CloudBackupFrequencyViewModel();
 
-            ViewBase.ChangeSubView(v1, true);
+            ViewBase.ChangeSubView(view, true);
         }
 
         /// <summary>
@@ -552,17 +552,17 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
         /// <returns>The <see cref="string"/></returns>
         private static string RenderDay(SchedulerInfo schedulerInfo)
         {
-            string th = string.Empty;
+            string st = string.Empty;
             string nd = string.Empty;
             string rd = string.Empty;
-            string fin = string.Empty;
+            string th = string.Empty;
 
             // Days 1, 2 and 3 get their own suffix variable, and every other day gets the shared
             // one. All four are empty here, so only the number is shown.
             switch (schedulerInfo.Day)
             {
                 case 1:
-                    return "1" + th;
+                    return "1" + st;
 
                 case 2:
                     return "2" + nd;
@@ -571,7 +571,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
                     return "3" + rd;
 
                 default:
-                    return string.Format(CultureInfo.CurrentCulture, "{0}{1}", schedulerInfo.Day, fin);
+                    return string.Format(CultureInfo.CurrentCulture, "{0}{1}", schedulerInfo.Day, th);
             }
         }
 

@@ -132,19 +132,19 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
             }
             set
             {
-                CloudBackupCPUAllocation veryCPUALl;                
+                CloudBackupCPUAllocation allocation;                
 
                 // A slider value that is not an exact key, for example 60, finds no entry and
                 // falls back to VeryLow. The keys 25, 50, 75 and 100 match MinBackupCPUAllocation,
                 // MaximumBackupCPUAllocation and FrequencyStep.
-                if (!CloudCPUAllocationList.TryGetValue(value, out veryCPUALl))
+                if (!CloudCPUAllocationList.TryGetValue(value, out allocation))
                 {
                     //Valeur par défaut
                     CurrentCloudProfileInfo.CloudCPUAllocation = CloudBackupCPUAllocation.VeryLow;
                 }
                 else
                 {
-                    CurrentCloudProfileInfo.CloudCPUAllocation = veryCPUALl;
+                    CurrentCloudProfileInfo.CloudCPUAllocation = allocation;
                 }
                 OnPropertyChanged("IntCloudCPUAllocation");
             }
@@ -409,20 +409,20 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
 
                 // Every dot is stripped. ".tmp" becomes "tmp", and "." alone becomes empty and is
                 // ignored.
-                string strTemp = TemporaryExtension.Replace(".", string.Empty);
+                string extension = TemporaryExtension.Replace(".", string.Empty);
 
-                if (!string.IsNullOrEmpty(strTemp))
+                if (!string.IsNullOrEmpty(extension))
                 {
 
                     // The comparison ignores case, as file extensions do, so "TMP" is skipped
                     // when "tmp" is already kept.
                     res =
-                        CurrentExcludeProfileInfo.ListExcludedExtensions.Where(x => string.Equals(x, strTemp, StringComparison.OrdinalIgnoreCase)).
+                        CurrentExcludeProfileInfo.ListExcludedExtensions.Where(x => string.Equals(x, extension, StringComparison.OrdinalIgnoreCase)).
                             FirstOrDefault();
 
                     if (string.IsNullOrEmpty(res))
                     {
-                        CurrentExcludeProfileInfo.ListExcludedExtensions.Add(strTemp);
+                        CurrentExcludeProfileInfo.ListExcludedExtensions.Add(extension);
                         // The list is replaced with a sorted copy so it stays in alphabetical
                         // order after each add.
                         CurrentExcludeProfileInfo.ListExcludedExtensions =
