@@ -62,7 +62,6 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
         public CloudBackupMainViewModel()
         {
             // Create the scenario view model and open the scenario selector window
-            Scenario scen;
             {
                 // The picker runs before any command or profile is set up, so the whole screen
                 // depends on the answer given here.
@@ -82,9 +81,8 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
                 svw.ShowDialog();
                 // Whatever the picker reports is used as is. InitScenar reads its Action, so a
                 // missing scenario would fail there.
-                scen = svm.Scenario;
+                scenar = svm.Scenario;
             }
-            scenar = scen;
             // Runs before the commands exist, so it may only set fields and raise property
             // notifications, not touch commands.
             InitScenar(scenar.Action);
@@ -623,7 +621,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
         /// <returns></returns>
         private List<Scenario> ConstructScenarios()
         {
-            var result = new List<Scenario>()
+            return new List<Scenario>()
                              {
                                  new Scenario{Action=1,Checked=true,Label="All good"},
                                  new Scenario{Action=2,Checked=false,Label="Network Down"}   ,
@@ -631,7 +629,6 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
                                  new Scenario{Action=4,Checked=false,Label="No Selected Data (Exclude CDP)"},
                                  new Scenario{Action=5,Checked=false,Label="Network Down And No Selected Data (Exclude CDP)"}
                              };
-            return result;
         }
 
         /// <summary>

@@ -628,9 +628,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
             // complement stays empty.
             hourRepr += ":" + projection.Minute.ToString(CultureInfo.CurrentCulture).PadLeft(2, '0');
 
-            string res = string.Format(GenericTranslateManager.Instance.getValueByKey("IDS_BACK_059"), hourRepr, complement);
-
-            return res;
+            return string.Format(GenericTranslateManager.Instance.getValueByKey("IDS_BACK_059"), hourRepr, complement);
         }
 
         /// <summary>
@@ -659,15 +657,13 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.Schedule
         {
             // Action numbers must match the cases in InitScenar. Only the first entry starts
             // checked, so the picker defaults to the normal state.
-            List<Scenario> result = new List<Scenario>() {
+            return new List<Scenario>() {
                 new Scenario { Action = 1, Checked = true, Label = "All good" },
                 new Scenario { Action = 2, Checked = false, Label = "Network Down" },
                 new Scenario { Action = 3, Checked = false, Label = "No User Account" },
                 new Scenario { Action = 4, Checked = false, Label = "No Selected Data (Exclude CDP)" },
                 new Scenario { Action = 5, Checked = false, Label = "Network Down And no Selected Data (Exclude CDP)" }
             };
-
-            return result;
         }
 
         /// <summary>

@@ -152,14 +152,12 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
 
         List<Scenario> ConstructScenarios()
         {
-            List<Scenario> res = new List<Scenario>()
+            return new List<Scenario>()
                                      {
                                          new Scenario() { Action = 1, Checked = true, Label = "Default" },
                                          new Scenario() { Action = 2, Checked = false, Label = "User uses a proxy (Test Succeed)" },
                                          new Scenario() { Action = 3, Checked = false, Label = "User uses a proxy (Test Failed)" },
                                      };
-
-            return res;
         }
 
         private void InitScenar(int ActionType)
@@ -265,8 +263,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
         {
             get
             {
-                int maxres = 100;
-                return maxres;
+                return 100;
             }
         }
 
@@ -274,8 +271,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
         {
             get
             {
-                int minres = 25;
-                return minres;
+                return 25;
             }
         }
 
