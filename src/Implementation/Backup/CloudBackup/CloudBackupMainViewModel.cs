@@ -62,7 +62,6 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
         public CloudBackupMainViewModel()
         {
             // Create the scenario view model and open the scenario selector window
-            Scenario scen;
             {
                 // The picker runs before any command or profile is set up, so the whole screen
                 // depends on the answer given here.
@@ -82,9 +81,8 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
                 svw.ShowDialog();
                 // Whatever the picker reports is used as is. InitScenar reads its Action, so a
                 // missing scenario would fail there.
-                scen = svm.Scenario;
+                scenar = svm.Scenario;
             }
-            scenar = scen;
             // Runs before the commands exist, so it may only set fields and raise property
             // notifications, not touch commands.
             InitScenar(scenar.Action);
@@ -99,7 +97,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
             BackupNowCommand = new DelegateCommand<object>(BackupNow, OnCanBackupNow);
 
             ClickURLCommand = new DelegateCommand<object>(ClickUrl);
-            UpdateInfoCommand = new DelegateCommand<object>(UpdateToolTipInfo2);
+            UpdateInfoCommand = new DelegateCommand<object>(UpdateInfo);
 
             // Demands execution permission. If the caller lacks it, a SecurityException stops
             // construction here, before the profile context is set up.
@@ -307,12 +305,12 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
                     result = string.Format(templateDaily, RenderHour(schedulerInfo.Time));
                     break;
                 case ScheduleType.Weekly:
-                    string frequency = string.Empty;
+                    string dayName = string.Empty;
                     if (dict.ContainsKey(schedulerInfo.Day))
                     {
-                        frequency = dict[schedulerInfo.Day];
+                        dayName = dict[schedulerInfo.Day];
                     }
-                    result = string.Format(templateWeekly, frequency, RenderHour(schedulerInfo.Time));
+                    result = string.Format(templateWeekly, dayName, RenderHour(schedulerInfo.Time));
                     break;
                 case ScheduleType.Monthly:
                     // The monthly template gets only the day of month, not the time.
@@ -623,7 +621,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
         /// <returns></returns>
         private List<Scenario> ConstructScenarios()
         {
-            var result = new List<Scenario>()
+            return new List<Scenario>()
                              {
                                  new Scenario{Action=1,Checked=true,Label="All good"},
                                  new Scenario{Action=2,Checked=false,Label="Network Down"}   ,
@@ -631,7 +629,6 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
                                  new Scenario{Action=4,Checked=false,Label="No Selected Data (Exclude CDP)"},
                                  new Scenario{Action=5,Checked=false,Label="Network Down And No Selected Data (Exclude CDP)"}
                              };
-            return result;
         }
 
         /// <summary>
@@ -872,7 +869,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup
             ThreadPool.QueueUserWorkItem(Close);
         }
 
-        private static void UpdateToolTipInfo2(object o)
+        private static void UpdateInfo(object o)
         {
             
         }
