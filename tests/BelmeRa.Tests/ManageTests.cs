@@ -78,7 +78,7 @@ namespace BelmeRa.Tests
                     Assert.Equal(processing, vm.IsDeletionProcessing);
                     Assert.False(vm.IsDeletionAllowed);
                     // The detection tick (FinishDetecting) and the deletion tick (TimerTick) name
-                    // Application.Current (DeleteMainViewModel.cs:124, 210): under Mono each tick stops there.
+                    // Application.Current (DeleteMainViewModel.cs:122, 208): under Mono each tick stops there.
                     // Mend: the deletion timer ticks once (it kept firing while the result was shown).
                     if (processing)
                     {
@@ -137,7 +137,7 @@ namespace BelmeRa.Tests
                     ui.Answers.Enqueue(MessageBoxResult.Yes);
                     Ui.Run(process, "CancelMergeCommand");
                     Assert.Equal("IDS_RDIS_025", ui.Messages.Single());
-                    // TimerTick names Application.Current (MergeProcessViewModel.cs:87).
+                    // TimerTick names Application.Current (MergeProcessViewModel.cs:86).
                     Assert.True(Timer(process).Enabled);
                     ViewBase.ChangeSubView(new STUIViews.Manage.Quotas.QuotasMainView());
                     Assert.False(Timer(process).Enabled);
@@ -167,7 +167,7 @@ namespace BelmeRa.Tests
                 {
                     Assert.True(ViewBase.IsUILocked);
                     Assert.Equal(ProcessControlState.InProgress, burn.ProcessInfos[0].State);
-                    // The ticks run, but NormalProcess names Application.Current (ArchiveProvessViewModel.cs:219)
+                    // The ticks run, but NormalProcess names Application.Current (ArchiveProvessViewModel.cs:218)
                     // and fails on its first call: no stage ever completes under Mono.
                     Assert.True(Ui.WaitFor(() => burn.Progression >= 20, 3000));
                 }

@@ -44,13 +44,12 @@ namespace BelmeRa.Implementation.Manage.Archive
 
         private List<Scenario> ConstructScenarios1()
         {
-            var sc = new List<Scenario>
+            return new List<Scenario>
                 {
                        new Scenario {Action = 1, Checked = true,  Label="All good"},
                        new Scenario {Action = 2, Checked = false, Label="Repo location is missing"},
                        new Scenario {Action = 3, Checked = false, Label="No FSB"}
                 };
-            return sc;
         }
 
         public ArchiveMainViewModel()
@@ -75,15 +74,13 @@ namespace BelmeRa.Implementation.Manage.Archive
             if (_scenar.Action == 3)
             {
                 IsDeletionAllowed = false;
-                var str = GenericTranslateManager.GetInstance().getValueByKey("IDS_ERR_010");
                 // Passing null means no callback runs after the message is dismissed.
-                ViewModelSimulationFactory.ShowMessageBox(str, MessageBoxButton.OK, null);
+                ViewModelSimulationFactory.ShowMessageBox(GenericTranslateManager.GetInstance().getValueByKey("IDS_ERR_010"), MessageBoxButton.OK, null);
             }
             else if (_scenar.Action == 2)
             {
                 IsDeletionAllowed = false;
-                var str = GenericTranslateManager.GetInstance().getValueByKey("IDS_CONS_054");
-                ViewModelSimulationFactory.ShowMessageBox(str, MessageBoxButton.OK, null);
+                ViewModelSimulationFactory.ShowMessageBox(GenericTranslateManager.GetInstance().getValueByKey("IDS_CONS_054"), MessageBoxButton.OK, null);
             }
         }
 

@@ -103,12 +103,11 @@ namespace BelmeRa.Implementation.Manage.Archive
         /// </summary>
         private List<Scenario> ConstructScenarios1()
         {
-            List<Scenario> scenar = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario {Action = 1, Checked = true ,Label = "All good"},
                 new Scenario {Action = 2, Checked = false ,Label="Fail process"}
             };
-            return scenar;
         }
         public ArchiveProvessViewModel()
         {

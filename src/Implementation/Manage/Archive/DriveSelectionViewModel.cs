@@ -212,12 +212,11 @@ namespace BelmeRa.Implementation.Manage.Archive
 
         private List<Scenario> ConstructScenarios1()
         {
-            List<Scenario> scenar = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario {Action = 1, Checked = true ,Label = "All good"},
                 new Scenario {Action = 2, Checked = false ,Label="no drive"}
             };
-            return scenar;
         }
 
 
@@ -234,8 +233,7 @@ namespace BelmeRa.Implementation.Manage.Archive
             SizeToTextConverter converter = new SizeToTextConverter();
             // The value 5000 is passed through SizeToTextConverter only to build the description
             // text. The remaining converter arguments are null.
-            object content = converter.Convert(5000, null, null, null);
-            Description = string.Format("The minium amount of space needed is {0}", content);
+            Description = string.Format("The minium amount of space needed is {0}", converter.Convert(5000, null, null, null));
 
             IsCancelVisible = true;
             IsLoadingDrives = true;

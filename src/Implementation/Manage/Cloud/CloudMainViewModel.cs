@@ -350,32 +350,29 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         public List<Scenario> ConstructCancelScenarios()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="Cancel OK"},
                 new Scenario{Action=2, Checked=false, Label="Cancel Fail"}
             };
-            return list;
         }
 
         public List<Scenario> ConstructRenewScenarios()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="Renew OK"},
                 new Scenario{Action=2, Checked=false, Label="Renew Fail"}
             };
-            return list;
         }
 
         public List<Scenario> ConstructReinstateScenarios()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="Reinstate OK"},
                 new Scenario{Action=2, Checked=false, Label="Reinstate Fail"}
             };
-            return list;
         }
         #endregion
 
@@ -412,14 +409,13 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         private List<Scenario> ConstructScenarios()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="Network Down and Account Cancelled"},
                 new Scenario{Action=2, Checked=false, Label="Network Down and Account Activated"},
                 new Scenario{Action=3, Checked=false, Label="Network Ok and Account Cancelled"},
                 new Scenario{Action=4, Checked=false, Label="Network Ok and Account Activated"}
             };
-            return list;
         }
 
         private void BgWorkerDoWork(object state)
@@ -432,8 +428,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         private void GetCloudInfo(object state)
         {
-            var result = CloudProfileManagement.InitContext();
-            if (result)
+            if (CloudProfileManagement.InitContext())
             {
                 var am = new OLAccountManager();
                 am.RefreshCurrentAccountInfoExtended(false);

@@ -39,23 +39,21 @@ namespace BelmeRa.Implementation.Manage.Delete
 
         private List<Scenario> ConstructScenarios1()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="All good"},
                 new Scenario{Action=2, Checked=false, Label="no Full System Backup to delete"},
                 new Scenario{Action=3, Checked=false, Label="Full System Backup Chain is missing"}
             };
-            return list;
         }
 
         private List<Scenario> ConstructScenarios2()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="All good"},
                 new Scenario{Action=2, Checked=false, Label="Delete Fail"}
             };
-            return list;
         }
 
         public bool IsDeletionAllowed

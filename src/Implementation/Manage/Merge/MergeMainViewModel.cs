@@ -33,12 +33,11 @@ namespace BelmeRa.Implementation.Manage.Merge
 
         private List<Scenario> ConstructScenarios1()
         {
-           var scenarios = new List<Scenario>
+           return new List<Scenario>
                                   {new Scenario { Action = 1, Checked = true, Label = "All good" },
 				                  new Scenario { Action = 2, Checked = false, Label = "Repo location is missing" },
                                   new Scenario { Action = 3, Checked = false, Label = "No FSB" }
 				                  };
-		    return scenarios;
 		}
 
         public MergeMainViewModel()

@@ -32,11 +32,10 @@ namespace BelmeRa.Implementation.Manage.Merge
 
         private List<Scenario> ConstructScenarios()
         {
-            var scenarios = new List<Scenario>
+            return new List<Scenario>
                                   {new Scenario { Action = 1, Checked = true, Label = "All good" },
 				                  new Scenario { Action = 2, Checked = false, Label = "Crash Merge Backup" }
 				                  };
-            return scenarios;
         }
 
         public int MergeProgression

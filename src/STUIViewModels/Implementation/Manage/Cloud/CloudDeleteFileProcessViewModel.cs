@@ -81,14 +81,12 @@ namespace STUIViewModels.Implementation.Manage.Cloud
 
             ProcessInfos = new List<ProcessInfo>();
 
-            var newProcessInfo = new ProcessInfo
+            ProcessInfos.Add(new ProcessInfo
             {
                 Description = GenericTranslateManager.Instance.getValueByKey("IDS_MNGE_042"),
                 DescriptionEx = GenericTranslateManager.Instance.getValueByKey("IDS_MNGE_044"),
                 State = ProcessControlState.Wait
-            };
-
-            ProcessInfos.Add(newProcessInfo);
+            });
 
             BackgroundWorker deleteFileListBackgroundWorker = new BackgroundWorker();
 
@@ -405,8 +403,7 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             {
                 BackupMainView newView = new BackupMainView();
                 ViewBase.ChangeMainView(newView, false);
-                BackupMainViewModel newVM = new BackupMainViewModel();
-                newView.VM = newVM;
+                newView.VM = new BackupMainViewModel();
             }
             else
             {
