@@ -98,9 +98,8 @@ namespace BelmeRa.Implementation.Manage.Cloud
                 vm.Scenarios = ConstructScenarios();
                 view.VM = vm;
                 view.ShowDialog();
-                // The cast yields null if the picked item is not a Scenario. A null here would
-                // throw on the next line and be swallowed by the catch.
-                scenar = vm.Scenario as Scenario;
+                // A null Scenario here would throw on the next line and be swallowed by the catch.
+                scenar = vm.Scenario;
 
                 IsRenewalEnabled = true;
                 // Actions 1 and 3 mean the account is cancelled, so only reinstate is offered.
@@ -569,7 +568,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
             view.ShowDialog();
             // This overwrites the scenario picked at startup. Any later reads of scenar see the
             // cancel choice instead.
-            scenar = vm.Scenario as Scenario;
+            scenar = vm.Scenario;
 
             if (scenar.Action == 1)
             {
@@ -608,7 +607,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
             vm.Scenarios = ConstructRenewScenarios();
             view.VM = vm;
             view.ShowDialog();
-            scenar = vm.Scenario as Scenario;
+            scenar = vm.Scenario;
 
             if (scenar.Action == 1)
             {
@@ -640,7 +639,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
             vm.Scenarios = ConstructReinstateScenarios();
             view.VM = vm;
             view.ShowDialog();
-            scenar = vm.Scenario as Scenario;
+            scenar = vm.Scenario;
 
             if (scenar.Action == 1)
             {

@@ -140,7 +140,7 @@ namespace BelmeRa.Implementation.Manage.Delete
             vm.Scenarios = ConstructScenarios1();
             view.VM = vm;
             view.ShowDialog();
-            _scenar = vm.Scenario as Scenario;
+            _scenar = vm.Scenario;
 
             // Action 3 means the chain is missing and Action 2 means there are no backups. Both
             // leave deletion disabled, and only Action 1 enables it.
@@ -186,7 +186,7 @@ namespace BelmeRa.Implementation.Manage.Delete
                 view.ShowDialog();
                 // The outcome is fixed here, before the simulated 4 s delay. TimerTick only
                 // reports it.
-                _scenar = vm.Scenario as Scenario;
+                _scenar = vm.Scenario;
 
                 _timer = new Timer();
                 _timer.Elapsed += TimerTick;

@@ -249,7 +249,7 @@ namespace STUIViewModels.Implementation.Manage.Cloud
                 // Go to the delete process view.
                 CloudDeleteFileProcessView cloudDeleteFileProcessView = new CloudDeleteFileProcessView
                 {
-                    VM = new CloudDeleteFileProcessViewModel((List<object>)VMIndexManagement.DeleteListFileAndFolder)
+                    VM = new CloudDeleteFileProcessViewModel(VMIndexManagement.DeleteListFileAndFolder)
                 };
 
                 STUIMvvmCommon.View.ViewBase.ChangeMainView(cloudDeleteFileProcessView, true);
