@@ -140,23 +140,23 @@ namespace BelmeRa.Implementation.Manage.Archive
             ///////////////////////////////////////////////////
             ///// Start Scenario
 
-            ScenarioViewModel scenario = new ScenarioViewModel();
+            ScenarioViewModel scenarioVm = new ScenarioViewModel();
             ScenariosMainView scenariosMainView = new ScenariosMainView();
 
-            scenario.RequestClose += delegate
+            scenarioVm.RequestClose += delegate
             {
                 scenariosMainView.Close();
             };
 
-            scenario.Scenarios = ConstructScenarios1();
-            scenariosMainView.VM = scenario;
+            scenarioVm.Scenarios = ConstructScenarios1();
+            scenariosMainView.VM = scenarioVm;
             // ShowDialog blocks the constructor until the dialog closes, so the timer does not
             // start until an outcome has been picked.
             scenariosMainView.ShowDialog();
 
-            // _scenar is read on every tick, so the tick handler depends on scenario.Scenario
+            // _scenar is read on every tick, so the tick handler depends on scenarioVm.Scenario
             // being set when the dialog closes.
-            _scenar = scenario.Scenario;
+            _scenar = scenarioVm.Scenario;
 
             ///////////////////////////////////////////////
 

@@ -241,20 +241,20 @@ namespace BelmeRa.Implementation.Manage.Archive
             ///////////////////////////////////////////////////
             ///// Start Scenario
 
-            ScenarioViewModel scenario = new ScenarioViewModel();
+            ScenarioViewModel scenarioVm = new ScenarioViewModel();
             ScenariosMainView scenariosMainView = new ScenariosMainView();
 
-            scenario.RequestClose += delegate
+            scenarioVm.RequestClose += delegate
             {
                 scenariosMainView.Close();
             };
 
-            scenario.Scenarios = ConstructScenarios1();
-            scenariosMainView.VM = scenario;
+            scenarioVm.Scenarios = ConstructScenarios1();
+            scenariosMainView.VM = scenarioVm;
             // ShowDialog blocks until an outcome is chosen, so _scenar is set before the timer can
             // tick.
             scenariosMainView.ShowDialog();
-            _scenar = scenario.Scenario;
+            _scenar = scenarioVm.Scenario;
 
             ///////////////////////////////////////////////
 

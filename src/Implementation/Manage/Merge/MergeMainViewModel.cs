@@ -45,16 +45,16 @@ namespace BelmeRa.Implementation.Manage.Merge
             IsDetecting = false;
             OpenProcessPageCommand = new DelegateCommand<object>(OpenProcessPage, OnCanOpenProcessPage);
 
-            var dp = new ScenarioViewModel();
+            var scenarioVm = new ScenarioViewModel();
             var view = new ScenariosMainView();
-            dp.RequestClose += (e, o) => view.Close();
-            dp.Scenarios = ConstructScenarios1();
-            view.VM = dp;
+            scenarioVm.RequestClose += (e, o) => view.Close();
+            scenarioVm.Scenarios = ConstructScenarios1();
+            view.VM = scenarioVm;
             // ShowDialog blocks until the scenario dialog closes, so _scenar is read only after a
             // choice is made.
             view.ShowDialog();
 		    // If the dialog leaves Scenario null, the Action checks below throw.
-		    _scenar = dp.Scenario;
+		    _scenar = scenarioVm.Scenario;
 
             IsDeletionAllowed = true;
             // Action 3 means no full system backup exists; deletion is disabled and the

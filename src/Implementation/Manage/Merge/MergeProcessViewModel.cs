@@ -49,14 +49,14 @@ namespace BelmeRa.Implementation.Manage.Merge
             CancelMergeCommand = new DelegateCommand<object>(CancelMerge, OnCanCancelMerge);
             MergeProgression = 0;
 
-            var dp = new ScenarioViewModel();
+            var scenarioVm = new ScenarioViewModel();
             var view = new ScenariosMainView();
-            dp.RequestClose += (e, o) => view.Close();
-            dp.Scenarios = ConstructScenarios();
-            view.VM = dp;
+            scenarioVm.RequestClose += (e, o) => view.Close();
+            scenarioVm.Scenarios = ConstructScenarios();
+            view.VM = scenarioVm;
             // Blocks until the dialog closes; the timer starts only after a scenario is chosen.
             view.ShowDialog();
-            _scenar = dp.Scenario;
+            _scenar = scenarioVm.Scenario;
 
             // System.Timers.Timer raises Elapsed on a thread-pool thread, so every UI touch in the
             // handler goes through the dispatcher.
