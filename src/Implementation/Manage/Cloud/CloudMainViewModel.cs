@@ -558,7 +558,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         private void CancelSubscription(object o)
         {
-            string errorMsg;
+            string messageKey;
 
             var vm = new ScenarioViewModel();
             var view = new ScenariosMainView();
@@ -574,14 +574,14 @@ namespace BelmeRa.Implementation.Manage.Cloud
             {
                 // These values are translation keys, not message text. GenericTranslateManager
                 // resolves them when the message box is shown.
-                errorMsg = "IDS_MNGE_052";
+                messageKey = "IDS_MNGE_052";
                 IsCancelAccountEnabled = false;
                 IsReinstateAccountEnabled = true;
                 IsRenewalEnabled = true;
             }
             else
             {
-                errorMsg = "IDS_MNGE_053";
+                messageKey = "IDS_MNGE_053";
 
                 IsCancelAccountEnabled = true;
                 IsReinstateAccountEnabled = false;
@@ -589,7 +589,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
             }
 
             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(errorMsg),
+                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(messageKey),
                 STUIMvvmCommon.Service.MessageBoxButton.OK, CloseMessage)), null);
         }
 
@@ -599,7 +599,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         private void RenewSubscription(object o)
         {
-            string errorMsg;
+            string messageKey;
 
             var vm = new ScenarioViewModel();
             var view = new ScenariosMainView();
@@ -611,17 +611,17 @@ namespace BelmeRa.Implementation.Manage.Cloud
 
             if (scenar.Action == 1)
             {
-                errorMsg = "IDS_MNGE_056";
+                messageKey = "IDS_MNGE_056";
                 IsRenewalEnabled = false;
             }
             else
             {
-                errorMsg = "IDS_MNGE_057";
+                messageKey = "IDS_MNGE_057";
                 IsRenewalEnabled = true;
             }
 
             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(errorMsg),
+                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(messageKey),
                 STUIMvvmCommon.Service.MessageBoxButton.OK, CloseMessage)), null);
         }
 
@@ -631,7 +631,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         private void ReinstateSubscription(object o)
         {
-            string errorMsg;
+            string messageKey;
 
             var vm = new ScenarioViewModel();
             var view = new ScenariosMainView();
@@ -643,21 +643,21 @@ namespace BelmeRa.Implementation.Manage.Cloud
 
             if (scenar.Action == 1)
             {
-                errorMsg = "IDS_MNGE_054";
+                messageKey = "IDS_MNGE_054";
                 IsCancelAccountEnabled = true;
                 IsReinstateAccountEnabled = false;
                 IsRenewalEnabled = true;
             }
             else
             {
-                errorMsg = "IDS_MNGE_055";
+                messageKey = "IDS_MNGE_055";
                 IsCancelAccountEnabled = false;
                 IsReinstateAccountEnabled = true;
                 IsRenewalEnabled = true;
             }
 
             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(errorMsg),
+                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(messageKey),
                 STUIMvvmCommon.Service.MessageBoxButton.OK, CloseMessage)), null);
         }
 

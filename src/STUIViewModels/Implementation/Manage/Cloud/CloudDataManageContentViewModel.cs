@@ -41,7 +41,7 @@ namespace STUIViewModels.Implementation.Manage.Cloud
         /// holds at least one item.
         /// </summary>
         private Collection<MVVMTreeViewItemBase>
-                                                tmpSelectRestItem;
+                                                checkedItems;
         #endregion
 //------------------------------------------------------------
 
@@ -149,8 +149,8 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             get
             {
                 return (viewModelDataIndexManager != null && 
-                        tmpSelectRestItem != null && 
-                        tmpSelectRestItem.Count > 0);
+                        checkedItems != null && 
+                        checkedItems.Count > 0);
             }
         }
         #endregion
@@ -213,7 +213,7 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             IsCheckedCommand = new DelegateCommand<object>(OpenIsChecked, OnCanOpenIsChecked);
             IsUnCheckedCommand = new DelegateCommand<object>(OpenIsUnChecked, OnCanOpenIsUnChecked);
 
-            tmpSelectRestItem = new Collection<MVVMTreeViewItemBase>();
+            checkedItems = new Collection<MVVMTreeViewItemBase>();
         }
 
         private void InitTreeview()
@@ -297,10 +297,10 @@ namespace STUIViewModels.Implementation.Manage.Cloud
                 // Runs on a worker thread. The file versions for the item are collected first,
                 // then deleted one by one. An exception stops the remaining deletions.
                 List<STCommonData.BackupManagement.IFileVersion> lstDeleteFile = VMIndexManagement.StartBuildDeleteFile(itemDeleted);
-                OLAccountManager Delete = new OLAccountManager();
+                OLAccountManager accountManager = new OLAccountManager();
                 foreach (STCommonData.BackupManagement.IFileVersion myTargetIFileVersion in lstDeleteFile)
                 {
-                    Delete.StartDeleteFile(myTargetIFileVersion);
+                    accountManager.StartDeleteFile(myTargetIFileVersion);
                 }
 
                 // The argument is passed back as the result so the completion handler knows which
@@ -364,7 +364,7 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             MVVMTreeViewItemBase mvvmTree = o as MVVMTreeViewItemBase;
             if (mvvmTree != null)
             {
-                tmpSelectRestItem.Add(mvvmTree);
+                checkedItems.Add(mvvmTree);
             }
             // Raised even when the argument is not a tree item, so the next-step button always
             // re-evaluates.
@@ -379,9 +379,9 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             MVVMTreeViewItemBase mvvmTree = o as MVVMTreeViewItemBase;
             // The same item checked twice is added twice, and one uncheck removes only one
             // occurrence.
-            if (mvvmTree != null && (tmpSelectRestItem.Count > 0))
+            if (mvvmTree != null && (checkedItems.Count > 0))
             {
-                tmpSelectRestItem.Remove(mvvmTree);
+                checkedItems.Remove(mvvmTree);
             }
             OnPropertyChanged("EnableNextStep");
         }

@@ -76,7 +76,7 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             Progression = 0;
             IsCancelationAllowed = false;
 
-            CancelCreationCommand = new DelegateCommand<object>(CancelRestore);
+            CancelCreationCommand = new DelegateCommand<object>(CancelDeletion);
             OpenBackCommand = new DelegateCommand<object>(OpenBack);
 
             ProcessInfos = new List<ProcessInfo>();
@@ -377,7 +377,7 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             return true;
         }
 
-        private void CancelRestore(object o)
+        private void CancelDeletion(object o)
         {
             ViewModelSimulationFactory.ShowMessageBox(GenericTranslateManager.Instance.getValueByKey("IDS_HOME_024"), MessageBoxButton.YesNo, ConfirmCancellationCallback);
         }
