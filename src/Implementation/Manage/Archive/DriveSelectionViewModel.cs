@@ -212,12 +212,11 @@ namespace BelmeRa.Implementation.Manage.Archive
 
         private List<Scenario> ConstructScenarios1()
         {
-            List<Scenario> scenar = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario {Action = 1, Checked = true ,Label = "All good"},
                 new Scenario {Action = 2, Checked = false ,Label="no drive"}
             };
-            return scenar;
         }
 
 
@@ -234,8 +233,7 @@ namespace BelmeRa.Implementation.Manage.Archive
             SizeToTextConverter converter = new SizeToTextConverter();
             // The value 5000 is passed through SizeToTextConverter only to build the description
             // text. The remaining converter arguments are null.
-            object content = converter.Convert(5000, null, null, null);
-            Description = string.Format("The minium amount of space needed is {0}", content);
+            Description = string.Format("The minium amount of space needed is {0}", converter.Convert(5000, null, null, null));
 
             IsCancelVisible = true;
             IsLoadingDrives = true;
@@ -243,20 +241,20 @@ namespace BelmeRa.Implementation.Manage.Archive
             ///////////////////////////////////////////////////
             ///// Start Scenario
 
-            ScenarioViewModel scenario = new ScenarioViewModel();
+            ScenarioViewModel scenarioVm = new ScenarioViewModel();
             ScenariosMainView scenariosMainView = new ScenariosMainView();
 
-            scenario.RequestClose += delegate
+            scenarioVm.RequestClose += delegate
             {
                 scenariosMainView.Close();
             };
 
-            scenario.Scenarios = ConstructScenarios1();
-            scenariosMainView.VM = scenario;
+            scenarioVm.Scenarios = ConstructScenarios1();
+            scenariosMainView.VM = scenarioVm;
             // ShowDialog blocks until an outcome is chosen, so _scenar is set before the timer can
             // tick.
             scenariosMainView.ShowDialog();
-            _scenar = scenario.Scenario;
+            _scenar = scenarioVm.Scenario;
 
             ///////////////////////////////////////////////
 

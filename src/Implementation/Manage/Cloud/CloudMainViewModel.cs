@@ -98,9 +98,8 @@ namespace BelmeRa.Implementation.Manage.Cloud
                 vm.Scenarios = ConstructScenarios();
                 view.VM = vm;
                 view.ShowDialog();
-                // The cast yields null if the picked item is not a Scenario. A null here would
-                // throw on the next line and be swallowed by the catch.
-                scenar = vm.Scenario as Scenario;
+                // A null Scenario here would throw on the next line and be swallowed by the catch.
+                scenar = vm.Scenario;
 
                 IsRenewalEnabled = true;
                 // Actions 1 and 3 mean the account is cancelled, so only reinstate is offered.
@@ -350,32 +349,29 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         public List<Scenario> ConstructCancelScenarios()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="Cancel OK"},
                 new Scenario{Action=2, Checked=false, Label="Cancel Fail"}
             };
-            return list;
         }
 
         public List<Scenario> ConstructRenewScenarios()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="Renew OK"},
                 new Scenario{Action=2, Checked=false, Label="Renew Fail"}
             };
-            return list;
         }
 
         public List<Scenario> ConstructReinstateScenarios()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="Reinstate OK"},
                 new Scenario{Action=2, Checked=false, Label="Reinstate Fail"}
             };
-            return list;
         }
         #endregion
 
@@ -412,14 +408,13 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         private List<Scenario> ConstructScenarios()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="Network Down and Account Cancelled"},
                 new Scenario{Action=2, Checked=false, Label="Network Down and Account Activated"},
                 new Scenario{Action=3, Checked=false, Label="Network Ok and Account Cancelled"},
                 new Scenario{Action=4, Checked=false, Label="Network Ok and Account Activated"}
             };
-            return list;
         }
 
         private void BgWorkerDoWork(object state)
@@ -432,8 +427,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         private void GetCloudInfo(object state)
         {
-            var result = CloudProfileManagement.InitContext();
-            if (result)
+            if (CloudProfileManagement.InitContext())
             {
                 var am = new OLAccountManager();
                 am.RefreshCurrentAccountInfoExtended(false);
@@ -564,7 +558,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         private void CancelSubscription(object o)
         {
-            string errorMsg;
+            string messageKey;
 
             var vm = new ScenarioViewModel();
             var view = new ScenariosMainView();
@@ -574,20 +568,20 @@ namespace BelmeRa.Implementation.Manage.Cloud
             view.ShowDialog();
             // This overwrites the scenario picked at startup. Any later reads of scenar see the
             // cancel choice instead.
-            scenar = vm.Scenario as Scenario;
+            scenar = vm.Scenario;
 
             if (scenar.Action == 1)
             {
                 // These values are translation keys, not message text. GenericTranslateManager
                 // resolves them when the message box is shown.
-                errorMsg = "IDS_MNGE_052";
+                messageKey = "IDS_MNGE_052";
                 IsCancelAccountEnabled = false;
                 IsReinstateAccountEnabled = true;
                 IsRenewalEnabled = true;
             }
             else
             {
-                errorMsg = "IDS_MNGE_053";
+                messageKey = "IDS_MNGE_053";
 
                 IsCancelAccountEnabled = true;
                 IsReinstateAccountEnabled = false;
@@ -595,7 +589,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
             }
 
             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(errorMsg),
+                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(messageKey),
                 STUIMvvmCommon.Service.MessageBoxButton.OK, CloseMessage)), null);
         }
 
@@ -605,7 +599,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         private void RenewSubscription(object o)
         {
-            string errorMsg;
+            string messageKey;
 
             var vm = new ScenarioViewModel();
             var view = new ScenariosMainView();
@@ -613,21 +607,21 @@ namespace BelmeRa.Implementation.Manage.Cloud
             vm.Scenarios = ConstructRenewScenarios();
             view.VM = vm;
             view.ShowDialog();
-            scenar = vm.Scenario as Scenario;
+            scenar = vm.Scenario;
 
             if (scenar.Action == 1)
             {
-                errorMsg = "IDS_MNGE_056";
+                messageKey = "IDS_MNGE_056";
                 IsRenewalEnabled = false;
             }
             else
             {
-                errorMsg = "IDS_MNGE_057";
+                messageKey = "IDS_MNGE_057";
                 IsRenewalEnabled = true;
             }
 
             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(errorMsg),
+                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(messageKey),
                 STUIMvvmCommon.Service.MessageBoxButton.OK, CloseMessage)), null);
         }
 
@@ -637,7 +631,7 @@ namespace BelmeRa.Implementation.Manage.Cloud
         /// </summary>
         private void ReinstateSubscription(object o)
         {
-            string errorMsg;
+            string messageKey;
 
             var vm = new ScenarioViewModel();
             var view = new ScenariosMainView();
@@ -645,25 +639,25 @@ namespace BelmeRa.Implementation.Manage.Cloud
             vm.Scenarios = ConstructReinstateScenarios();
             view.VM = vm;
             view.ShowDialog();
-            scenar = vm.Scenario as Scenario;
+            scenar = vm.Scenario;
 
             if (scenar.Action == 1)
             {
-                errorMsg = "IDS_MNGE_054";
+                messageKey = "IDS_MNGE_054";
                 IsCancelAccountEnabled = true;
                 IsReinstateAccountEnabled = false;
                 IsRenewalEnabled = true;
             }
             else
             {
-                errorMsg = "IDS_MNGE_055";
+                messageKey = "IDS_MNGE_055";
                 IsCancelAccountEnabled = false;
                 IsReinstateAccountEnabled = true;
                 IsRenewalEnabled = true;
             }
 
             Application.Current.Dispatcher.BeginInvoke((Action)(() =>
-                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(errorMsg),
+                ViewModelSimulationFactory.ShowMessageBox(TranslateFrmk.GenericTranslateManager.GetInstance().getValueByKey(messageKey),
                 STUIMvvmCommon.Service.MessageBoxButton.OK, CloseMessage)), null);
         }
 

@@ -39,23 +39,21 @@ namespace BelmeRa.Implementation.Manage.Delete
 
         private List<Scenario> ConstructScenarios1()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="All good"},
                 new Scenario{Action=2, Checked=false, Label="no Full System Backup to delete"},
                 new Scenario{Action=3, Checked=false, Label="Full System Backup Chain is missing"}
             };
-            return list;
         }
 
         private List<Scenario> ConstructScenarios2()
         {
-            var list = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario{Action=1, Checked=true, Label="All good"},
                 new Scenario{Action=2, Checked=false, Label="Delete Fail"}
             };
-            return list;
         }
 
         public bool IsDeletionAllowed
@@ -142,7 +140,7 @@ namespace BelmeRa.Implementation.Manage.Delete
             vm.Scenarios = ConstructScenarios1();
             view.VM = vm;
             view.ShowDialog();
-            _scenar = vm.Scenario as Scenario;
+            _scenar = vm.Scenario;
 
             // Action 3 means the chain is missing and Action 2 means there are no backups. Both
             // leave deletion disabled, and only Action 1 enables it.
@@ -188,7 +186,7 @@ namespace BelmeRa.Implementation.Manage.Delete
                 view.ShowDialog();
                 // The outcome is fixed here, before the simulated 4 s delay. TimerTick only
                 // reports it.
-                _scenar = vm.Scenario as Scenario;
+                _scenar = vm.Scenario;
 
                 _timer = new Timer();
                 _timer.Elapsed += TimerTick;

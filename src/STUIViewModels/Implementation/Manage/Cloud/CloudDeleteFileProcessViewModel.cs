@@ -76,19 +76,17 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             Progression = 0;
             IsCancelationAllowed = false;
 
-            CancelCreationCommand = new DelegateCommand<object>(CancelRestore);
+            CancelCreationCommand = new DelegateCommand<object>(CancelDeletion);
             OpenBackCommand = new DelegateCommand<object>(OpenBack);
 
             ProcessInfos = new List<ProcessInfo>();
 
-            var newProcessInfo = new ProcessInfo
+            ProcessInfos.Add(new ProcessInfo
             {
                 Description = GenericTranslateManager.Instance.getValueByKey("IDS_MNGE_042"),
                 DescriptionEx = GenericTranslateManager.Instance.getValueByKey("IDS_MNGE_044"),
                 State = ProcessControlState.Wait
-            };
-
-            ProcessInfos.Add(newProcessInfo);
+            });
 
             BackgroundWorker deleteFileListBackgroundWorker = new BackgroundWorker();
 
@@ -379,7 +377,7 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             return true;
         }
 
-        private void CancelRestore(object o)
+        private void CancelDeletion(object o)
         {
             ViewModelSimulationFactory.ShowMessageBox(GenericTranslateManager.Instance.getValueByKey("IDS_HOME_024"), MessageBoxButton.YesNo, ConfirmCancellationCallback);
         }
@@ -405,8 +403,7 @@ namespace STUIViewModels.Implementation.Manage.Cloud
             {
                 BackupMainView newView = new BackupMainView();
                 ViewBase.ChangeMainView(newView, false);
-                BackupMainViewModel newVM = new BackupMainViewModel();
-                newView.VM = newVM;
+                newView.VM = new BackupMainViewModel();
             }
             else
             {
