@@ -293,7 +293,7 @@ namespace BelmeRa.Tests
         }
 
         // Job 8: content and schedule of the local data backup (the location dialog stops at
-        // DataBackupMainViewModel.cs:430).
+        // DataBackupMainViewModel.cs:424).
         [Fact]
         public void LocalDataSettingsEditContentAndSchedule()
         {

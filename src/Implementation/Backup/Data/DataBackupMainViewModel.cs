@@ -290,7 +290,7 @@ namespace BelmeRa.Implementation.Backup.Data {
 
             // This maps Day 1 to 7 to weekday labels for weekly schedules. A value outside 1 to 7
             // leaves the day blank rather than throwing.
-            Dictionary<int, string> day = new Dictionary<int, string>() {
+            Dictionary<int, string> dayLabels = new Dictionary<int, string>() {
                 {1, GenericTranslateManager.Instance.getValueByKey("IDS_BKP_084") },
                 {2, GenericTranslateManager.Instance.getValueByKey("IDS_BKP_085") },
                 {3, GenericTranslateManager.Instance.getValueByKey("IDS_BKP_086") },
@@ -300,7 +300,7 @@ namespace BelmeRa.Implementation.Backup.Data {
                 {7, GenericTranslateManager.Instance.getValueByKey("IDS_BKP_090") },
             };
 
-            string oneTime = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_056");
+            string dailyLabel = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_056");
             string weekly = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_057");
             string monthly = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_058");
 
@@ -309,13 +309,13 @@ namespace BelmeRa.Implementation.Backup.Data {
                     label = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_046");
                     break;
                 case ScheduleType.Daily:
-                    // Daily schedules use the format string held in oneTime, filled with the time
+                    // Daily schedules use the format string held in dailyLabel, filled with the time
                     // only.
-                    label = String.Format(oneTime, RenderHour(schedulerInfo.Time));
+                    label = String.Format(dailyLabel, RenderHour(schedulerInfo.Time));
                     break;
                 case ScheduleType.Weekly:
                     string dayUsed = string.Empty;
-                    if (day.ContainsKey(schedulerInfo.Day)) dayUsed = day[schedulerInfo.Day];
+                    if (dayLabels.ContainsKey(schedulerInfo.Day)) dayUsed = dayLabels[schedulerInfo.Day];
                     label = String.Format(weekly, dayUsed, RenderHour(schedulerInfo.Time));
                     break;
                 // The monthly label shows only the day of the month. The time is not included.
@@ -333,11 +333,9 @@ namespace BelmeRa.Implementation.Backup.Data {
         /// <param name="schedulerInfo">The scheduler info.</param>
         /// <returns></returns>
         private static string RenderDay(SchedulerInfo schedulerInfo) {
-            int d = schedulerInfo.Day;
-
             // Suffixes are returned as HTML sup markup. Only 1, 2 and 3 get special suffixes, so
             // for example 21 renders as "21<sup>th</sup>" and 22 as "22<sup>th</sup>".
-            switch (d) {
+            switch (schedulerInfo.Day) {
                 case 1:
                     return "1" + "<sup>er</sup>";
                 case 2:
@@ -364,25 +362,23 @@ namespace BelmeRa.Implementation.Backup.Data {
             // Today's date is used only to carry hour and minute. Out-of-range values (hour not in
             // 0 to 23, minute not in 0 to 59) throw ArgumentOutOfRangeException.
             DateTime t = new DateTime(now.Year, now.Month, now.Day, hour, minute, 0);
-            string h = string.Empty;
-            string m;
-            string str2 = t.Hour.ToString(CultureInfo.CurrentCulture);
+            string period = string.Empty;
+            string timeText;
+            string hourString = t.Hour.ToString(CultureInfo.CurrentCulture);
             if (!EnvironmentHelper.Is24Hours()) {
                 // In the 12-hour format, for example, 0 becomes "12" with the first marker, 12
                 // stays "12" with the second marker, and 13 becomes "1" with the second marker.
-                str2 = (t.Hour > 12 ? (t.Hour - 12) : t.Hour).ToString(CultureInfo.CurrentCulture);
-                h = GenericTranslateManager.Instance.getValueByKey(t.Hour > 11 ? "IDS_BKP_287" : "IDS_BKP_286");
+                hourString = (t.Hour > 12 ? (t.Hour - 12) : t.Hour).ToString(CultureInfo.CurrentCulture);
+                period = GenericTranslateManager.Instance.getValueByKey(t.Hour > 11 ? "IDS_BKP_287" : "IDS_BKP_286");
                 if (t.Hour == 0) {
-                    str2 = "12";
+                    hourString = "12";
                 }
             }
             // Minutes are zero-padded to two digits, so 9:05 renders as "9:05" and not "9:5".
-            m = str2 + ":" + t.Minute.ToString(CultureInfo.CurrentCulture).PadLeft(2, '0');
-            // In 24-hour mode h stays empty, so the format's second placeholder receives an empty
+            timeText = hourString + ":" + t.Minute.ToString(CultureInfo.CurrentCulture).PadLeft(2, '0');
+            // In 24-hour mode period stays empty, so the format's second placeholder receives an empty
             // string.
-            string final = string.Format(CultureInfo.CurrentCulture, GenericTranslateManager.Instance.getValueByKey("IDS_BACK_059"), m, h);
-
-            return final;
+            return string.Format(CultureInfo.CurrentCulture, GenericTranslateManager.Instance.getValueByKey("IDS_BACK_059"), timeText, period);
         }
 
         /// <summary>
@@ -391,8 +387,7 @@ namespace BelmeRa.Implementation.Backup.Data {
         /// <param name="o">The o.</param>
         private void OpenEditExclusion(object o) {
             DataBackupContentView view = new DataBackupContentView();
-            ContentViewModel vM = new ContentViewModel();
-            view.VM = vM;
+            view.VM = new ContentViewModel();
             ViewBase.ChangeSubView(view, true);
         }
 
@@ -409,8 +404,7 @@ namespace BelmeRa.Implementation.Backup.Data {
         /// <param name="o">The o.</param>
         private void OpenEditFrequency(object o) {
             FrequencyView view = new FrequencyView();
-            FrequencyViewModel vM = new FrequencyViewModel();
-            view.VM = vM;
+            view.VM = new FrequencyViewModel();
             ViewBase.ChangeSubView(view, true);
         }
 
@@ -427,12 +421,12 @@ namespace BelmeRa.Implementation.Backup.Data {
         /// <param name="o">The o.</param>
         private void OpenEditLocation(object o) {
             // The dialog is disposed when the block exits, whatever the result.
-            using (syrevanFolderBrowserDialog folderBrowserDialog1 = new syrevanFolderBrowserDialog(global::System.Windows.Application.Current.MainWindow, GenericTranslateManager.Instance.getValueByKey("IDS_BACK_066"))) {
-                bool? result = folderBrowserDialog1.ShowDialog();
+            using (syrevanFolderBrowserDialog folderBrowserDialog = new syrevanFolderBrowserDialog(global::System.Windows.Application.Current.MainWindow, GenericTranslateManager.Instance.getValueByKey("IDS_BACK_066"))) {
+                bool? result = folderBrowserDialog.ShowDialog();
 
                 // A cancel or a null result leaves the profile untouched.
                 if (result.HasValue && result.Value) {
-                    ProfileInfo.DestinationFolder = folderBrowserDialog1.SelectedPath;
+                    ProfileInfo.DestinationFolder = folderBrowserDialog.SelectedPath;
                     ProfileManagement.SaveProfileInfo(ProfileInfo);
                     // Reassigning the same instance raises PropertyChanged, so bindings pick up
                     // the new DestinationFolder.
@@ -456,8 +450,7 @@ namespace BelmeRa.Implementation.Backup.Data {
             BackupProcessView view = new BackupProcessView();
             // No target view is passed here, so the process screen ends through GoToHome and
             // ActionInvoke is not used on this path.
-            CreateProcessViewModel vM = new CreateProcessViewModel();
-            view.VM = vM;
+            view.VM = new CreateProcessViewModel();
             ViewBase.ChangeSubView(view, true);
         }
 
@@ -477,8 +470,7 @@ namespace BelmeRa.Implementation.Backup.Data {
             // slide-from-bottom transition.
             ContentControl view = MainWindow.GetInstance().Placeholder;
             Home home = new Home();
-            HomeViewModel model = new HomeViewModel();
-            home.VM = model;
+            home.VM = new HomeViewModel();
             AnimationHelper.ChangeView(view, home, true, AnimationHelper.TransitionChoose.SlideFromBottom);
         }
 
@@ -494,8 +486,7 @@ namespace BelmeRa.Implementation.Backup.Data {
         /// <param name="o">The o.</param>
         private void GoBack(object o) {
             LocalDataBackupMainView view = new LocalDataBackupMainView();
-            LocalDataBackupMainViewModel vM = new LocalDataBackupMainViewModel();
-            view.VM = vM;
+            view.VM = new LocalDataBackupMainViewModel();
             ViewBase.ChangeSubView(view, true);
         }
 
