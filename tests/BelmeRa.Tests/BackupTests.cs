@@ -351,7 +351,7 @@ namespace BelmeRa.Tests
         }
 
         // Job 8: run a backup now: the UI is locked, step 1 runs and progress grows; the steps never
-        // advance (NormalProcess stops at Data/CreateProcessViewModel.cs:202) and Cancel stops at :319.
+        // advance (NormalProcess stops at Data/CreateProcessViewModel.cs:200) and Cancel stops at :315.
         [Fact]
         public void RunLocalBackupNowLocksTheUiAndProgresses()
         {

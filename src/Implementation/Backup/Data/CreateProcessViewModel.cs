@@ -100,13 +100,11 @@ namespace BelmeRa.Implementation.Backup.Data {
         /// </summary>
         private List<Scenario> ConstructScenarios()
         {
-            List<Scenario> ls = new List<Scenario>()
+            return new List<Scenario>()
                                     {
             new Scenario{Action =1,Checked =true,Label ="All good"},
             new Scenario{Action = 2,Checked =false, Label ="Crash Backup"}
         };
-
-            return ls;
         }
 
         /// <summary>
@@ -262,12 +260,11 @@ namespace BelmeRa.Implementation.Backup.Data {
             this._timer.Stop();
             // A target view given at creation is shown again; else the local backup view.
             if (null != backToView) {
-                ActionInvoke();
+                ReturnToBackView();
                 return true;
             }
             LocalDataBackupMainView view = new LocalDataBackupMainView();
-            LocalDataBackupMainViewModel vM = new LocalDataBackupMainViewModel();
-            view.VM = vM;
+            view.VM = new LocalDataBackupMainViewModel();
             ViewBase.ChangeSubView(view, true);
             return true;
         }
@@ -275,12 +272,11 @@ namespace BelmeRa.Implementation.Backup.Data {
         /// <summary>
         /// Gets back to the target view, or to the data backup view when none is set.
         /// </summary>
-        private void ActionInvoke() {
+        private void ReturnToBackView() {
             // With no target view, this falls back to a fresh data backup screen.
             if (null == backToView) {
                 DataBackupMainView view = new DataBackupMainView();
-                DataBackupMainViewModel vM = new DataBackupMainViewModel();
-                view.VM = vM;
+                view.VM = new DataBackupMainViewModel();
                 ViewBase.ChangeSubView(view, true);
 
             } else {

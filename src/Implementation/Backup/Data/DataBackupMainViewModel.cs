@@ -449,7 +449,7 @@ namespace BelmeRa.Implementation.Backup.Data {
         private void OpenCreate(object o) {
             BackupProcessView view = new BackupProcessView();
             // No target view is passed here, so the process screen ends through GoToHome and
-            // ActionInvoke is not used on this path.
+            // ReturnToBackView is not used on this path.
             view.VM = new CreateProcessViewModel();
             ViewBase.ChangeSubView(view, true);
         }
