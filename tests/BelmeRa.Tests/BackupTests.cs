@@ -67,7 +67,7 @@ namespace BelmeRa.Tests
         }
 
         // Job 3: the run starts at 0 with the picked scenario; TimerTick and Cancel (GoToHome) stop at
-        // Application (System/CreateProcessViewModel.cs:119, :144), so it never progresses.
+        // Application (System/CreateProcessViewModel.cs:118, :143), so it never progresses.
         [Fact]
         public void CreateSystemBackupStartsTheSimulatedRun()
         {
@@ -212,7 +212,7 @@ namespace BelmeRa.Tests
 
         // Job 6: the drive list loads (mend: Validate before that stays put); the master disk leads to the
         // move, whose Cancel goes back to the overview and (mend) stops the move's timer. Move ticks stop
-        // at Application (MoveProcessViewModel.cs:126).
+        // at Application (MoveProcessViewModel.cs:124).
         [Fact]
         public void ChooseDriveMovesBackupsAndCancelStopsTheMove()
         {

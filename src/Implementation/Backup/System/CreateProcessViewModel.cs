@@ -68,29 +68,28 @@ namespace BelmeRa.Implementation.Backup.System
         #region Constructors
         private List<Scenario> ConstructScenarios()
         {
-            var scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario() { Action =1, Checked=true, Label = "All good" },
                 new Scenario() { Action =2, Checked=false, Label = "Crash Backup" },
             };
-            return scenarios;
         }
         public CreateProcessViewModel()
         {
-            ScenarioViewModel viewWithScenras;
+            ScenarioViewModel scenarioVm;
             {
-                viewWithScenras = new ScenarioViewModel();
+                scenarioVm = new ScenarioViewModel();
                 var view = new ScenariosMainView();
 
-                viewWithScenras.RequestClose += (e, o) => view.Close();
+                scenarioVm.RequestClose += (e, o) => view.Close();
 
-                viewWithScenras.Scenarios = ConstructScenarios();
-                view.VM = viewWithScenras;
+                scenarioVm.Scenarios = ConstructScenarios();
+                view.VM = scenarioVm;
 
                 view.ShowDialog();
             };
             // Read only after the modal dialog returns. TimerTick dereferences it on every tick.
-            _scenar = viewWithScenras.Scenario;
+            _scenar = scenarioVm.Scenario;
             Progression = 0;
             IsCancelationAllowed = false;
             CancelCreationCommand = new DelegateCommand<object>(CancelDriveCreation, OnCanCancelDriveCreation);

@@ -51,13 +51,11 @@ namespace BelmeRa.Implementation.Backup.System
 
         List<Scenario> ConstructScenarios()
         {
-            var listeScenarios = new List<Scenario>
+            return new List<Scenario>
                                       {
                                           new Scenario() {Action = 1, Checked = true, Label = "All good"},
                                           new Scenario() {Action = 2, Checked = false, Label = "Crash Move"}
                                       };
-
-            return listeScenarios;
         }
 
         /// <summary>
