@@ -280,16 +280,15 @@ namespace BelmeRa.Implementation.Backup.System
         {
             Exclusions.Clear();
 
-            string folderLabel = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_010");
-            string hiddenfileLabel = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_011");
-            string hiddenfolderLabel = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_012");
-            var excludedItemList = new ObservableCollection<StringWrapper>
+            string picturesLabel = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_010");
+            string musicLabel = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_011");
+            string moviesLabel = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_012");
+            Exclusions = new ObservableCollection<StringWrapper>
                                        {
-                                           new StringWrapper {Value = folderLabel},
-                                           new StringWrapper {Value = hiddenfileLabel},
-                                           new StringWrapper {Value = hiddenfolderLabel}
+                                           new StringWrapper {Value = picturesLabel},
+                                           new StringWrapper {Value = musicLabel},
+                                           new StringWrapper {Value = moviesLabel}
                                        };
-            Exclusions = excludedItemList;
         }
 
         /// <summary>
@@ -407,9 +406,8 @@ namespace BelmeRa.Implementation.Backup.System
             // Minutes are padded to two digits, so 9:05 stays 9:05 and does not become 9:5; in
             // 24-hour mode the period is left empty.
             hourString = hourString + ":" + time.Minute.ToString(global::System.Globalization.CultureInfo.CurrentCulture).PadLeft(2, '0');
-            string result = String.Format(
+            return String.Format(
                 GenericTranslateManager.Instance.getValueByKey("IDS_BACK_059"), hourString, period);
-            return result;
         }
 
         #endregion RenderProfile
