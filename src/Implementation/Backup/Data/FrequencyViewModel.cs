@@ -338,8 +338,8 @@ namespace BelmeRa.Implementation.Backup.Data
             {
                 _scheduledDayOfMonth = new Dictionary<int, string>();
                 // Builds days 1 through 28, so every listed day exists in every month.
-                for (int blah = 1; blah < 29; blah++)
-                    _scheduledDayOfMonth.Add(blah, blah.ToString());
+                for (int day = 1; day < 29; day++)
+                    _scheduledDayOfMonth.Add(day, day.ToString());
             }
         }
 
