@@ -149,8 +149,7 @@ namespace BelmeRa.Implementation.Backup.CDP
         {
             // Without a content category or a listed file the view stays open and the
             // no-selection message is shown.
-            bool save = CheckFilter() || ProfileInfo.ListFiles.Count > 0;
-            if(save)
+            if(CheckFilter() || ProfileInfo.ListFiles.Count > 0)
             {
                 ActionToChangeView();
             }
@@ -193,7 +192,7 @@ namespace BelmeRa.Implementation.Backup.CDP
             else
             {
                 //give the opportunity for refreshing UI
-                ViewModelBase viewModel = ((ViewBase)backToView).DataContext as ViewModelBase;
+                ViewModelBase viewModel = backToView.DataContext as ViewModelBase;
                 if (viewModel != null)
                 {
                     viewModel.RefreshDataContent();

@@ -272,10 +272,10 @@ namespace BelmeRa.Implementation.Backup.CDP
         private void RemoveExtension(object o)
         {
             // The command parameter must be a string; any other type throws on this cast.
-            string temp = (string)o;
-            if(!string.IsNullOrEmpty(temp))
+            string extension = (string)o;
+            if(!string.IsNullOrEmpty(extension))
             {
-                this.CurrentCDPExcludeInfo.ListExcludedExtensions.Remove(temp);
+                this.CurrentCDPExcludeInfo.ListExcludedExtensions.Remove(extension);
 
                 // Sorting yields a new list that is assigned back, so the exclusion info gets a
                 // fresh list object.
@@ -292,15 +292,15 @@ namespace BelmeRa.Implementation.Backup.CDP
             if(!string.IsNullOrEmpty(this.TemporaryExtension))
             {
                 // All dots are removed, not only a leading one, so ".tar.gz" becomes "targz".
-                string strTemp = TemporaryExtension.Replace(".", string.Empty);
-                if (!string.IsNullOrEmpty(strTemp))
+                string extension = TemporaryExtension.Replace(".", string.Empty);
+                if (!string.IsNullOrEmpty(extension))
                 {
                     // Matching ignores case, as file extensions do, so "Doc" is not stored next to "doc".
-                    string test = CurrentCDPExcludeInfo.ListExcludedExtensions.Where(x => string.Equals(x, strTemp, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+                    string existing = CurrentCDPExcludeInfo.ListExcludedExtensions.Where(x => string.Equals(x, extension, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
 
-                    if (string.IsNullOrEmpty(test))
+                    if (string.IsNullOrEmpty(existing))
                     {
-                        CurrentCDPExcludeInfo.ListExcludedExtensions.Add(strTemp);
+                        CurrentCDPExcludeInfo.ListExcludedExtensions.Add(extension);
                         // The list is re-sorted alphabetically after each add, e.g. adding "bak"
                         // to doc, log gives bak, doc, log.
                         this.CurrentCDPExcludeInfo.ListExcludedExtensions = CurrentCDPExcludeInfo.ListExcludedExtensions.OrderBy(x => x).ToList();
