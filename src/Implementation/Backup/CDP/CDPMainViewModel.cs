@@ -179,29 +179,29 @@ namespace BelmeRa.Implementation.Backup.CDP
             ExclusionsContent.Clear();
             BackupContent.Clear();
             CdpExcludeInfo settings = new CdpExcludeInfo();
-            ObservableCollection<StringWrapper> _exTemp = new ObservableCollection<StringWrapper>();
-            ObservableCollection<StringWrapper> _inTemp = new ObservableCollection<StringWrapper>();
+            ObservableCollection<StringWrapper> exclusions = new ObservableCollection<StringWrapper>();
+            ObservableCollection<StringWrapper> content = new ObservableCollection<StringWrapper>();
             if (ProfileInfo != null){
-                if (settings.ExcludePictures) _exTemp.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_010") });
-                if (settings.ExcludeMusic) _exTemp.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_011") });
-                if (settings.ExcludeMovies) _exTemp.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_012") });
-                if (settings.ExcludeDocuments) _exTemp.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_048") });
-                if (settings.ExcludeEmails) _exTemp.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_063") });
-                if (settings.ExcludeFinancial) _exTemp.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_064") });
-                if (settings.ExcludeByExtension) _exTemp.Add(new StringWrapper() { Value = "Specific Rules" });
+                if (settings.ExcludePictures) exclusions.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_010") });
+                if (settings.ExcludeMusic) exclusions.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_011") });
+                if (settings.ExcludeMovies) exclusions.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_012") });
+                if (settings.ExcludeDocuments) exclusions.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_048") });
+                if (settings.ExcludeEmails) exclusions.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_063") });
+                if (settings.ExcludeFinancial) exclusions.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_064") });
+                if (settings.ExcludeByExtension) exclusions.Add(new StringWrapper() { Value = "Specific Rules" });
 
                 // The backup list always holds exactly one line when a profile is loaded: a
                 // generic label if any files are selected, otherwise "No data selected".
-                if (ProfileInfo.ListFiles.Count > 0) _inTemp.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_065") });
-                else _inTemp.Add(new StringWrapper() { Value = "No data selected" });
+                if (ProfileInfo.ListFiles.Count > 0) content.Add(new StringWrapper() { Value = GenericTranslateManager.Instance.getValueByKey("IDS_BACK_065") });
+                else content.Add(new StringWrapper() { Value = "No data selected" });
             }
 
             // An empty exclusion list is shown as a single "None" entry, so the view never renders
             // an empty list. This also covers a null profile.
-            if (_exTemp.Count == 0) _exTemp.Add(new StringWrapper() { Value = "None" });
+            if (exclusions.Count == 0) exclusions.Add(new StringWrapper() { Value = "None" });
 
-            ExclusionsContent = _exTemp;
-            BackupContent = _inTemp;
+            ExclusionsContent = exclusions;
+            BackupContent = content;
         }
         /// <summary>
         /// Builds the version-delay summary for a profile. A null profile or a delay of zero or
@@ -254,9 +254,9 @@ namespace BelmeRa.Implementation.Backup.CDP
         #region GoBack
         private void GoBack(object o)
         {
-            LocalDataBackupMainView _baseView = new LocalDataBackupMainView();
-            _baseView.VM = new LocalDataBackupMainViewModel();
-            ViewBase.ChangeSubView(_baseView, true);
+            LocalDataBackupMainView baseView = new LocalDataBackupMainView();
+            baseView.VM = new LocalDataBackupMainViewModel();
+            ViewBase.ChangeSubView(baseView, true);
         }
         private static bool OnCanGoBack(object o)
         {
@@ -289,12 +289,11 @@ namespace BelmeRa.Implementation.Backup.CDP
                         ProfileInfo.DestinationFolder = dest;
                         CDPProfileManagement.SaveProfileInfo(ProfileInfo);
                             
-                        Core.VolumeDataEx _newVData = new Core.VolumeDataEx();
+                        Core.VolumeDataEx volumeData = new Core.VolumeDataEx();
                         // The volume is initialised from the root of the destination, e.g. "D:\" for
                         // D:\Backup\CDP.
-                        string tempPath = global::System.IO.Path.GetPathRoot(ProfileInfo.DestinationFolder);
-                        _newVData.Initialize(tempPath);
-                        string Vol_ID = _newVData.VolumeID;
+                        volumeData.Initialize(global::System.IO.Path.GetPathRoot(ProfileInfo.DestinationFolder));
+                        string volumeId = volumeData.VolumeID;
                     }
                 }
             }
@@ -317,9 +316,9 @@ namespace BelmeRa.Implementation.Backup.CDP
         private void OpenBack(object o)
         {
             ContentControl placeHolder = MainWindow.GetInstance().Placeholder;           
-            Home _homeView = new Home();
-            _homeView.VM = new HomeViewModel();
-            AnimationHelper.ChangeView(placeHolder, _homeView, true, AnimationHelper.TransitionChoose.NextView);
+            Home homeView = new Home();
+            homeView.VM = new HomeViewModel();
+            AnimationHelper.ChangeView(placeHolder, homeView, true, AnimationHelper.TransitionChoose.NextView);
         }
         private static bool OnCanOpenBack(object o)
         {
