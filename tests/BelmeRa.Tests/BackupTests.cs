@@ -67,7 +67,7 @@ namespace BelmeRa.Tests
         }
 
         // Job 3: the run starts at 0 with the picked scenario; TimerTick and Cancel (GoToHome) stop at
-        // Application (System/CreateProcessViewModel.cs:119, :144), so it never progresses.
+        // Application (System/CreateProcessViewModel.cs:118, :143), so it never progresses.
         [Fact]
         public void CreateSystemBackupStartsTheSimulatedRun()
         {
@@ -212,7 +212,7 @@ namespace BelmeRa.Tests
 
         // Job 6: the drive list loads (mend: Validate before that stays put); the master disk leads to the
         // move, whose Cancel goes back to the overview and (mend) stops the move's timer. Move ticks stop
-        // at Application (MoveProcessViewModel.cs:126).
+        // at Application (MoveProcessViewModel.cs:124).
         [Fact]
         public void ChooseDriveMovesBackupsAndCancelStopsTheMove()
         {
@@ -293,7 +293,7 @@ namespace BelmeRa.Tests
         }
 
         // Job 8: content and schedule of the local data backup (the location dialog stops at
-        // DataBackupMainViewModel.cs:430).
+        // DataBackupMainViewModel.cs:424).
         [Fact]
         public void LocalDataSettingsEditContentAndSchedule()
         {
@@ -351,7 +351,7 @@ namespace BelmeRa.Tests
         }
 
         // Job 8: run a backup now: the UI is locked, step 1 runs and progress grows; the steps never
-        // advance (NormalProcess stops at Data/CreateProcessViewModel.cs:202) and Cancel stops at :319.
+        // advance (NormalProcess stops at Data/CreateProcessViewModel.cs:200) and Cancel stops at :315.
         [Fact]
         public void RunLocalBackupNowLocksTheUiAndProgresses()
         {
