@@ -191,7 +191,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
         /// Step one completes, then at 60 on step two (6 ticks, about 2.4 s) the timer stops and an
         /// abort message is shown.
         /// </summary>
-        private void AbordedScenario()
+        private void AbortedScenario()
         {
             if (Progression >= 110 && ProcessInfos[0].State.Equals(ProcessControlState.Running))
             {
@@ -215,7 +215,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
         /// Two steps complete, then the third is cut off at 20 (2 ticks) with a cancellation
         /// message.
         /// </summary>
-        private void CoyFailedScenario()
+        private void CopyFailedScenario()
         {
             if (Progression >= 110 && ProcessInfos[0].State.Equals(ProcessControlState.Running))
             {
@@ -271,9 +271,9 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
             // Any Action other than 1, 2 or 3 falls through to the crash scenario.
             if (_scenar.Action == 1) { AllGoodScenario(); } 
             else {
-                if (_scenar.Action == 2) { AbordedScenario(); } 
+                if (_scenar.Action == 2) { AbortedScenario(); } 
                 else {
-                    if (_scenar.Action == 3) { CoyFailedScenario(); } 
+                    if (_scenar.Action == 3) { CopyFailedScenario(); } 
                     else { RandomCrashScenario(); }
                 }
             }

@@ -153,7 +153,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         /// Completes the first step, then aborts partway through the second once Progression
         /// reaches 60.
         /// </summary>
-        private void AbordedScenario()
+        private void AbortedScenario()
         {
             if (Progression >= 110 && ProcessInfos[0].State == ProcessControlState.Running)
             {
@@ -183,7 +183,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         /// Completes the first two steps, then fails early in the third, once Progression reaches
         /// 20.
         /// </summary>
-        private void CoyFailedScenario()
+        private void CopyFailedScenario()
         {
             if (Progression >= 110 && ProcessInfos[0].State == ProcessControlState.Running)
             {
@@ -242,11 +242,11 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
             }
             else if (_scenar.Action == 2)
             {
-                AbordedScenario();
+                AbortedScenario();
             }
             else if (_scenar.Action == 3)
             {
-                CoyFailedScenario();
+                CopyFailedScenario();
             }
             else
             {

@@ -198,7 +198,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         /// <summary>
         /// Aborts once stage 2 has run for 6 ticks (Progression 60).
         /// </summary>
-        private void AbordedScenario()
+        private void AbortedScenario()
         {
             if (Progression >= 110 && ProcessInfos[0].State == ProcessControlState.InProgress)
             {
@@ -226,7 +226,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         /// <summary>
         /// Fails once stage 3 reaches Progression 20, two ticks after it starts.
         /// </summary>
-        private void CoyFailedScenario()
+        private void CopyFailedScenario()
         {
            
             if (Progression >= 110 && ProcessInfos[0].State == ProcessControlState.InProgress)
@@ -292,12 +292,12 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
             }
             else if (_scenar.Action==2)
             {
-                AbordedScenario();
+                AbortedScenario();
 
             }
             else if (_scenar.Action == 3)
             {
-                CoyFailedScenario();
+                CopyFailedScenario();
             }
             else
             {
