@@ -151,13 +151,13 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         /// </summary>
         public DriveSelectionViewModel()
         {
-            var scen = new ScenariosMainView();
+            var view = new ScenariosMainView();
             var scenarioViewModel = new ScenarioViewModel();
-            scenarioViewModel.RequestClose += (e, o) => scen.Close();
+            scenarioViewModel.RequestClose += (e, o) => view.Close();
 
             scenarioViewModel.Scenarios = ConstructScenarios();
-            scen.VM = scenarioViewModel;
-            scen.ShowDialog();
+            view.VM = scenarioViewModel;
+            view.ShowDialog();
             _scenar = scenarioViewModel.Scenario; 
            
             ValidateDriveCommand = new DelegateCommand<object>(this.ValidateDriveSelection, OnCanValidateDriveSelection);

@@ -171,14 +171,14 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
 
             #region Scenario initialisation 
             ScenarioViewModel scenarioViewModel = new ScenarioViewModel();
-            ScenariosMainView srsm = new ScenariosMainView();
-            scenarioViewModel.RequestClose += (e, v) => { srsm.Close(); };
+            ScenariosMainView scenarioView = new ScenariosMainView();
+            scenarioViewModel.RequestClose += (e, v) => { scenarioView.Close(); };
             scenarioViewModel.Scenarios = ConstructScenarios();
-            srsm.VM = scenarioViewModel;
+            scenarioView.VM = scenarioViewModel;
 
             // Blocks until the scenario dialog closes, so _scenar is set before the timer starts
             // and CreateDriveList can read it.
-            srsm.ShowDialog();
+            scenarioView.ShowDialog();
             #endregion
 
             // Taken from the dialog after it closes; if the dialog leaves it null, CreateDriveList
@@ -214,7 +214,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         /// </summary>
         private void CreateDriveList()
         {
-            RmcDrvInfo testrDrvInfo = new RmcDrvInfo
+            RmcDrvInfo allowedDrive = new RmcDrvInfo
             {
                 DriveLetter = "E:",
                 DriveName = "Empty Disk",
@@ -227,7 +227,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
                 TotalMedia = 4200000,
                 Type = DriveTypeEnum.DriveCdRom,
             };
-            RmcDrvInfo testrDrvInfo2 = new RmcDrvInfo
+            RmcDrvInfo notAllowedDrive = new RmcDrvInfo
             {
                 DriveLetter = "D:",
                 DriveName = "Empty Disk",
@@ -247,14 +247,14 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
 
             if (_scenar.Action == 1)
             {
-                OddDrivesList = new ObservableCollection<RmcDrvInfo>() { testrDrvInfo };
-                SelectedDrive = testrDrvInfo;
+                OddDrivesList = new ObservableCollection<RmcDrvInfo>() { allowedDrive };
+                SelectedDrive = allowedDrive;
             }
             else if (_scenar.Action ==2)
             {
-                OddDrivesList = new ObservableCollection<RmcDrvInfo>() { testrDrvInfo2 };
+                OddDrivesList = new ObservableCollection<RmcDrvInfo>() { notAllowedDrive };
                 IsBurningAllowed = false;
-                SelectedDrive = testrDrvInfo2;
+                SelectedDrive = notAllowedDrive;
 
             }
             else if (_scenar.Action==3)
@@ -300,9 +300,9 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         private void ValidateDriveSelection(object o)
         {
 
-            MediaCreationView hpv = new MediaCreationView();
-            hpv.VM = new MediaCreationViewModel();
-            ViewBase.ChangeSubView(hpv);
+            MediaCreationView view = new MediaCreationView();
+            view.VM = new MediaCreationViewModel();
+            ViewBase.ChangeSubView(view);
 
 
 

@@ -112,14 +112,14 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
 
             #region Scenario initialisation 
             ScenarioViewModel scenarioViewModel = new ScenarioViewModel();
-            ScenariosMainView srsm = new ScenariosMainView();
-            scenarioViewModel.RequestClose += (e, v) => { srsm.Close(); };
+            ScenariosMainView scenarioView = new ScenariosMainView();
+            scenarioViewModel.RequestClose += (e, v) => { scenarioView.Close(); };
             scenarioViewModel.Scenarios = ConstructScenarios();
-            srsm.VM = scenarioViewModel;
+            scenarioView.VM = scenarioViewModel;
 
             // Blocks until the scenario dialog closes, so _scenar is set before MoveStates first
             // runs.
-            srsm.ShowDialog();
+            scenarioView.ShowDialog();
             #endregion
 
             _scenar = scenarioViewModel.Scenario;

@@ -166,14 +166,14 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
 
             #region Scenario initialisation 
             ScenarioViewModel scenarioViewModel = new ScenarioViewModel();
-            ScenariosMainView srsm = new ScenariosMainView();
-            scenarioViewModel.RequestClose += (e, v) => { srsm.Close(); };
+            ScenariosMainView scenarioView = new ScenariosMainView();
+            scenarioViewModel.RequestClose += (e, v) => { scenarioView.Close(); };
             scenarioViewModel.Scenarios = ConstructScenarios();
-            srsm.VM = scenarioViewModel;
+            scenarioView.VM = scenarioViewModel;
 
             // Blocks until the scenario dialog closes, so _scenar is set before the timer starts
             // and CreateDriveList can read it.
-            srsm.ShowDialog();
+            scenarioView.ShowDialog();
             #endregion
 
             _scenar = scenarioViewModel.Scenario;
@@ -207,7 +207,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         /// </summary>
         private void CreateDriveList()
         {
-            RmcDrvInfo testrDrvInfo1 = new RmcDrvInfo
+            RmcDrvInfo allowedDrive = new RmcDrvInfo
             {
                 DriveLetter = "P:",
                 DriveName = "PersoKey",
@@ -220,7 +220,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
                 TotalMedia = 4200000,
                 Type = DriveTypeEnum.DriveRemovable,
             };
-            RmcDrvInfo testrDrvInfo2 = new RmcDrvInfo
+            RmcDrvInfo notAllowedDrive = new RmcDrvInfo
             {
                 DriveLetter = "W:",
                 DriveName = "WorkKey",
@@ -240,13 +240,13 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
 
             if (_scenar.Action == 1)
             {
-                UsbDrivesList = new ObservableCollection<RmcDrvInfo>() { testrDrvInfo1 };
-                SelectedDrive = testrDrvInfo1;
+                UsbDrivesList = new ObservableCollection<RmcDrvInfo>() { allowedDrive };
+                SelectedDrive = allowedDrive;
             }
             else if (_scenar.Action ==2)
             {
-                UsbDrivesList = new ObservableCollection<RmcDrvInfo>() { testrDrvInfo2 };
-                SelectedDrive = testrDrvInfo2;
+                UsbDrivesList = new ObservableCollection<RmcDrvInfo>() { notAllowedDrive };
+                SelectedDrive = notAllowedDrive;
                 IsBurningAllowed = false;
 
             }
@@ -298,9 +298,9 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         private void ValidateDriveSelection(object o)
         {
 
-            MediaCreationView hpv = new MediaCreationView();
-            hpv.VM = new MediaCreationViewModel();
-            ViewBase.ChangeSubView(hpv);
+            MediaCreationView view = new MediaCreationView();
+            view.VM = new MediaCreationViewModel();
+            ViewBase.ChangeSubView(view);
 
 
 
