@@ -73,7 +73,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
 		{
 			// Action values 1, 2 and 3 are matched in CreateDriveList; the first scenario is
 			// checked by default.
-			List<Scenario> list = new List<Scenario>
+			return new List<Scenario>
 			                      	{
 			                      		new Scenario
 			                      			{
@@ -94,8 +94,6 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
 			                      				Label = "No Disk"
 			                      			}
 			                      	};
-
-			return list;
 		}
 
 		private readonly Timer _timer;

@@ -60,7 +60,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
 
         private List<Scenario> ConstructScenarios()
         {
-            var scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario()
                 {
@@ -87,7 +87,6 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
                     Label = "Random Crash"
                 }
             };
-            return scenarios;
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
 
         private List<Scenario> ConstructScenarios()
         {
-            var scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario()
                 {
@@ -143,7 +143,6 @@ namespace BelmeRa.Implementation.RecoveryMedia.ADR
                     Label = "No Disk"
                 }
             };
-            return scenarios;
         }
         /// <summary>
         /// The scenario dialog is modal, so _scenar is set before the load timer starts.

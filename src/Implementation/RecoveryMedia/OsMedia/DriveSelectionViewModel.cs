@@ -123,7 +123,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         
         private List<Scenario> ConstructScenarios()
         {
-            var scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario()
                 {
@@ -144,7 +144,6 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
                     Label = "No Disk"
                 }
             };
-            return scenarios;
         }
         /// <summary>
         /// The scenario dialog is modal, so _scenar is set before the load timer starts.

@@ -51,14 +51,13 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         // show the view to test some edge cases
         private System.Collections.Generic.List<Scenario> ConstructScenarios()
         {
-            var scenarios = new System.Collections.Generic.List<Scenario>
+            return new System.Collections.Generic.List<Scenario>
                                 {
                                     new Scenario { Action = 1, Checked = true, Label = "All good" },
                                     new Scenario { Action = 2, Checked = false, Label = "Aborded" },
                                     new Scenario { Action = 3, Checked = false, Label = "Copy failed" },
                                     new Scenario { Action = 4, Checked = false, Label = "Random Crash" }
                                 };
-            return scenarios;
         }
 
         /// <summary>

@@ -99,13 +99,12 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         {
             // Action 1 lists an allowed drive, 2 an unallowed one, and 3 no drive; CreateDriveList
             // reads these values.
-            var scenarios = new System.Collections.Generic.List<Scenario>
+            return new System.Collections.Generic.List<Scenario>
                                 {
                                     new Scenario { Action = 1, Checked = true, Label = "Allowed Disk" },
                                     new Scenario { Action = 2, Checked = false, Label = "Not Allowed Disk" },
                                     new Scenario { Action = 3, Checked = false, Label = "No Disk" }
                                 };
-            return scenarios;
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         /// </summary>
         private List<Scenario> ConstructScenarios()
         {
-            List<Scenario> scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario
                 {
@@ -159,8 +159,6 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
                 }
 
             };
-
-            return scenarios;
         }
 
 

@@ -73,7 +73,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         /// </summary>
         private List<Scenario> ConstructScenarios()
         {
-            List<Scenario> scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario
                 {
@@ -100,9 +100,6 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
                     Label= "Random Crash"
                 },
             };
-
-
-            return scenarios;
         }
 
         #region Methods

@@ -132,7 +132,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         /// </summary>
         private List<Scenario> ConstructScenarios()
         {
-            List<Scenario> scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario
                 {
@@ -154,8 +154,6 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
                 }
 
             };
-
-            return scenarios;
         }
 
 
