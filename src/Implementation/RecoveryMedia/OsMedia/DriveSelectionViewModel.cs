@@ -123,7 +123,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         
         private List<Scenario> ConstructScenarios()
         {
-            var scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario()
                 {
@@ -144,20 +144,19 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
                     Label = "No Disk"
                 }
             };
-            return scenarios;
         }
         /// <summary>
         /// The scenario dialog is modal, so _scenar is set before the load timer starts.
         /// </summary>
         public DriveSelectionViewModel()
         {
-            var scen = new ScenariosMainView();
+            var view = new ScenariosMainView();
             var scenarioViewModel = new ScenarioViewModel();
-            scenarioViewModel.RequestClose += (e, o) => scen.Close();
+            scenarioViewModel.RequestClose += (e, o) => view.Close();
 
             scenarioViewModel.Scenarios = ConstructScenarios();
-            scen.VM = scenarioViewModel;
-            scen.ShowDialog();
+            view.VM = scenarioViewModel;
+            view.ShowDialog();
             _scenar = scenarioViewModel.Scenario; 
            
             ValidateDriveCommand = new DelegateCommand<object>(this.ValidateDriveSelection, OnCanValidateDriveSelection);

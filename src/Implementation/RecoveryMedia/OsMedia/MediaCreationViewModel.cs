@@ -51,14 +51,13 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         // show the view to test some edge cases
         private System.Collections.Generic.List<Scenario> ConstructScenarios()
         {
-            var scenarios = new System.Collections.Generic.List<Scenario>
+            return new System.Collections.Generic.List<Scenario>
                                 {
                                     new Scenario { Action = 1, Checked = true, Label = "All good" },
                                     new Scenario { Action = 2, Checked = false, Label = "Aborded" },
                                     new Scenario { Action = 3, Checked = false, Label = "Copy failed" },
                                     new Scenario { Action = 4, Checked = false, Label = "Random Crash" }
                                 };
-            return scenarios;
         }
 
         /// <summary>
@@ -153,7 +152,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         /// Completes the first step, then aborts partway through the second once Progression
         /// reaches 60.
         /// </summary>
-        private void AbordedScenario()
+        private void AbortedScenario()
         {
             if (Progression >= 110 && ProcessInfos[0].State == ProcessControlState.Running)
             {
@@ -183,7 +182,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
         /// Completes the first two steps, then fails early in the third, once Progression reaches
         /// 20.
         /// </summary>
-        private void CoyFailedScenario()
+        private void CopyFailedScenario()
         {
             if (Progression >= 110 && ProcessInfos[0].State == ProcessControlState.Running)
             {
@@ -242,11 +241,11 @@ namespace BelmeRa.Implementation.RecoveryMedia.OsMedia
             }
             else if (_scenar.Action == 2)
             {
-                AbordedScenario();
+                AbortedScenario();
             }
             else if (_scenar.Action == 3)
             {
-                CoyFailedScenario();
+                CopyFailedScenario();
             }
             else
             {

@@ -73,7 +73,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         /// </summary>
         private List<Scenario> ConstructScenarios()
         {
-            List<Scenario> scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario
                 {
@@ -100,9 +100,6 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
                     Label= "Random Crash"
                 },
             };
-
-
-            return scenarios;
         }
 
         #region Methods
@@ -112,14 +109,14 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
 
             #region Scenario initialisation 
             ScenarioViewModel scenarioViewModel = new ScenarioViewModel();
-            ScenariosMainView srsm = new ScenariosMainView();
-            scenarioViewModel.RequestClose += (e, v) => { srsm.Close(); };
+            ScenariosMainView scenarioView = new ScenariosMainView();
+            scenarioViewModel.RequestClose += (e, v) => { scenarioView.Close(); };
             scenarioViewModel.Scenarios = ConstructScenarios();
-            srsm.VM = scenarioViewModel;
+            scenarioView.VM = scenarioViewModel;
 
             // Blocks until the scenario dialog closes, so _scenar is set before MoveStates first
             // runs.
-            srsm.ShowDialog();
+            scenarioView.ShowDialog();
             #endregion
 
             _scenar = scenarioViewModel.Scenario;
@@ -198,7 +195,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         /// <summary>
         /// Aborts once stage 2 has run for 6 ticks (Progression 60).
         /// </summary>
-        private void AbordedScenario()
+        private void AbortedScenario()
         {
             if (Progression >= 110 && ProcessInfos[0].State == ProcessControlState.InProgress)
             {
@@ -226,7 +223,7 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
         /// <summary>
         /// Fails once stage 3 reaches Progression 20, two ticks after it starts.
         /// </summary>
-        private void CoyFailedScenario()
+        private void CopyFailedScenario()
         {
            
             if (Progression >= 110 && ProcessInfos[0].State == ProcessControlState.InProgress)
@@ -292,12 +289,12 @@ namespace BelmeRa.Implementation.RecoveryMedia.RMC
             }
             else if (_scenar.Action==2)
             {
-                AbordedScenario();
+                AbortedScenario();
 
             }
             else if (_scenar.Action == 3)
             {
-                CoyFailedScenario();
+                CopyFailedScenario();
             }
             else
             {
