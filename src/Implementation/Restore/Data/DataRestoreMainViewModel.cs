@@ -7,7 +7,6 @@ using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUICore.Backup.DataBackup;
 using STUIViews.Restore.DataRestore;
-using STUICore;
 using STUIComponents.SelectiveRecovery;
 using BelmeRa.Implementation.Scenarios;
 using STUIViews;

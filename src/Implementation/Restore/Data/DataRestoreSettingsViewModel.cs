@@ -6,14 +6,12 @@ using TranslateFrmk;
 using STUICore;
 using STUICore.Restore.Common;
 using STUIViews.Restore.DataRestore;
-using STUICore;
 using STUIComponents.SelectiveRecovery;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using BelmeRa.Implementation.Restore.Data;
 using STUIViews;
 using STUIViews.Restore;
-using System.Windows.Forms;
 using STDataManagementLogic.ViewModels;
 
 namespace BelmeRa.Implementation.Restore.Data

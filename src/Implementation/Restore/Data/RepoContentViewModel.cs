@@ -6,7 +6,6 @@ using STUICore;
 using STUIMvvmCommon.View;
 using STUIMvvmCommon.ViewModel;
 using STUIViews.Restore.DataRestore;
-using STUICore;
 using STUIComponents.SelectiveRecovery;
 
 namespace BelmeRa.Implementation.Restore.Data
