@@ -41,7 +41,7 @@ namespace BelmeRa.Tests
             SchedulerManagement.SaveSchedulerInfo(new SchedulerInfo { Type = type, Day = day, Time = new DateTime(2000, 1, 1, hour, minute, 0), Last = last });
         }
 
-        // Hub (job 1) and overview (job 2): the hub shows the system page straight away (its switch,
+        // Hub and overview: the hub shows the system page straight away (its switch,
         // FunctionalityChanged, names CloudBackupMainViewModel: BackupMainViewModel.cs:135-137); the
         // overview shows the saved schedule, last and next run, and the picked scenario.
         [Fact]
@@ -66,7 +66,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 3: the run starts at 0 with the picked scenario; TimerTick and Cancel (GoToHome) stop at
+        // The run starts at 0 with the picked scenario; TimerTick and Cancel (GoToHome) stop at
         // Application (System/CreateProcessViewModel.cs:118, :143), so it never progresses.
         [Fact]
         public void CreateSystemBackupStartsTheSimulatedRun()
@@ -85,7 +85,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 4: load, edit, save; the overview is shown again; Cancel drops edits.
+        // Load, edit, save; the overview is shown again; Cancel drops edits.
         [Fact]
         public void ExclusionsAreLoadedEditedAndSaved()
         {
@@ -135,7 +135,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 5: the saved schedule is loaded in 12-hour form, edited and saved back to the overview.
+        // The saved schedule is loaded in 12-hour form, edited and saved back to the overview.
         [Fact]
         public void SystemScheduleIsLoadedEditedAndSaved()
         {
@@ -162,7 +162,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Mend in SystemBackupMainViewModel.RenderDay: days got no suffix (1-3) or "requires".
+        // SystemBackupMainViewModel.RenderDay: each day of the month shows with its ordinal suffix.
         [Theory]
         [InlineData(21, "21st")]
         [InlineData(2, "2nd")]
@@ -184,7 +184,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Mend in the stand-in: the Frequency VMs save Undefined/UNDEFINED, the overviews test
+        // The stand-in: the Frequency VMs save Undefined/UNDEFINED, the overviews test
         // Never/Nothing; an unscheduled backup must show as not scheduled.
         [Fact]
         public void UnscheduledBackupShowsAsNotScheduled()
@@ -210,8 +210,8 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 6: the drive list loads (mend: Validate before that stays put); the master disk leads to the
-        // move, whose Cancel goes back to the overview and (mend) stops the move's timer. Move ticks stop
+        // The drive list loads (Validate before that stays put); the master disk leads to the
+        // move, whose Cancel goes back to the overview and stops the move's timer. Move ticks stop
         // at Application (MoveProcessViewModel.cs:124).
         [Fact]
         public void ChooseDriveMovesBackupsAndCancelStopsTheMove()
@@ -237,7 +237,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 6: an internal drive asks before it is wiped: No stays, Yes starts the rescue disk on it.
+        // An internal drive asks before it is wiped: No stays, Yes starts the rescue disk on it.
         [Fact]
         public void InternalDriveIsWipedIntoARescueDiskOnlyOnYes()
         {
@@ -265,7 +265,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 7: the CDP page reads its state from the registry value "LocalCDPEnabled"; the switch
+        // The CDP page reads its state from the registry value "LocalCDPEnabled"; the switch
         // turns it off. The local data overview and its upgrade offer can't load
         // (LocalDataBackupMainViewModel.cs:34 FrameworkPropertyMetadata, :133 Application).
         [Fact]
@@ -292,7 +292,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 8: content and schedule of the local data backup (the location dialog stops at
+        // Content and schedule of the local data backup (the location dialog stops at
         // DataBackupMainViewModel.cs:424).
         [Fact]
         public void LocalDataSettingsEditContentAndSchedule()
@@ -328,8 +328,8 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Mend in Data.FrequencyViewModel: a profile without a schedule left Schedule null, so
-        // reading Minute, ticking "scheduled" and validating threw.
+        // Data.FrequencyViewModel: a profile without a schedule still gives a Schedule, so
+        // reading Minute, ticking "scheduled" and validating don't throw.
         [Fact]
         public void LocalDataScheduleIsEditedWhenTheProfileHasNone()
         {
@@ -350,7 +350,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 8: run a backup now: the UI is locked, step 1 runs and progress grows; the steps never
+        // Run a backup now: the UI is locked, step 1 runs and progress grows; the steps never
         // advance (NormalProcess stops at Data/CreateProcessViewModel.cs:200) and Cancel stops at :315.
         [Fact]
         public void RunLocalBackupNowLocksTheUiAndProgresses()
@@ -374,7 +374,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 9: content, delays and exclusions of CDP (the location dialog stops at CDPMainViewModel.cs:273).
+        // Content, delays and exclusions of CDP (the location dialog stops at CDPMainViewModel.cs:275).
         [Fact]
         public void CdpSettingsShowDelaysAndEditContentAndExclusions()
         {

@@ -39,7 +39,7 @@ namespace BelmeRa.Tests
 
         [Theory]
         [InlineData(12, 12)]
-        [InlineData(-1, 5)]   // Mend: nothing stored gives the minimum, not 0 (that Apply saved)
+        [InlineData(-1, 5)]   // nothing stored gives the minimum, not 0
         public void QuotasScreenShowsStoredQuotaAndMarksAChange(int stored, double shown)
         {
             using (new Ui())
@@ -54,7 +54,7 @@ namespace BelmeRa.Tests
                 vm.QuotasValue = 20;
                 Ui.Run(vm, "QuotasValueChangedCommand");
                 Assert.True(vm.IsQuotasChanged);
-                // ApplyQuotas names HomeViewModel (QuotasMainViewModel.cs:102): under Mono it fails before saving.
+                // ApplyQuotas names HomeViewModel (QuotasMainViewModel.cs:103): under Mono it fails before saving.
             }
         }
 
@@ -79,7 +79,7 @@ namespace BelmeRa.Tests
                     Assert.False(vm.IsDeletionAllowed);
                     // The detection tick (FinishDetecting) and the deletion tick (TimerTick) name
                     // Application.Current (DeleteMainViewModel.cs:122, 208): under Mono each tick stops there.
-                    // Mend: the deletion timer ticks once (it kept firing while the result was shown).
+                    // The deletion timer ticks once, not again while the result is shown.
                     if (processing)
                     {
                         SetTimerInterval(vm, 50);
@@ -90,7 +90,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Mend: leaving the page stops the detection timer (its tick opened the scenario dialog later).
+        // Leaving the page stops the detection timer, so its tick opens no scenario dialog later.
         [Fact]
         public void DeletePageLeftDuringDetectionStopsItsTimer()
         {
@@ -122,7 +122,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Mend: leaving the process page stops its timer (it ticked on and changed views later).
+        // Leaving the process page stops its timer, so it changes no view later.
         [Fact]
         public void MergeOpensTheProcessPageAsksBeforeCancelAndStopsWhenLeft()
         {
@@ -193,7 +193,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Mend: GoToHomePage (the burn-end message's callback) unlocks the UI that the constructor locked.
+        // GoToHomePage (the burn-end message's callback) unlocks the UI that the constructor locked.
         // NormalProcess can't run under Mono, so the callback is called as the message box would.
         [Fact]
         public void ArchiveBurnEndUnlocksTheUiAndShowsTheManageScreen()
@@ -249,7 +249,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Mend: an empty OLServerURL in the context is replaced by the default (Add threw on the present key).
+        // An empty OLServerURL in the context is replaced by the default.
         [Fact]
         public void OnlineContentSetsTheDefaultServerWhenTheContextHoldsAnEmptyOne()
         {
@@ -295,7 +295,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Also the mend: a failed delete worker (its folder is gone) no longer throws from e.Result.
+        // Also: a failed delete worker (its folder is gone) doesn't throw from e.Result.
         [Theory]
         [InlineData("a.txt", false)]
         [InlineData("sub", true)]

@@ -37,7 +37,7 @@ namespace BelmeRa.Tests
             return hub;
         }
 
-        // Job 1: the hub opens on system restore and FonctionalityChangedCommand loads the page of
+        // The hub opens on system restore and FonctionalityChangedCommand loads the page of
         // SelectedFeatureIndex; an index outside 0..3 keeps the page shown.
         [Theory]
         [InlineData(0, typeof(SystemRestoreMainViewModel))]
@@ -71,7 +71,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 2: the page starts in the selection state with an empty list; Restart shows the
+        // The page starts in the selection state with an empty list; Restart shows the
         // restarting state. OpenFsbList (SystemRestoreMainViewModel.cs:75) and the tick GoToHome
         // (:114) name Application, so under Mono neither runs at all.
         [Fact]
@@ -96,10 +96,10 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 3: each opening starts a fresh profile that the content screen shares; the content screen
+        // Each opening starts a fresh profile that the content screen shares; the content screen
         // points the selection control at the stand-ins' exclusions and profiles; validating shows the
         // progress screen at 0 with the UI locked; cancel asks IDS_HOME_024 and Yes ends the restore:
-        // the UI is unlocked and the restore hub is shown (mend: Yes only cleared a flag that was false).
+        // the UI is unlocked and the restore hub is shown.
         [Fact]
         public void DataRestoreFromBackupShowsContentThenProgress()
         {
@@ -136,9 +136,8 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Mend (Data/ContentViewModel.cs CancelContentSelection): the hub's view model was built before
-        // the hub was shown, so its system restore page went to the old screen and the hub came back
-        // empty.
+        // Data/ContentViewModel.cs CancelContentSelection: the hub is shown before its view model is built,
+        // so its system restore page lands in the hub, not in the old screen.
         [Fact]
         public void CancellingTheBackupContentReturnsToTheHubOnSystemRestore()
         {
@@ -153,9 +152,9 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 4: the repository content screen places the progress screen (0, UI locked) in its sub
+        // The repository content screen places the progress screen (0, UI locked) in its sub
         // view; its cancel asks IDS_HOME_024, No keeps the restore and Yes ends it: the UI is unlocked
-        // and the data chooser is back (mend: Yes only cleared a flag that was false); the content's
+        // and the data chooser is back; the content's
         // cancel puts the data chooser back too.
         [Fact]
         public void DataRestoreFromRepositoryShowsContentThenProgress()
@@ -185,10 +184,10 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 5: IndexContentViewModel can't load under Mono (Visibility field, Data/IndexContentViewModel.cs:29),
+        // IndexContentViewModel can't load under Mono (Visibility field, Data/IndexContentViewModel.cs:29),
         // so the run starts at the settings screen as its Validate builds it: four rules, Overwrite by
         // default, the folder prompt; Validate stores the chosen rule and folder in the profile and hands
-        // it to the restore (mend: both were dropped), asks the scenario and shows the progress screen.
+        // it to the restore, asks the scenario and shows the progress screen.
         // Its ticks (RunProcess, Data/RestoreIndexedDataProcessViewModel.cs:151) name Application and
         // never run; nor does GoToHomePage (:204), where a confirmed cancel goes, so the cancel is answered No.
         [Fact]
@@ -228,9 +227,9 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 6: menu -> applications list (four distinct sample items, the list title) -> install of
+        // Menu -> applications list (four distinct sample items, the list title) -> install of
         // the chosen item with "All good": UI locked while it runs, then 100 %, step processed, the UI
-        // unlocked (mend: it stayed locked), success text plus the reboot notice.
+        // unlocked, success text plus the reboot notice.
         // The Yes/No answer is not given: ConfirmInstallOtherAdr names HomeViewModel
         // (Adr/RestoreProcessViewModel.cs:303), so under Mono it can't run.
         [Fact]
@@ -266,7 +265,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 7: menu -> categories -> printer list -> back to categories -> sound list -> install with
+        // Menu -> categories -> printer list -> back to categories -> sound list -> install with
         // "Error": progress back to 0, step not processed, the failure text without the reboot notice.
         [Fact]
         public void DriverReinstallByCategoryReportsAFailedInstall()
@@ -300,7 +299,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Mend: the ADR back paths put the hub on index 2 (applications/drivers), not 3 (download): the
+        // The ADR back paths put the hub on index 2 (applications/drivers), not 3 (download): the
         // hub's own command on that index must give the ADR page again.
         [Fact]
         public void AdrBackPathsReopenTheHubOnTheAdrTab()
@@ -325,7 +324,7 @@ namespace BelmeRa.Tests
             }
         }
 
-        // Job 8: hub index 3 -> download page; its command opens the address of "MyTorritixDownloadUrl"
+        // Hub index 3 -> download page; its command opens the address of "MyTorritixDownloadUrl"
         // (the opener's log line holds the address).
         [Fact]
         public void DownloadPageOpensTheConfiguredAddress()
