@@ -139,11 +139,11 @@ namespace BelmeRa.Implementation.Backup.CDP
             DelaysBetweenVersions = new Dictionary<int, string>();
             // The "DelaysBetweenVersions" app setting must exist, because ToString on a missing
             // key throws. Its value is a ';'-separated list of whole numbers.
-            string values = ConfigurationManager.AppSettings["DelaysBetweenVersions"].ToString();
-            string[] values2 = values.Split(new char[] { ';' });
+            string delaysSetting = ConfigurationManager.AppSettings["DelaysBetweenVersions"].ToString();
+            string[] delays = delaysSetting.Split(new char[] { ';' });
             string translationText = GenericTranslateManager.GetInstance().getValueByKey("IDS_BACK_023");
             int ValAsInt = -1;
-            foreach (string value in values2)
+            foreach (string value in delays)
             {
                 ValAsInt = -1;
                 // Entries that do not parse as integers are skipped. A repeated number makes
