@@ -641,7 +641,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
         /// </summary>
         private List<Scenario> ConstructScenarios()
         {
-            List<Scenario> scenarios = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario
                 {
@@ -656,7 +656,6 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
                     Action = 3, Checked= false, Label = "Network Down"
                 }
             };
-            return scenarios;
         }
 
         /// <summary>
@@ -719,7 +718,7 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
         /// </summary>
         private List<Scenario> InitAccountCredentialScenario()
         {
-            List<Scenario> scenarios = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario
                 {
@@ -731,12 +730,11 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
                 }
 
             };
-            return scenarios;
         }
 
         private List<Scenario> InitAccountCreationScenario()
         {
-            List<Scenario> scenarios = new List<Scenario>
+            return new List<Scenario>
             {
                 new Scenario
                 {
@@ -755,12 +753,11 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
                     Checked = false, Label = "Account creation succeeded", Action = 5
                 }
             };
-            return scenarios;
         }
 
         private List<Scenario> InitAccountUpdateScenario()
         {
-            List<Scenario> scenarios = new List<Scenario>()
+            return new List<Scenario>()
             {
                 new Scenario
                 {
@@ -771,7 +768,6 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
                     Checked = false, Label = "Update fail", Action = 7
                 }
             };
-            return scenarios;
         }
 
         /// <summary>
@@ -780,43 +776,43 @@ namespace BelmeRa.Implementation.Backup.CloudBackup.UserAccount
         /// </summary>
         private void ValidateAction()
         {
-            string errorMsg = string.Empty;
+            string messageKey = string.Empty;
             DialogCallbackDelegate action = null;
             switch (scenar.Action)
             {
                 case 0:
-                    errorMsg = "IDS_OCDP_108"; // Credentials Ok
+                    messageKey = "IDS_OCDP_108"; // Credentials Ok
                     action = GoToHomePage;
                     break;
                 case 1:
-                    errorMsg = "IDS_OCDP_109"; // Credentials nok
+                    messageKey = "IDS_OCDP_109"; // Credentials nok
                     break;
                 case 2:
-                    errorMsg = "IDS_OCDP_065"; // Error occurred
+                    messageKey = "IDS_OCDP_065"; // Error occurred
                     break;
                 case 3:
-                    errorMsg = "IDS_OCDP_096"; // internal Server Error
+                    messageKey = "IDS_OCDP_096"; // internal Server Error
                     break;
                 case 4:
-                    errorMsg = "IDS_OCDP_097"; // Username already used
+                    messageKey = "IDS_OCDP_097"; // Username already used
                     break;
                 case 5:
-                    errorMsg = "IDS_OCDP_110";
+                    messageKey = "IDS_OCDP_110";
                     action = GoToHomePage; // Account creation succeeded
                     break;
                 case 6:
-                    errorMsg = "IDS_UPDT_006";
+                    messageKey = "IDS_UPDT_006";
                     action = GoToHomePage; // Account update succeeded
                     break;
                 case 7:
-                    errorMsg = "IDS_ERR_003";
+                    messageKey = "IDS_ERR_003";
                     break;
             }
             // Invoke blocks the caller until the message box call has been dispatched on the UI
             // thread.
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                ViewModelSimulationFactory.ShowMessageBox.Invoke(GenericTranslateManager.GetInstance().getValueByKey(errorMsg), STUIMvvmCommon.Service.MessageBoxButton.Ok, action);
+                ViewModelSimulationFactory.ShowMessageBox.Invoke(GenericTranslateManager.GetInstance().getValueByKey(messageKey), STUIMvvmCommon.Service.MessageBoxButton.Ok, action);
 
             }));
         }
